@@ -1,0 +1,36 @@
+using Fury.Behaviors;
+using Fury.Database;
+using UnityEngine;
+
+public class PassiveLightOfHeaven : Ability {
+
+	public override object OnBeginCast(Unit caster, Targetable target, Vector3 position) {
+		TowerAgent3 towerAgent = caster.gameObject.GetComponent<TowerAgent3>() as TowerAgent3;
+		if (!towerAgent.dictionaryAbilityLevel.ContainsKey(this)) {
+			towerAgent.dictionaryAbilityLevel.Add(this, 0f);
+			// Cooldown and level are recorded together, only on the first cast.
+			towerAgent.dictionaryAbilityCooldown.Add(this, CastCooldown);
+		}
+		return null;
+	}
+
+	public override void OnEndCast(object tag, Unit caster, Targetable target, Vector3 position) {
+		// process other buildings.
+		foreach (Commander current in Manager.Instance.Commanders) {
+			// Each enemy commander loses 30 health on its first walking unit only, once per cast.
+			if (current != caster.Owner) {
+				foreach (Unit current2 in current.Units) {
+					if (current2.gameObject.GetComponent<WalkableAgent>()) {
+						current2.ModifyHealth(-30, current2, this);
+						if (Effect != null) {
+							GameObject gameObject = GameObject.Instantiate(Effect) as GameObject;
+							gameObject.transform.position = current2.transform.position;
+						}
+						break; // there is only one unit to destroy each time
+					}
+				}
+			}
+		}
+	}
+	
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty component.
+/// </summary>
+public class dsa : UnityEngine.MonoBehaviour
+{
+
+}

@@ -1,0 +1,9 @@
+public class priestlizheng : UnityEngine.MonoBehaviour
+{
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+}
