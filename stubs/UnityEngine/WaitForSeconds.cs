@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.WaitForSeconds: a coroutine waits this long in scaled time.
+namespace UnityEngine
+{
+    public sealed class WaitForSeconds
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+}
