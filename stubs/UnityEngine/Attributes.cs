@@ -8,6 +8,7 @@ namespace UnityEngine
         public AddComponentMenu(string menuName) { }
     }
 
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         // Added along with the script that asks for it.
