@@ -56,7 +56,7 @@ public class TSManager : MonoBehaviour
         if (GUILayout.Button("Start Session", GUILayout.Width (120))) 
 		{
             // Both platform keys are passed and the plugin picks the one for the running platform.
-            adManager.StartSession (iPhoneSignatureKey, androidSignatureKey, true);
+            adManager.StartSession (iPhoneSignatureKey, androidSignatureKey, true, null);
         }
 
         GUILayout.Space(10);
@@ -93,7 +93,7 @@ public class TSManager : MonoBehaviour
 
         if (GUILayout.Button("Show Medium", GUILayout.Width (120))) 
 		{
-            adManager.ShowMedium();
+            adManager.ShowMedium(null);
         }
 
         if (GUILayout.Button("Hide Medium", GUILayout.Width (120))) 
@@ -112,7 +112,7 @@ public class TSManager : MonoBehaviour
 
         if (GUILayout.Button("Show Normal", GUILayout.Width (120))) 
 		{
-            adManager.ShowNormal();
+            adManager.ShowNormal(null);
         }
 
         if (GUILayout.Button("Hide Normal", GUILayout.Width (120))) 

@@ -20,7 +20,9 @@ namespace UnityEngine
             Host.Drawn.Add(("Window " + id + " " + text).TrimEnd());
             Vector2 outer = origin;
             origin = outer + new Vector2(clientRect.x, clientRect.y);
+            GUILayout.BeginArea(new Rect(0, 0, clientRect.width, clientRect.height));
             func(id);
+            GUILayout.EndArea();
             origin = outer;
             return clientRect;
         }
@@ -143,6 +145,8 @@ namespace UnityEngine
         public int fontSize { get; set; }
         public TextAlignment alignment { get; set; }
         public Vector2 pixelOffset { get; set; }
+        public Font font { get; set; }
+        public TextAnchor anchor { get; set; }
     }
 
     public static partial class Host

@@ -17,7 +17,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            Task.Run(() => Fetch(url));
+            _ = Fetch(url);
         }
 
         public string url { get; }
@@ -26,16 +26,16 @@ namespace UnityEngine
         public string text { get { return body == null ? "" : System.Text.Encoding.UTF8.GetString(body); } }
         public string error { get { return failure; } }
 
-        void Fetch(string address)
+        async Task Fetch(string address)
         {
             try
             {
                 var uri = new Uri(address);
                 if (Host.HostMap.TryGetValue(uri.Host, out string mapped)) uri = new Uri("http://" + mapped + uri.PathAndQuery);
                 else if (!uri.IsLoopback) throw new HttpRequestException("Couldn't resolve host '" + uri.Host + "' (not in Host.HostMap)");
-                using (var response = client.GetAsync(uri).Result)
+                using (var response = await client.GetAsync(uri))
                 {
-                    body = response.Content.ReadAsByteArrayAsync().Result;
+                    body = await response.Content.ReadAsByteArrayAsync();
                     if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace Dalvevan
+{
+    /// <summary>
+    /// The icon ad (80x80), in a corner of the screen.
+    /// </summary>
+    class IconAd : Ad<IconAd>
+    {
+        const float size = 80;
+
+        public IconAd()
+        {
+            adType = Constants.AD_TYPE.ICON;
+        }
+
+        internal void Show()
+        {
+            Show(IconPosition.TopLeft, 0, 0);
+        }
+
+        // The offsets move the icon in from the corner.
+        internal void Show(IconPosition position, float xOffset, float yOffset)
+        {
+            bool left = position == IconPosition.TopLeft || position == IconPosition.BottomLeft;
+            bool top = position == IconPosition.TopLeft || position == IconPosition.TopRight;
+            adRect = new Rect(left ? xOffset : standardResX - size - xOffset, top ? yOffset : standardResY - size - yOffset, size, size);
+            base.Show(null);
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using Dalvevan;
+using UnityEngine;
+using Xunit;
+
+public class DalvevanRulesTests : DalvevanTest
+{
+    [Fact]
+    public void EmptySignatureFailsWithoutRequest()
+    {
+        Assert.Equal(SessionStartResult.FAILED, Start(""));
+        Pass(1);
+        Assert.Empty(StandInServers.Requests);
+    }
+
+    [Fact]
+    public void SecondStartSucceedsAtOnce()
+    {
+        Start("sig-first");
+        SessionStartResult? second = null;
+        manager.StartSession("", "sig-second", value => (second = value).Value);
+        Assert.Equal(SessionStartResult.SUCCESS, second);
+        Pass(1);
+        Assert.Single(Sent("/v1/sessions?"));
+    }
+
+    [Fact]
+    public void StagingAndJapanChooseTheirUrl()
+    {
+        manager.SetLoggerLevel(LOGGER_LEVEL.DEBUG);
+        Assert.Equal(SessionStartResult.SUCCESS, Start("sig-staging", staging: true));
+        Assert.True(Logged("REQUEST: https://api.staging-adnetwork.example/v1/sessions?"));
+
+        NextRun();
+        manager.SetLoggerLevel(LOGGER_LEVEL.DEBUG);
+        manager.SetCountry("JP");
+        Assert.Equal(SessionStartResult.SUCCESS, Start("sig-jp"));
+        Assert.True(Logged("REQUEST: https://api.adnetwork-jp.example/v1/sessions?"));
+    }
+
+    [Fact]
+    public void AdNotCachedIsNotShown()
+    {
+        Start("sig-uncached");
+        manager.ShowFullpage(null);
+        manager.ShowMedium(null);
+        manager.ShowNormal(null);
+        manager.ShowIcon();
+        manager.ShowRecommend(null);
+        Pass(1);
+        Assert.Empty(Host.Drawn);
+        Assert.Empty(Sent("/v1/ads/"));
+    }
+}
