@@ -1,5 +1,5 @@
 using UnityEngine;
-using Fury;
+using Fury; using Fury.Behaviors; using Ability = Fury.Database.Ability;
 
 // 가구리핀 전용 직업특성 : 함성. 
 public class ActiveGriffinShout : Ability, AISkillInterface {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Fury;
+using Fury; using Fury.Behaviors; using Ability = Fury.Database.Ability;
 
 // 하이프리 전용 치료. 치료량 = (10 * agent level) * 0.2.
 public class ActiveHeal : Ability, AISkillInterface {

@@ -2,7 +2,7 @@ using UnityEngine;
 using JetFighter;
 using Fury.Database;
 using Fury;
-using Fury.Behaviors;
+using Fury.Behaviors; using Unit = Fury.Behaviors.Unit;
 
 /// <summary>
 /// Weapon with projectile and blast settings whose attack completion does nothing yet.

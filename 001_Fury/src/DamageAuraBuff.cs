@@ -4,7 +4,7 @@ using Fury;
 using Fury.Behaviors;
 using Fury.Controller;
 using Fury.Database;
-using Fury.Database.Entities;
+using Fury.Database.Entities; using Unit = Fury.Behaviors.Unit;
 
 public class DamageAuraBuff : Status, Status.IHealthChangeCaused {
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Fury.Behaviors;
-using Fury.Database;
+using Fury.Database; using Unit = Fury.Behaviors.Unit;
 
 class EnergyPot : Consumable
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Fury.Manager;
+// using Fury.Manager;
 using Fury.Database;
 
 public class GameController : MonoBehaviour{
@@ -92,7 +92,7 @@ public class GameController : MonoBehaviour{
 
         // The start event is sent before any stage data is loaded, and it uses the static star
         // value, which still holds whatever an earlier stage left in it.
-        GAHelper.send(GAHelper.GA_Type.Design, "Stage:Start:"+LevelManager.instance.level, (long)star, string.Empty, 0.0f, 0.0f, 0.0f);
+        GAHelper.send(GAHelper.GA_Type.Design, "Stage:Start:"+LevelManager.instance.level, (int)star, string.Empty, 0.0f, 0.0f, 0.0f);
         levelBuff = Resources.Load("LevelBuff") as Fury.Database.Status;
         resourceBuff = Resources.Load("ResourceBuff") as Fury.Database.Status;
         towerLevelBuff = Resources.Load("TowerLevelBuff") as Fury.Database.Status;
@@ -557,7 +557,7 @@ public class GameController : MonoBehaviour{
             po.x = -5;
             Camera.main.transform.position = po;
             GameObject.Find("but_pause(Clone)").SetActive(false);
-            LKYHUD.instance.spelll.SetActive(false);
+            KYHUD.Instance.spelll.SetActive(false);
             waitAndExecute(2, () =>
             {
                 sfx.getInstance().play("victory");
@@ -607,7 +607,7 @@ public class GameController : MonoBehaviour{
                     star = star2;
                 }
                 
-                if (TitleController.useGold > 0 && LKYHUD.instance.useGold <= TitleController.useGold) {
+                if (TitleController.useGold > 0 && KYHUD.Instance.useGold <= TitleController.useGold) {
                     star = star2;
                 }
                 // A deadHarvester limit of zero still counts, so zero allows no dead harvesters; a
@@ -641,11 +641,11 @@ public class GameController : MonoBehaviour{
                 WinPanel.transform.Find("but").transform.position += new Vector3(0, -40, 0);
                 
 
-                KYAAgent kyaa =null;
+                QUAVONOAgent kyaa =null;
                 // Stars 1 to star play their animation one after another, 0.8 seconds apart. The
                 // rest, up to 3, are hidden.
                 for (int i = 1; i <= star; i++) {
-                    kyaa = WinPanel.transform.Find("starcollector").Find("star" + i).gameObject.GetComponent<KYAAgent>();
+                    kyaa = WinPanel.transform.Find("starcollector").Find("star" + i).gameObject.GetComponent<QUAVONOAgent>();
                     kyaa.aname = "smallbig";
                     kyaa.transform.localScale = Vector3.zero;
                     kyaa.Animate((i - 1) * 0.8f, false);
@@ -657,7 +657,7 @@ public class GameController : MonoBehaviour{
                 // gives less; for example 200 becomes 190.
                 exp = (int)(exp * 0.95f);
                 KYDataManager.getInstance().levelNumForWrapper(LevelManager.instance.level).count = exp;
-                GAHelper.send(GAHelper.GA_Type.Design, "Stage:Complete:" + LevelManager.instance.level, (long)star, string.Empty, 0.0f, 0.0f, 0.0f);
+                GAHelper.send(GAHelper.GA_Type.Design, "Stage:Complete:" + LevelManager.instance.level, (int)star, string.Empty, 0.0f, 0.0f, 0.0f);
             });
             
         }
@@ -669,7 +669,7 @@ public class GameController : MonoBehaviour{
             po.x = -5;
             Camera.main.transform.position = po;
             GameObject.Find("but_pause(Clone)").SetActive(false);
-            LKYHUD.instance.spelll.SetActive(false);
+            KYHUD.Instance.spelll.SetActive(false);
             
             fakedata.instance.showAds();
             
@@ -694,7 +694,7 @@ public class GameController : MonoBehaviour{
                 WinPanel.transform.Find("but").Find("but_center").gameObject.GetComponent<UIBtnChangePanel>().methodToInvoke = "Restart";
                 WinPanel.transform.Find("but").Find("but_left").gameObject.GetComponent<UIBtnChangePanel>().methodToInvoke = "Summon";
 
-                KYAAgent kya = badge.GetComponent<KYAAgent>();
+                QUAVONOAgent kya = badge.GetComponent<QUAVONOAgent>();
                 kya.aname = "bigsmall";
                 kya.isLoop = true;
                 kya.Animate(1f, true);
@@ -711,7 +711,7 @@ public class GameController : MonoBehaviour{
             });
             // The fail event is sent right away, not after the 5-second delay in which the panel
             // appears.
-            GAHelper.send(GAHelper.GA_Type.Design, "Stage:Fail:" + LevelManager.instance.level, (long)GameController.star, string.Empty, 0.0f, 0.0f, 0.0f);
+            GAHelper.send(GAHelper.GA_Type.Design, "Stage:Fail:" + LevelManager.instance.level, (int)GameController.star, string.Empty, 0.0f, 0.0f, 0.0f);
         }
         else if (isEnd == 3 && Time.timeScale != 0f) {
             WinPanel.transform.Find("but").Find("but_center").Find("ok").gameObject.GetComponent<SpriteText>().Text = "RESTART";
@@ -729,7 +729,7 @@ public class GameController : MonoBehaviour{
             po.x = -5;
             Camera.main.transform.position = po;
             GameObject.Find("but_pause(Clone)").SetActive(false);
-            LKYHUD.instance.spelll.SetActive(false);
+            KYHUD.Instance.spelll.SetActive(false);
             
             fakedata.instance.showAds();
             
@@ -746,7 +746,7 @@ public class GameController : MonoBehaviour{
             {
                 GameObject badge = WinPanel.transform.Find("but").Find("but_left").Find("dialog").gameObject;
 
-                KYAAgent kya = badge.GetComponent<KYAAgent>();
+                QUAVONOAgent kya = badge.GetComponent<QUAVONOAgent>();
                 kya.aname = "bigsmall";
                 kya.isLoop = true;
                 kya.Animate(1f, true);
@@ -761,7 +761,7 @@ public class GameController : MonoBehaviour{
                 WinPanel.transform.Find("star5").gameObject.SetActive(false);
                 WinPanel.transform.Find("star6").gameObject.SetActive(false);
             });
-            GAHelper.send(GAHelper.GA_Type.Design, "Stage:Quit:" + LevelManager.instance.level, (long)GameController.star, string.Empty, 0.0f, 0.0f, 0.0f);
+            GAHelper.send(GAHelper.GA_Type.Design, "Stage:Quit:" + LevelManager.instance.level, (int)GameController.star, string.Empty, 0.0f, 0.0f, 0.0f);
         
         }
 	}
@@ -827,7 +827,7 @@ public class GameController : MonoBehaviour{
         }
         Fury.Hud.ConsumeLMB();
         if(Time.timeScale == 0) {
-            if (LKYHUD.instance.break1) {
+            if (KYHUD.Instance.break1) {
                 GameObject.Find("overlayscreen2(Clone)").renderer.enabled = false;
             }
             LosePanel.StartTransition("Dismiss Forward");

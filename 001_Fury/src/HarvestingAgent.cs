@@ -1,6 +1,6 @@
 using UnityEngine;
 using Fury;
-using SpriteRoot = KYAgent.SpriteRoot;
+// using SpriteRoot = KYAgent.SpriteRoot;
 using BehaviorManager = Fury.Behaviors.Manager;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using Fury.Database;
 using UnityEngine;
 using Fury;
-using Fury.Behaviors;
+using Fury.Behaviors; using Unit = Fury.Behaviors.Unit;
 
 public class InstantHitWeapon : Weapon
 {

@@ -6,7 +6,7 @@ using Fury.Database;
 using Fury.Controllers;
 using Fury.Upgrades;
 using Fury.Properties;
-using Fury;
+using Fury; using Unit = Fury.Behaviors.Unit;
 
 /// <summary>
 /// Screen-space HUD for the local player: selects a tower, draws its abilities from a pool of
@@ -21,6 +21,12 @@ public class KYHUD : MonoBehaviour{
     //--------------------------------
 
     public static KYHUD Instance;
+    // The spell panel that GameController hides when the stage ends; set in the scene.
+    public GameObject spelll;
+    // Whether resuming from the pause panel hides the dark overlay again.
+    public bool break1 = true;
+    // Gold the player has spent on summons this stage; the "use more than" star mission reads it.
+    public int useGold;
 
     public Unit CrystalTower;
     public Unit Hero;
@@ -434,6 +440,7 @@ public class KYHUD : MonoBehaviour{
                         if(spawnSelection.unit.Prefab.tag != "harvester" || (Selection1 as TowerAgent2).minionController.listHarvesterIdentifier.Count + spawnSelection.count < 3) {
                             spawnSelection.incrementCount();
                             GameController.instance.arrayPlayer[0].amountGold -= abilityWrapper.cost;
+                            useGold += (int)abilityWrapper.cost;
                         }
                         controlState = ControlState.Summon;
 

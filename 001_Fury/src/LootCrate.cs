@@ -1,7 +1,7 @@
 using System.Linq;
 using Fury;
 using Fury.Behaviors;
-using UnityEngine;
+using UnityEngine; using Ability = Fury.Database.Ability;
 
 /// <summary>
 /// Empties a Deposit into the caster's stacks, then kills it.

@@ -4,7 +4,7 @@ using Fury.Behaviors;
 using Fury.Controllers;
 using Fury.Database;
 using Fury.Utility;
-using Fury.StateParameters;
+using Fury.StateParameters; using Unit = Fury.Behaviors.Unit;
 
 /// <summary>
 /// minion logic.

@@ -1,6 +1,6 @@
 using Fury.Behaviors;
 using Fury.Database;
-using UnityEngine;
+using UnityEngine; using Unit = Fury.Behaviors.Unit;
 
 public class PassiveLightOfHeaven : Ability {
 

@@ -1,5 +1,5 @@
 using Fury.Behaviors;
-using Fury.Database;
+using Fury.Database; using Unit = Fury.Behaviors.Unit;
 
 public class ResourceBuff : Status, Status.IHealthChange {
 	

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Fury.Behaviors;
-using KYAgent;
+using static KYAgent;
 
 class RifleWeapon : Fury.Database.Weapon
 {

@@ -132,7 +132,7 @@ public class TitleController : MonoBehaviour
 			textDialog.Text = "Start here.";
 			dialog.transform.parent = child;
 			dialog.transform.localPosition = new Vector3(0.5f,1.5f,0f);
-			KYAAgent animAgentDialog = dialog.GetComponent<KYAAgent>();
+			QUAVONOAgent animAgentDialog = dialog.GetComponent<QUAVONOAgent>();
 			animAgentDialog.aname = "bigsmall";
 			animAgentDialog.isLoop = true;
 			animAgentDialog.Animate();
@@ -156,7 +156,7 @@ public class TitleController : MonoBehaviour
 			Vector3 ppp = dialog.transform.position;
 			ppp.z = -1;
 			dialog.transform.position = ppp;
-			KYAAgent animAgentDialog = dialog.GetComponent<KYAAgent>();
+			QUAVONOAgent animAgentDialog = dialog.GetComponent<QUAVONOAgent>();
 			animAgentDialog.aname = "bigsmall";
 			animAgentDialog.isLoop = true;
 			animAgentDialog.Animate();

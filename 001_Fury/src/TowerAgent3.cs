@@ -1,6 +1,6 @@
 using UnityEngine;
 using Fury;
-using Fury.Controllers;
+using Fury.Controllers; using Fury.Behaviors;
 using System.Collections.Generic;
 
 /// <summary>

@@ -106,7 +106,7 @@ public class WWaveManager : WaveManager {
 			
 			for (int i=0; i < tower2.listAbilityWrapper.Count; ++i) {
 				KYAgent.AbilityWrapper wrapper = tower2.listAbilityWrapper[i];
-				if (wrapper.abilityType == KYAgent.AbilityType.Summon) {
+				if (wrapper.abilityType == AbilityType.Summon) {
 					KYAgent.SpawnAbilityWrapper _wrapper = wrapper as KYAgent.SpawnAbilityWrapper;
 					KYAgent.SpawnWrapper spawnWrapper = _wrapper.spawnWrapper;
 					if (spawnWrapper.count > 0) { 

@@ -2,7 +2,7 @@ using UnityEngine;
 using Fury;
 using Fury.Controllers;
 using Fury.Behaviors;
-using Fury.Database;
+using Fury.Database; using Unit = Fury.Behaviors.Unit;
 using Fury.Modifiers;
 using Fury.Triggers;
 using System.Collections.Generic;
@@ -361,7 +361,7 @@ public class WalkableAgent : KYAgent {
 				targetAgent = unit.Controllers.WeaponController.Target.gameObject.GetComponent<KYAgent>();
 			}
 			foreach (KYAgent.AbilityWrapper aWrapper in listAbilityWrapper) {
-				if (aWrapper.cooldownLeft <= 0 && aWrapper.abilityType == KYAgent.AbilityType.Active) {
+				if (aWrapper.cooldownLeft <= 0 && aWrapper.abilityType == AbilityType.Active) {
 					// One in three tries fires the skill; a miss puts that skill on a 1 second
 					// wait, and only the first ready skill is tried.
 					int id = Random.Range(0, 3);

@@ -517,7 +517,7 @@ public class WaveManager : UnityEngine.MonoBehaviour
                 foreach (KYAgent.AbilityWrapper abilityWrapper in towerAgent2.listAbilityWrapper)
                 {
 
-                    if (abilityWrapper.abilityType == KYAgent.AbilityType.SPAWN)
+                    if (abilityWrapper.abilityType == AbilityType.SPAWN)
                     {
 
                         KYAgent.SpawnWrapper sw = (abilityWrapper as KYAgent.SpawnAbilityWrapper).spawnWrapper;

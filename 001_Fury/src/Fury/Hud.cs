@@ -5,7 +5,7 @@ using Fury.General;
 using UnityEngine;
 using Fury.Behaviors;
 using Fury.Controllers;
-using Fury.Database;
+using Fury.Database; using Unit = Fury.Behaviors.Unit;
 
 namespace Fury
 {

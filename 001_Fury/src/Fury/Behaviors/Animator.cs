@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DalveVan;
+using Dalvevan;
 using UnityEngine;
 namespace Fury.Behaviors
 {

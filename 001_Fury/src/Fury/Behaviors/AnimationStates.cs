@@ -1,0 +1,10 @@
+namespace Fury.Behaviors
+{
+    public enum AnimationStates
+    {
+        Move,
+        Attack,
+        Death,
+        Custom
+    }
+}

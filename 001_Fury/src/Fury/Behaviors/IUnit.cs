@@ -1,0 +1,7 @@
+namespace Fury.Behaviors
+{
+    public interface IUnit
+    {
+        int Identifier { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Fury.Database
+{
+    public enum CommanderTypes
+    {
+        Player,
+        Event
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Fury.Database
+{
+    /// <summary>
+    /// A kind of energy a unit holds an amount of.
+    /// </summary>
+    public class Energy : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Fury.General
+{
+    public delegate void Action<T>(T arg);
+}
