@@ -76,6 +76,22 @@ namespace UnityEngine
 
         internal static void LoadLevel(string name) { pendingLevel = name; }
 
+        // Every object of the scene, active or not.
+        public static IEnumerable<GameObject> Objects { get { return GameObject.All; } }
+
+        // The object at a path of names from a root ("a/b"), active or not.
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Split(new[] { '/' }, 2);
+            foreach (var go in GameObject.All.ToArray())
+            {
+                if (go.name != parts[0] || go.transform.parent != null) continue;
+                Transform found = parts.Length == 1 ? go.transform : go.transform.Find(parts[1]);
+                if (found) return found.gameObject;
+            }
+            return null;
+        }
+
         // Sends OnApplicationQuit to every script, as the engine does when the program ends.
         public static void Quit()
         {

@@ -1,0 +1,159 @@
+// The host's part (the engine's side, which no registry serves): sets the engine stand-in's
+// settings, starts the server stand-ins, registers the scene builders, loads the scene named on the
+// command line, runs its frames with the scripted input and prints what the game logs and shows.
+//
+//   dotnet run --project example -- <scene> [--seconds N] [--save DIR] [--seed N] [action@time ...]
+//
+// Actions, each at a time in seconds from the start:
+//   click:<path>          presses the UI control at that object path (e.g. click:but_pause)
+//   tap:<x>,<y>           presses and releases the pointer at a screen point (origin bottom left)
+//   drag:<x>,<y>:<x>,<y>  presses at the first point, moves to the second over half a second, releases
+//   key:<KeyCode>         holds a key for one frame
+//   show                  prints the texts on screen
+//   quit                  ends the program as a user closing it (OnApplicationQuit)
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Example
+{
+    public const float FrameTime = 1f / 30;
+    static readonly string[] namedHosts =
+    {
+        "api.adnetwork.example", "api.staging-adnetwork.example", "api.adnetwork-jp.example",
+        "cdn.adnetwork.example", "game-server.example"
+    };
+
+    public static int Main(string[] args)
+    {
+        if (args.Length == 0)
+        {
+            Console.WriteLine("usage: dotnet run --project example -- <scene> [--seconds N] [--save DIR] [--seed N] [action@time ...]");
+            return 2;
+        }
+        float seconds = 10;
+        string save = Path.Combine(Path.GetTempPath(), "game-save");
+        int seed = 1;
+        var script = new List<KeyValuePair<float, string>>();
+        for (int i = 1; i < args.Length; i++)
+        {
+            if (args[i] == "--seconds") seconds = float.Parse(args[++i], CultureInfo.InvariantCulture);
+            else if (args[i] == "--save") save = args[++i];
+            else if (args[i] == "--seed") seed = int.Parse(args[++i]);
+            else
+            {
+                int at = args[i].LastIndexOf('@');
+                script.Add(new KeyValuePair<float, string>(float.Parse(args[i].Substring(at + 1), CultureInfo.InvariantCulture), args[i].Substring(0, at)));
+            }
+        }
+        Setup(save, seed);
+        Load(args[0]);
+        var timeline = new List<KeyValuePair<float, Action>>();
+        foreach (var step in script) Plan(step.Key, step.Value, timeline);
+        for (float time = 0; time < seconds && !quit; time += FrameTime)
+        {
+            foreach (var due in timeline.Where(a => a.Key >= time && a.Key < time + FrameTime).ToList()) due.Value();
+            Host.Step(FrameTime);
+        }
+        if (!quit) Host.Quit();
+        Console.WriteLine(Shown());
+        return 0;
+    }
+
+    static bool quit;
+
+    // Sets the engine's settings and starts the server stand-ins; scenes register themselves
+    // (each builder class has a static RegisterScenes method).
+    public static void Setup(string saveFolder, int seed)
+    {
+        Host.Reset();
+        Host.DataFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
+        Host.PersistentDataPath = saveFolder;
+        Host.Seed(seed);
+        int port = StandInServers.Start();
+        foreach (string name in namedHosts) Host.HostMap[name] = "127.0.0.1:" + port;
+        foreach (var type in typeof(Example).Assembly.GetTypes())
+            type.GetMethod("RegisterScenes", BindingFlags.Public | BindingFlags.Static)?.Invoke(null, null);
+    }
+
+    // Loads a scene and runs the frame that builds it.
+    public static void Load(string scene)
+    {
+        Application.LoadLevel(scene);
+        Host.Step(0);
+    }
+
+    public static void Run(float seconds)
+    {
+        for (float time = 0; time < seconds; time += FrameTime) Host.Step(FrameTime);
+    }
+
+    // Presses the UI control at that object path.
+    public static void Click(string path)
+    {
+        GameObject go = Host.Find(path);
+        if (go == null) Debug.LogError("No object " + path);
+        else go.GetComponent<AutoSpriteControlBase>().Click();
+    }
+
+    // Puts one scripted action on the timeline, as what happens frame by frame.
+    static void Plan(float at, string action, List<KeyValuePair<float, Action>> timeline)
+    {
+        void At(float time, Action act) { timeline.Add(new KeyValuePair<float, Action>(time, act)); }
+        string[] parts = action.Split(new[] { ':' }, 2);
+        string argument = parts.Length > 1 ? parts[1] : "";
+        At(at, () => Console.WriteLine("> " + action + " @" + at.ToString(CultureInfo.InvariantCulture)));
+        switch (parts[0])
+        {
+            case "click": At(at, () => Click(argument)); break;
+            case "tap":
+                At(at, () => { Host.SetPointer(Point(argument)); Host.PointerDown(); });
+                At(at + FrameTime, () => Host.PointerUp());
+                break;
+            case "drag":
+                string[] ends = argument.Split(':');
+                Vector2 from = Point(ends[0]), to = Point(ends[1]);
+                At(at, () => { Host.SetPointer(from); Host.PointerDown(); });
+                for (int i = 1; i <= 15; i++)
+                {
+                    Vector2 point = from + (to - from) * (i / 15f);
+                    At(at + i * FrameTime, () => Host.SetPointer(point));
+                }
+                At(at + 16 * FrameTime, () => Host.PointerUp());
+                break;
+            case "key":
+                var key = (KeyCode)Enum.Parse(typeof(KeyCode), argument);
+                At(at, () => Host.SetKey(key, true));
+                At(at + FrameTime, () => Host.SetKey(key, false));
+                break;
+            case "show": At(at, () => Console.WriteLine(Shown())); break;
+            case "quit": At(at, () => { Host.Quit(); quit = true; }); break;
+            default: Console.WriteLine("unknown action " + action); break;
+        }
+    }
+
+    static Vector2 Point(string text)
+    {
+        string[] xy = text.Split(',');
+        return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+    }
+
+    // The texts on screen: every active SpriteText with its object path, then what GUI drew.
+    public static string Shown()
+    {
+        var lines = new List<string> { "--- on screen in " + Application.loadedLevelName };
+        foreach (var go in Host.Objects.Where(o => o.activeInHierarchy))
+        {
+            var text = go.GetComponent<SpriteText>();
+            if (text && !string.IsNullOrEmpty(text.Text)) lines.Add(PathOf(go.transform) + ": " + text.Text);
+        }
+        lines.AddRange(Host.Drawn.Select(d => "gui: " + d));
+        return string.Join(Environment.NewLine, lines);
+    }
+
+    static string PathOf(Transform t) { return t.parent ? PathOf(t.parent) + "/" + t.gameObject.name : t.gameObject.name; }
+}
