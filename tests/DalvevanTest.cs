@@ -51,7 +51,20 @@ public abstract class DalvevanTest
         Host.PersistentDataPath = folder;
         Host.Reset();
         Host.SetScreen(960, 640);
-        SetStatic("Utility", "storagePath", StorageFile);
+        ResetSdk(StorageFile);
+        // Requests still on their way from the run before are let in first (50 ms of quiet).
+        for (int count = -1; count != StandInServers.Requests.Count; Thread.Sleep(50))
+        {
+            count = StandInServers.Requests.Count;
+        }
+        StandInServers.Requests.Clear();
+        manager = new GameObject("Dalvevan").AddComponent<DalvevanManager>();
+    }
+
+    // The SDK's static state as a new run of the program has it, with its storage in that file.
+    public static void ResetSdk(string storageFile)
+    {
+        SetStatic("Utility", "storagePath", storageFile);
         SetStatic("Constants", "apiUrl", "https://api.adnetwork.example");
         SetStatic("Constants", "countryCode", "XX");
         SetStatic("Constants", "CACHE_TIMEOUT", 5f);
@@ -62,13 +75,6 @@ public abstract class DalvevanTest
         SetStatic("Session", "testingMode", false);
         SetStatic("Session", "storageSuccess", false);
         SetStatic("Session", "storage", Sdk("Utility").GetMethod("LoadStorage", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null));
-        // Requests still on their way from the run before are let in first (50 ms of quiet).
-        for (int count = -1; count != StandInServers.Requests.Count; Thread.Sleep(50))
-        {
-            count = StandInServers.Requests.Count;
-        }
-        StandInServers.Requests.Clear();
-        manager = new GameObject("Dalvevan").AddComponent<DalvevanManager>();
     }
 
     static Type Sdk(string type) { return typeof(DalvevanManager).Assembly.GetType("Dalvevan." + type); }

@@ -42,6 +42,14 @@ namespace UnityEngine
             Vector2 point = matrix.InversePoint2D(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
             return rect.Contains(point - origin);
         }
+
+        // Records where the button is for the host: its centre as a pointer position (screen pixels,
+        // origin bottom left); the first button of a caption counts.
+        internal static void Record(string caption, Rect rect)
+        {
+            float x = origin.x + rect.x + rect.width / 2, y = origin.y + rect.y + rect.height / 2;
+            Host.Buttons.TryAdd(caption, new Vector2(matrix.m00 * x + matrix.m01 * y + matrix.m03, Screen.height - (matrix.m10 * x + matrix.m11 * y + matrix.m13)));
+        }
     }
 
     // Controls one line (30 px) high, as wide as their Width option or their group; groups stack
@@ -98,6 +106,7 @@ namespace UnityEngine
         {
             Rect rect = Place(WidthOf(options), LineHeight);
             Host.Drawn.Add("[" + text + "]");
+            GUI.Record(text, rect);
             return GUI.Clicked(rect);
         }
 
@@ -154,5 +163,7 @@ namespace UnityEngine
         // What OnGUI drew this frame, in order: labels as their text, buttons as "[caption]",
         // windows as "Window <id>".
         public static readonly List<string> Drawn = new List<string>();
+        // Where each button drawn this frame is, by caption (see GUI.Record).
+        public static readonly Dictionary<string, Vector2> Buttons = new Dictionary<string, Vector2>();
     }
 }

@@ -32,6 +32,7 @@ namespace UnityEngine
             touches = touchesNext.ToArray();
             touchesNext.Clear();
             Host.Drawn.Clear();
+            Host.Buttons.Clear();
         }
     }
 

@@ -3,6 +3,7 @@
 // so no run reaches an outside server.
 using System;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -14,9 +15,13 @@ namespace UnityEngine
         byte[] body;
         string failure;
 
+        // Requests not done yet (Host.RequestsPending).
+        internal static int pending;
+
         public WWW(string url)
         {
             this.url = url;
+            Interlocked.Increment(ref pending);
             _ = Fetch(url);
         }
 
@@ -41,6 +46,13 @@ namespace UnityEngine
             }
             catch (Exception e) { failure = (e.InnerException ?? e).Message; }
             done = true;
+            Interlocked.Decrement(ref pending);
         }
+    }
+
+    public static partial class Host
+    {
+        // How many WWW requests are still on their way.
+        public static int RequestsPending { get { return WWW.pending; } }
     }
 }
