@@ -15,7 +15,7 @@ public sealed record Reply(int Status, string ContentType, byte[] Body);
 public static class StandInServers
 {
     // Each service answers the paths it owns and returns null for the others.
-    static readonly Func<string, NameValueCollection, Reply>[] services = { AdNetwork.Answer };
+    static readonly Func<string, NameValueCollection, Reply>[] services = { AdNetwork.Answer, TuningServer.Answer };
 
     // "METHOD /path?query" of every request served, in order, for the host to read.
     public static readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
