@@ -523,6 +523,7 @@ public class CollectionManager : MonoBehaviour {
 								
 								panelDone.StartTransition("Bring in Forward");
 							}
+							slotted[po] = null;
 							Destroy(zombie.transform.parent.gameObject);
 						}
 					}
@@ -911,8 +912,8 @@ public class CollectionManager : MonoBehaviour {
 	public ParticleSystem ps;
 	
 	/// <summary>
-	/// Called by the bar for each level crossed. l is the level being shown, so the list label uses
-	/// level-1.
+	/// Called by the bar for each level crossed. l is the level being shown; the target's label
+	/// shows the level reached.
 	/// </summary>
 	public void onLevelup(int l) {
 		TrooperWrapper trooperWrapper = arrayTrooperWrapper[(int)slotted[5].delay-1];
@@ -920,7 +921,7 @@ public class CollectionManager : MonoBehaviour {
 		five.transform.Find("Level").gameObject.GetComponent<SpriteText>().Text = "Level" + hulala(l);
 		five.transform.Find ("exp_text").gameObject.GetComponent<SpriteText>().Text = 0 +"/" + KYDataManager.getInstance().xpForTrooper(trooperWrapper,l);
 		
-		slotted[5].transform.parent.Find ("cost").gameObject.GetComponent<SpriteText>().Text = "LV " + (trooperWrapper.level-1)%10;
+		slotted[5].transform.parent.Find ("cost").gameObject.GetComponent<SpriteText>().Text = "LV " + trooperWrapper.level%10;
 		if (trooperWrapper.level % 10 == 0) {
 			slotted[5].transform.parent.Find ("cost").gameObject.GetComponent<SpriteText>().Text = "LV 10";
 		}

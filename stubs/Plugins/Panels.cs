@@ -50,8 +50,8 @@ public class UIScrollList : MonoBehaviour
     public delegate UIButton ButtonGetter();
     public delegate void Hook();
 
-    // The game's drag hooks: ss gives the button the game is dragging, dd takes it out of the list
-    // to drag it freely, ee drops it (the game calls ee itself).
+    // The game's drag hooks: ss gives the list's button of the unit the game is dragging, dd takes
+    // the unit out of the list to drag it freely, ee drops it (the game calls ee itself).
     public ButtonGetter ss;
     public Hook dd;
     public Hook ee;
@@ -71,12 +71,13 @@ public class UIScrollList : MonoBehaviour
         items.Clear();
     }
 
-    // Once the held pointer has moved past the drag threshold from where a press on a button of
-    // this list began, the list hands that button to the game (dd) and lets it go (Container null).
+    // Once the held pointer has moved past the drag threshold while the game holds a button of this
+    // list (ss: the list's entry of the unit the press took up), the list hands the drag to the
+    // game (dd) and lets that entry go (Container null).
     void Update()
     {
         UIButton button = ss == null ? null : ss();
-        if (!button || button.m_ctrlState != UIButton.CONTROL_STATE.ACTIVE
+        if (!button || !Input.GetMouseButton(0)
             || !(button.Container is UIListItemContainer item && items.Contains(item)))
         {
             pressPoint = null;

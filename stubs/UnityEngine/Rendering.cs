@@ -6,14 +6,21 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material materialValue;
+        // Whether materialValue is this renderer's own; a copy of the object shares the original's.
+        [System.NonSerialized] bool ownMaterial;
 
         public bool enabled { get; set; } = true;
 
-        // A renderer always has a material; a blank one until set.
+        // The renderer's own material, as in Unity: first use copies the shared one (blank if none).
         public Material material
         {
-            get { return materialValue ?? (materialValue = new Material()); }
-            set { materialValue = value; }
+            get
+            {
+                if (!ownMaterial) materialValue = materialValue == null ? new Material() : (Material)Instantiate(materialValue);
+                ownMaterial = true;
+                return materialValue;
+            }
+            set { materialValue = value; ownMaterial = true; }
         }
     }
 
