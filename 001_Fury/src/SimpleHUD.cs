@@ -5,9 +5,9 @@ using Fury.Behaviors;
 using Fury.Controllers;
 
 /// <summary>
-/// The Fury sample's HUD: a click on a unit selects it, and what is drawn during a frame is shown
-/// through pooled GUITexture/GUIText children (in top-left screen coordinates); those not drawn
-/// again are hidden at the end of the frame.
+/// The Fury sample's HUD: a click on a unit (the focus under the pointer) selects it, and what is
+/// drawn during a frame is shown through pooled GUITexture/GUIText children (in top-left screen
+/// coordinates); those not drawn again are hidden at the end of the frame.
 /// </summary>
 public class SimpleHUD : MonoBehaviour
 {
@@ -25,6 +25,7 @@ public class SimpleHUD : MonoBehaviour
 
     void Update()
     {
+        Hud.CalculateFocus(Camera.main.ScreenPointToRay(Hud.Position));
         if (Hud.TriggerLMB && Hud.FocusTarget is Unit) {
             Selection.Clear();
             Selection.Add(Hud.FocusTarget as Unit);

@@ -1,17 +1,25 @@
-// Stands in for Unity's networking (Network, NetworkView): a local host that is neither server nor client.
+// Stands in for Unity's networking (Network, NetworkView): a local host, the server of the match it
+// hosts once InitializeServer is called (nobody connects), never a client.
 using System.Reflection;
 
 namespace UnityEngine
 {
     public enum RPCMode { Server = 0 }
 
+    public enum NetworkConnectionError { NoError = 0 }
+
     public static class Network
     {
-        public static bool isServer { get { return false; } }
+        public static bool isServer { get; private set; }
         public static bool isClient { get { return false; } }
 
-        // Not connected: nothing to close.
-        public static void Disconnect() { }
+        public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
+        {
+            isServer = true;
+            return NetworkConnectionError.NoError;
+        }
+
+        public static void Disconnect() { isServer = false; }
     }
 
     public sealed class NetworkView : Behaviour

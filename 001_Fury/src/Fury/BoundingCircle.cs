@@ -174,7 +174,7 @@ namespace Fury
                         t2 = swapTemp;
                     }
 
-                    if (t1 < t)
+                    if (t1 >= 0f && t1 < t)
                         t = t1;
                 }
                 else
