@@ -5,9 +5,12 @@
 //   dotnet run --project example -- <scene> [--seconds N] [--save DIR] [--seed N] [action@time ...]
 //
 // Actions, each at a time in seconds from the start:
-//   click:<path>          presses the UI control at that object path (e.g. click:but_pause)
+//   click:<path>          presses the UI control at that object path (e.g. click:but_pause);
+//                         <path>#<n> is the n-th of several objects at that path
 //   tap:<x>,<y>           presses and releases the pointer at a screen point (origin bottom left)
+//   button:<caption>      presses and releases the pointer on the GUI button of that caption
 //   drag:<x>,<y>:<x>,<y>  presses at the first point, moves to the second over half a second, releases
+//   hold:<path>:<x>,<y>:<x>,<y>  drags the same way, pressing the UI control at that path at the first point
 //   key:<KeyCode>         holds a key for one frame
 //   show                  prints the texts on screen
 //   quit                  ends the program as a user closing it (OnApplicationQuit)
@@ -17,6 +20,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 
 public static class Example
@@ -57,7 +61,7 @@ public static class Example
         for (float time = 0; time < seconds && !quit; time += FrameTime)
         {
             foreach (var due in timeline.Where(a => a.Key >= time && a.Key < time + FrameTime).ToList()) due.Value();
-            Host.Step(FrameTime);
+            Frame();
         }
         if (!quit) Host.Quit();
         Console.WriteLine(Shown());
@@ -89,13 +93,21 @@ public static class Example
 
     public static void Run(float seconds)
     {
-        for (float time = 0; time < seconds; time += FrameTime) Host.Step(FrameTime);
+        for (float time = 0; time < seconds; time += FrameTime) Frame();
     }
 
-    // Presses the UI control at that object path.
+    // Runs one frame, then lets the requests sent reach their reply: loopback answers within a frame.
+    static void Frame()
+    {
+        Host.Step(FrameTime);
+        while (Host.RequestsPending > 0) Thread.Sleep(1);
+    }
+
+    // Presses the UI control at that object path ("<path>#<n>": the n-th object at that path).
     public static void Click(string path)
     {
-        GameObject go = Host.Find(path);
+        string[] at = path.Split('#');
+        GameObject go = at.Length == 1 ? Host.Find(path) : Host.Objects.Where(o => PathOf(o.transform) == at[0]).ElementAtOrDefault(int.Parse(at[1]) - 1);
         if (go == null) Debug.LogError("No object " + path);
         else go.GetComponent<AutoSpriteControlBase>().Click();
     }
@@ -114,10 +126,15 @@ public static class Example
                 At(at, () => { Host.SetPointer(Point(argument)); Host.PointerDown(); });
                 At(at + FrameTime, () => Host.PointerUp());
                 break;
+            case "button":
+                At(at, () => { if (Host.Buttons.TryGetValue(argument, out Vector2 point)) { Host.SetPointer(point); Host.PointerDown(); } else Debug.LogError("No button " + argument); });
+                At(at + FrameTime, () => Host.PointerUp());
+                break;
             case "drag":
+            case "hold":
                 string[] ends = argument.Split(':');
-                Vector2 from = Point(ends[0]), to = Point(ends[1]);
-                At(at, () => { Host.SetPointer(from); Host.PointerDown(); });
+                Vector2 from = Point(ends[ends.Length - 2]), to = Point(ends[ends.Length - 1]);
+                At(at, () => { Host.SetPointer(from); Host.PointerDown(); if (parts[0] == "hold") Click(ends[0]); });
                 for (int i = 1; i <= 15; i++)
                 {
                     Vector2 point = from + (to - from) * (i / 15f);
@@ -142,15 +159,24 @@ public static class Example
         return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
     }
 
-    // The texts on screen: every active SpriteText with its object path, then what GUI drew.
+    // The texts on screen: where the main camera looks, every active SpriteText with its object
+    // path, then what GUI drew.
     public static string Shown()
     {
         var lines = new List<string> { "--- on screen in " + Application.loadedLevelName };
+        if (Camera.main) lines.Add(string.Format(CultureInfo.InvariantCulture, "camera at {0:0.##}, {1:0.##}", Camera.main.transform.position.x, Camera.main.transform.position.y));
         foreach (var go in Host.Objects.Where(o => o.activeInHierarchy))
         {
             var text = go.GetComponent<SpriteText>();
             if (text && !string.IsNullOrEmpty(text.Text)) lines.Add(PathOf(go.transform) + ": " + text.Text);
         }
+        if (Time.timeScale != 1) lines.Add("time runs at x" + Time.timeScale.ToString(CultureInfo.InvariantCulture));
+        // A battle's units (their sprites) and the texts its HUD draws.
+        foreach (var unit in Host.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Fury.Behaviors.Unit>()).Where(u => u && u.Owner != null))
+            lines.Add(string.Format(CultureInfo.InvariantCulture, "unit {0} of side {1}: health {2}/{3} at {4:0.#}, {5:0.#}, {6}", unit.name, unit.Owner.Identifier,
+                unit.Controllers.VitalityController.Health, unit.Controllers.VitalityController.MaxHealth, unit.transform.position.x, unit.transform.position.z, unit.State));
+        foreach (var text in Host.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<GUIText>()).Where(t => t && t.enabled))
+            lines.Add("hud: " + text.text);
         lines.AddRange(Host.Drawn.Select(d => "gui: " + d));
         return string.Join(Environment.NewLine, lines);
     }

@@ -14,6 +14,13 @@ public static class GameScene
         (typeof(KYDataManager), "instance"),
         (typeof(GameController), "instance"),
         (typeof(GameController), "arrayUnit"),
+        (typeof(TitleController), "isFlag"),
+        (typeof(TitleController), "isStar"),
+        (typeof(TitleController), "loseAnyTower"),
+        (typeof(TitleController), "isDestroyTower"),
+        (typeof(TitleController), "killHarvester"),
+        (typeof(TitleController), "deadHarvester"),
+        (typeof(TitleController), "useGold"),
     };
 
     public static string NewSave()
@@ -29,6 +36,7 @@ public static class GameScene
         Example.Setup(save ?? NewSave(), 1);
         foreach (var (type, field) in statics)
             type.GetField(field, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, null);
+        DalvevanTest.ResetSdk(Path.Combine(Host.PersistentDataPath, "Dalvevan.json"));
     }
 
     public static void Start(string scene, string save = null)

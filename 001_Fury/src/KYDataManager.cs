@@ -35,12 +35,15 @@ public class KYDataManager
         return instance;
     }
 
+    /// <summary>
+    /// A new save: no stage played, nothing bought, and the units listed in trooper_json.
+    /// </summary>
     public void initialize()
     {
         dataWrapper = new DataWrapper();
         arrayLevelWrapper = new List<LevelWrapper>();
         arrayUpgradeWrapper = new List<UpgradeWrapper>();
-        arrayTrooperWrapper = new List<TrooperWrapper>();
+        arrayTrooperWrapper = JsonMapper.ToObject<List<TrooperWrapper>>((Resources.Load("trooper_json") as TextAsset).text);
         save();
     }
 

@@ -332,6 +332,10 @@ public class KYHUD : MonoBehaviour{
             if(TowerAgent2.getInstanceForIndex(0)) {
 
                 Selection1 = TowerAgent2.getInstanceForIndex(0);
+                // KYAgent leaves the player's summons out of the tower's list; the HUD lists them.
+                foreach(Ability ab in Selection1.unit.Properties.Abilities)
+                    if((AbilityType)GameController.dictionaryAbilityData[ab.name]["AbilityType"] == AbilityType.Spawn)
+                        Selection1.listAbilityWrapper.Add(new KYAgent.SpawnAbilityWrapper(ab));
             }
             else if(TowerAgent.getInstanceForIndex(0)) {
 
@@ -350,7 +354,7 @@ public class KYHUD : MonoBehaviour{
         if(Selection1 != null)
             Selection.Add(Selection1.unit);
         else
-            Selection.Remove(Selection1.unit);
+            return;
         Selection.Prune();
 
         touchIndex.Clear();
@@ -476,6 +480,7 @@ public class KYHUD : MonoBehaviour{
                         spawnSelection = (abilityWrapper as KYAgent.SpawnAbilityWrapper).spawnWrapper;
                         if(spawnSelection.count > 0) {
                             MinionController minionController = (Selection1 as TowerAgent2).minionController;
+                            minionController.CreateSpawn(spawnSelection.unit, spawnSelection.count, new Vector3(LevelManager.instance.leftX + 2, 0, Hud.FocusPoint.z), spawnSelection.level);
                             // Queued minions scale the cooldown: 3 minions with fixedCooldown 2
                             // give a 6 second cooldown.
                             abilityWrapper.cooldown = spawnSelection.count * abilityWrapper.fixedCooldown;

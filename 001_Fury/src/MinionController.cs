@@ -6,7 +6,7 @@ using Fury.Behaviors;
 /// <summary>
 /// A castle's summon zone (the "SummonZone" child of its TowerAgent2), for the side its tower
 /// sets in identifier. It spawns the side's minions at a level, keeps the living ones and their
-/// harvesters, counts the side's harvesters that die, and each frame tells the side's agents which
+/// harvesters, counts the side's harvesters that are killed, and each frame tells the side's agents which
 /// allies and enemies are within SightRange of them.
 /// </summary>
 public class MinionController : MonoBehaviour
@@ -17,7 +17,7 @@ public class MinionController : MonoBehaviour
     const float SpawnSpacing = 2f;
 
     /// <summary>
-    /// Harvesters of side 0 and of side 1 dead in this stage.
+    /// Harvesters of side 0 and of side 1 killed in this stage.
     /// </summary>
     public static int[] deadHarvester = new int[2];
 
@@ -43,6 +43,10 @@ public class MinionController : MonoBehaviour
         List<KYAgent> allies = agents(identifier);
         List<KYAgent> enemies = agents(1 - identifier);
         foreach (KYAgent agent in allies) {
+            // The dead leave the lists here, not as they die: skills go through these lists while
+            // their hits kill.
+            agent.arrayNearbyAllyAgent.RemoveAll(gone);
+            agent.arrayNearbyEnemyAgent.RemoveAll(gone);
             foreach (KYAgent ally in allies) {
                 if (ally != agent) {
                     see(agent, ally, true);
@@ -79,17 +83,9 @@ public class MinionController : MonoBehaviour
         if (corpse.Owner.Identifier != identifier) {
             return;
         }
-        KYAgent agent = corpse.agent;
-        if (agent != null) {
-            foreach (KYAgent ally in agent.arrayNearbyAllyAgent.ToArray()) {
-                agent.removeFromNearbyAllyAgent(ally);
-            }
-            foreach (KYAgent enemy in agent.arrayNearbyEnemyAgent.ToArray()) {
-                agent.removeFromNearbyEnemyAgent(enemy);
-            }
-        }
         Minions.Remove(corpse);
-        if (listHarvesterIdentifier.Remove(corpse.Identifier)) {
+        // A harvester that delivers its load ends itself (no killer); only one killed counts.
+        if (listHarvesterIdentifier.Remove(corpse.Identifier) && killer) {
             deadHarvester[identifier]++;
         }
     }
@@ -97,6 +93,11 @@ public class MinionController : MonoBehaviour
     static Commander commander(int side)
     {
         return Manager.Instance.Commanders.First(c => c.Identifier == side);
+    }
+
+    static bool gone(KYAgent agent)
+    {
+        return !agent || !agent.unit || agent.unit.IsDestroyed;
     }
 
     /// <summary>

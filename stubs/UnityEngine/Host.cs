@@ -42,6 +42,9 @@ namespace UnityEngine
             var list = behaviours.ToArray();
             foreach (var b in list)
                 if (b.live && !b.started && !b.destroyed) { b.started = true; Send(b, "Start"); }
+            // A press on a collider sends OnMouseDown to the scripts of its object.
+            if (Input.GetMouseButtonDown(0) && Camera.main && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, float.MaxValue))
+                foreach (var c in hit.collider.gameObject.components.ToArray()) if (c is MonoBehaviour mb && mb.live) Send(mb, "OnMouseDown");
             foreach (var b in list) if (b.live && b.started && !b.destroyed) Send(b, "Update");
             foreach (var c in coroutines.ToArray()) c.Step();
             foreach (var b in list) if (b.live && b.started && !b.destroyed) Send(b, "LateUpdate");
@@ -112,6 +115,7 @@ namespace UnityEngine
             Time.Reset();
             Resources.Clear();
             PlayerPrefs.Reload();
+            Network.Disconnect();
             Logged.Clear();
         }
 

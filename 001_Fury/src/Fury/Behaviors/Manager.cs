@@ -40,11 +40,12 @@ namespace Fury.Behaviors
         #region Match
 
         /// <summary>
-        /// Opens a local match on the map; the player takes its first Player seat. The network
-        /// settings are not used, as nobody else joins.
+        /// Opens a match on the map, this machine its server; the player takes its first Player
+        /// seat. The game's name, password and listing are not used, as nobody else joins.
         /// </summary>
         public void Host(int port, Map map, string gameName, string password, bool isPublic, object state)
         {
+            Network.InitializeServer(map.Commanders.Length, port, false);
             Map = map;
             GameState = GameStates.Lobby;
             foreach (var slot in map.Commanders)

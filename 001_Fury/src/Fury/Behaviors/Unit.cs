@@ -78,12 +78,13 @@ namespace Fury.Behaviors
         }
 
         /// <summary>
-        /// Chases the target and attacks it once in weapon range; a dead target is ignored.
+        /// Chases the target and attacks it once in weapon range; a dead target is ignored, and
+        /// the same order again leaves the attack under way.
         /// </summary>
         public void Order(Targetable target)
         {
             var unit = target as Unit;
-            if (IsDestroyed || !target || (unit != null && unit.IsDestroyed))
+            if (IsDestroyed || !target || (unit != null && unit.IsDestroyed) || Controllers.WeaponController.Target == target)
                 return;
             Halt();
             Controllers.WeaponController.Target = target;
