@@ -5,7 +5,8 @@ using KYData;
 
 /// <summary>
 /// The save data: counters, the stages played, the upgrades bought and the units owned. It is
-/// kept as one JSON text in PlayerPrefs and written again by save() and by each add method.
+/// kept as one JSON text in PlayerPrefs and written again by save(), by each add method and when the
+/// program ends.
 /// </summary>
 public class KYDataManager
 {
@@ -31,8 +32,28 @@ public class KYDataManager
             } else {
                 instance = JsonMapper.ToObject<KYDataManager>(json);
             }
+            new GameObject("KYDataManager").AddComponent<SaveOnQuit>();
         }
         return instance;
+    }
+
+    /// <summary>
+    /// Writes the save data when the program ends, so what callers changed after the last save()
+    /// (stars spent, units used up) is kept too.
+    /// </summary>
+    class SaveOnQuit : MonoBehaviour
+    {
+        void Awake()
+        {
+            DontDestroyOnLoad(gameObject);
+        }
+
+        void OnApplicationQuit()
+        {
+            if (instance != null) {
+                instance.save();
+            }
+        }
     }
 
     /// <summary>

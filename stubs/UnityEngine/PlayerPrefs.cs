@@ -38,7 +38,10 @@ namespace UnityEngine
 
         public static void DeleteAll() { Values.Clear(); Save(); }
 
-        public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
+        public static void Save()
+        {
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
+        }
 
         internal static void Reload() { values = null; }
     }
