@@ -11,13 +11,13 @@ public static class Title
     {
         var camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>().orthographicSize = 3.6f;
-        Camera overlay = Child(camera, "overlaycam").AddComponent<Camera>();
+        Camera overlay = Upgrade.Child(camera, "overlaycam").AddComponent<Camera>();
         overlay.enabled = false;
         camera.AddComponent<maincam>().overlaycam = overlay;
         new GameObject("levelcamera");
         new GameObject("KYAnimator").AddComponent<KYAnimator>();
         MapResource map = new GameObject("MapResource").AddComponent<MapResource>();
-        Child(new GameObject("ruby1"), "shine").SetActive(false);
+        Upgrade.Child(new GameObject("ruby1"), "shine").SetActive(false);
         Label(new GameObject("text_ruby"), "").gameObject.AddComponent<TextRuby>();
 
         TitleController title = new GameObject("title").AddComponent<TitleController>();
@@ -26,14 +26,14 @@ public static class Title
         title.transformLevelParent = levels.transform;
         for (int level = 1; level <= 21; level++)
         {
-            GameObject marker = Button(Child(levels, "level" + level), title, "onClickLevel", level);
+            GameObject marker = Button(Upgrade.Child(levels, "level" + level), title, "onClickLevel", level);
             marker.transform.position = map.vs[map.iss[level] - 1];
-            marker.AddComponent<flag>().stars = Label(Child(marker, "stars"), "");
+            marker.AddComponent<flag>().stars = Label(Upgrade.Child(marker, "stars"), "");
         }
         GameObject dialog = new GameObject("dialog");
         dialog.AddComponent<PackedSprite>().width = 3;
         dialog.AddComponent<QUAVONOAgent>();
-        Label(Child(dialog, "text"), "");
+        Label(Upgrade.Child(dialog, "text"), "");
 
         GameObject hero = new GameObject("hero");
         hero.transform.localScale = new Vector3(0.3f, 0.3f, 1);
@@ -45,19 +45,19 @@ public static class Title
         for (int star = 1; star <= 3; star++)
         {
             string stars = star == 1 ? "1 star" : star + " stars";
-            GameObject frame = Button(Child(panel, "frame" + star), title, "onClickStar", star);
+            GameObject frame = Button(Upgrade.Child(panel, "frame" + star), title, "onClickStar", star);
             Label(frame, stars);
-            Child(frame, "icon").AddComponent<PackedSprite>();
-            Label(Child(panel, "fake" + star), stars + " (locked)");
+            Upgrade.Child(frame, "icon").AddComponent<PackedSprite>();
+            Label(Upgrade.Child(panel, "fake" + star), stars + " (locked)");
         }
-        Label(Child(panel, "description"), "");
-        Label(Child(panel, "description2"), "");
-        Label(Child(panel, "star1"), "won");
-        Label(Child(panel, "star2"), "not won yet");
+        Label(Upgrade.Child(panel, "description"), "");
+        Label(Upgrade.Child(panel, "description2"), "");
+        Label(Upgrade.Child(panel, "star1"), "won");
+        Label(Upgrade.Child(panel, "star2"), "not won yet");
         foreach (string hidden in new[] { "frame1", "frame2", "frame3", "fake1", "fake2", "fake3", "star1", "star2" })
             panel.transform.Find(hidden).gameObject.SetActive(false);
-        Button(Child(panel, "but_go"), title, "onClickGo", 0);
-        Button(Child(panel, "but_cancel"), title, "onClickCancel", 0);
+        Button(Upgrade.Child(panel, "but_go"), title, "onClickGo", 0);
+        Button(Upgrade.Child(panel, "but_cancel"), title, "onClickCancel", 0);
 
         title.text = Label(new GameObject("text_facebook"), "");
         foreach (string handler in new[] { "onClickLogin", "onClickLogout", "onClickPost", "onClickCheck", "onClickSet",
@@ -65,16 +65,9 @@ public static class Title
             Button(new GameObject("but_" + handler.Replace("onClick", "").Replace("load", "").ToLowerInvariant()), title, handler, 0);
     }
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
     static SpriteText Label(GameObject go, string text)
     {
-        SpriteText label = go.AddComponent<SpriteText>();
+        SpriteText label = Upgrade.Label(go);
         label.Text = text;
         return label;
     }
@@ -82,10 +75,7 @@ public static class Title
     // A sprite-kit button that calls the controller's handler with the payload.
     static GameObject Button(GameObject go, MonoBehaviour script, string handler, int payload)
     {
-        UIButton button = go.AddComponent<UIButton>();
-        button.scriptWithMethodToInvoke = script;
-        button.methodToInvoke = handler;
-        button.delay = payload;
+        Upgrade.Button(go, script, handler).delay = payload;
         return go;
     }
 }

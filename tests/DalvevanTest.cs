@@ -52,10 +52,10 @@ public abstract class DalvevanTest
         Host.Reset();
         Host.SetScreen(960, 640);
         ResetSdk(StorageFile);
-        // Requests still on their way from the run before are let in first (50 ms of quiet).
-        for (int count = -1; count != StandInServers.Requests.Count; Thread.Sleep(50))
+        // Requests still on their way from the run before are let in first.
+        while (Host.RequestsPending > 0)
         {
-            count = StandInServers.Requests.Count;
+            Thread.Sleep(1);
         }
         StandInServers.Requests.Clear();
         manager = new GameObject("Dalvevan").AddComponent<DalvevanManager>();

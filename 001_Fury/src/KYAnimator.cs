@@ -14,7 +14,7 @@ public class KYAnimator : MonoBehaviour
     const float StepTime = 0.25f;
 
     public static KYAnimator instance;
-    public Dictionary<string, object> dictionaryAnimation = new Dictionary<string, object>() {
+    public Dictionary<string, float[]> dictionaryAnimation = new Dictionary<string, float[]>() {
         { "bigsmall", new float[] { 1f, 1.2f, 1f } },
         { "smallbig", new float[] { 0f, 1.2f, 1f } }
     };
@@ -30,7 +30,7 @@ public class KYAnimator : MonoBehaviour
             return;
         }
         agent.anime.name = animationName;
-        float[] scales = (float[])dictionaryAnimation[animationName];
+        float[] scales = dictionaryAnimation[animationName];
         for (int i = 1; i < scales.Length; i++) {
             EZAnimation.CompletionDelegate finished = null;
             if (i == scales.Length - 1) {

@@ -1,4 +1,4 @@
-// Stands in for Unity's script attributes (AddComponentMenu, RequireComponent, ExecuteInEditMode, RPC); only RequireComponent carries something the engine uses.
+// Stands in for Unity's script attributes (AddComponentMenu, RequireComponent, ExecuteInEditMode, RPC); only RPC is read, by NetworkView.RPC.
 using System;
 
 namespace UnityEngine
@@ -11,10 +11,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        // Added along with the script that asks for it.
-        internal readonly Type requiredComponent;
-
-        public RequireComponent(Type requiredComponent) { this.requiredComponent = requiredComponent; }
+        public RequireComponent(Type requiredComponent) { }
     }
 
     public sealed class ExecuteInEditMode : Attribute { }

@@ -99,7 +99,6 @@ namespace UnityEngine
         public static void Quit()
         {
             foreach (var b in behaviours.ToArray()) if (!b.destroyed) Send(b, "OnApplicationQuit");
-            PlayerPrefs.Save();
         }
 
         // Destroys every object and clears the engine's state, for a fresh start in the same process.
