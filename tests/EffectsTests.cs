@@ -43,7 +43,7 @@ public class EffectsTests
         var boy = Thing("spineboy", 0);
         boy.AddComponent<BoxCollider>();
         var skeleton = boy.AddComponent<SkeletonAnimation>();
-        skeleton.skeletonDataAsset = new SkeletonDataAsset { animationNames = new[] { "walk", "jump" }, animationDurations = new[] { 1f, 0.5f } };
+        skeleton.skeletonDataAsset = new SkeletonDataAsset();
         skeleton.Initialize();
         boy.AddComponent<Spineboy>();
 
@@ -59,8 +59,8 @@ public class EffectsTests
         FuryScene.Seconds(0.7f);
         Assert.Equal(0.97f, text.transform.position.y, 2);
         Assert.False(stun);
-        Assert.Equal("walk", skeleton.state.Animation.Name);
         FuryScene.Seconds(1.2f);
+        Assert.Equal("walk", skeleton.state.Animation.Name);
         Assert.Equal(new[] { "level 2", "done" }, levels);
         Assert.Equal(2f, shaken.transform.position.x);
         Assert.False(shaken);

@@ -1,17 +1,15 @@
 // Stand-in for the Spine runtime's engine glue: SkeletonDataAsset, AtlasAsset and SkeletonComponent.
 using UnityEngine;
 
-// Skeleton data of blank art; its .asset file may list its clips' names and durations (seconds).
+// Skeleton data of blank art.
 public class SkeletonDataAsset : ScriptableObject
 {
-    public string[] animationNames;
-    public float[] animationDurations;
     Spine.SkeletonData skeletonData;
     Spine.AnimationStateData stateData;
 
     public Spine.SkeletonData GetSkeletonData()
     {
-        return skeletonData ?? (skeletonData = new Spine.SkeletonData(animationNames, animationDurations));
+        return skeletonData ?? (skeletonData = new Spine.SkeletonData());
     }
 
     public Spine.AnimationStateData GetAnimationStateData()

@@ -16,20 +16,12 @@ namespace Spine
         public float Duration { get; private set; }
     }
 
-    // The clips a skeleton's data lists; a clip it does not list is blank art that lasts one second.
+    // A skeleton's data of blank art: every clip it is asked for lasts one second.
     public class SkeletonData
     {
-        readonly List<Animation> animations = new List<Animation>();
-
-        public SkeletonData(string[] names, float[] durations)
-        {
-            for (int i = 0; names != null && i < names.Length; i++)
-                animations.Add(new Animation(names[i], durations != null && i < durations.Length ? durations[i] : 1f));
-        }
-
         public Animation FindAnimation(string animationName)
         {
-            return animations.Find(animation => animation.Name == animationName) ?? new Animation(animationName, 1f);
+            return new Animation(animationName, 1f);
         }
     }
 

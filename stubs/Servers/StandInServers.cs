@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Specialized;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -66,11 +65,6 @@ public static class StandInServers
         HttpListenerRequest request = context.Request;
         Requests.Enqueue(request.HttpMethod + " " + request.Url.PathAndQuery);
         NameValueCollection args = HttpUtility.ParseQueryString(request.Url.Query);
-        if (request.HasEntityBody)
-        {
-            using var reader = new StreamReader(request.InputStream);
-            args.Add(HttpUtility.ParseQueryString(reader.ReadToEnd()));
-        }
         Reply reply = null;
         foreach (var service in services)
         {

@@ -1,6 +1,7 @@
 // Stands in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle) and the GUITexture/GUIText components: controls are laid out and recorded in Host.Drawn, nothing is drawn, and a button is clicked by a pointer release inside it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -10,6 +11,10 @@ namespace UnityEngine
 
         // Top left of the window being drawn, in the matrix's coordinates.
         static Vector2 origin;
+        // The windows drawn last frame and so far this frame (matrix and rect): Unity draws windows
+        // above the other controls, so a press inside one reaches only the controls of a window.
+        static List<(Matrix4x4 matrix, Rect rect)> windows = new List<(Matrix4x4, Rect)>(), windowsBefore = windows;
+        static bool inWindow;
 
         // Maps GUI coordinates (y down from the top) to the screen's.
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
@@ -20,8 +25,11 @@ namespace UnityEngine
             Host.Drawn.Add(("Window " + id + " " + text).TrimEnd());
             Vector2 outer = origin;
             origin = outer + new Vector2(clientRect.x, clientRect.y);
+            windows.Add((matrix, new Rect(origin.x, origin.y, clientRect.width, clientRect.height)));
             GUILayout.BeginArea(new Rect(0, 0, clientRect.width, clientRect.height));
+            inWindow = true;
             func(id);
+            inWindow = false;
             GUILayout.EndArea();
             origin = outer;
             return clientRect;
@@ -35,12 +43,21 @@ namespace UnityEngine
             GUILayout.Reset();
         }
 
-        // True when the pointer was released this frame inside rect (in the current window's coordinates).
+        // At the start of a frame, what was drawn this frame becomes last frame's.
+        internal static void BeginFrame()
+        {
+            windowsBefore = windows;
+            windows = new List<(Matrix4x4, Rect)>();
+        }
+
+        // True when the pointer was released this frame inside rect (in the current window's
+        // coordinates) and, for a control outside windows, not inside a window.
         internal static bool Clicked(Rect rect)
         {
             if (!Input.GetMouseButtonUp(0)) return false;
-            Vector2 point = matrix.InversePoint2D(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
-            return rect.Contains(point - origin);
+            Vector2 screen = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+            if (!inWindow && windows.Concat(windowsBefore).Any(w => w.rect.Contains(w.matrix.InversePoint2D(screen)))) return false;
+            return rect.Contains(matrix.InversePoint2D(screen) - origin);
         }
 
         // Records where the button is for the host: its centre as a pointer position (screen pixels,

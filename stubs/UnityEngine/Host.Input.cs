@@ -14,14 +14,5 @@ namespace UnityEngine
         public static void PointerUp(int button = 0) { Input.buttonsNext[button] = false; }
 
         public static void SetKey(KeyCode key, bool down) { if (down) Input.keys.Add(key); else Input.keys.Remove(key); }
-
-        // Stays until set again.
-        public static void SetAxis(string axisName, float value) { Input.axes[axisName] = value; }
-
-        // A touch seen in the next frame only.
-        public static void AddTouch(int fingerId, Vector2 screenPos, TouchPhase phase)
-        {
-            Input.touchesNext.Add(new Touch(fingerId, screenPos, phase));
-        }
     }
 }

@@ -67,10 +67,10 @@ namespace UnityEngine
             if (pendingLevel == null) return;
             string name = pendingLevel;
             pendingLevel = null;
-            foreach (var go in GameObject.All.ToArray())
-                if (go.transform.parent == null && !go.keepOnLoad && !go.destroyed) DestroyNow(go);
             int index = scenes.FindIndex(s => s.Key == name);
             if (index < 0) { Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered."); return; }
+            foreach (var go in GameObject.All.ToArray())
+                if (go.transform.parent == null && !go.keepOnLoad && !go.destroyed) DestroyNow(go);
             Application.loadedLevelName = name;
             Time.timeSinceLevelLoad = 0;
             scenes[index].Value();

@@ -7,30 +7,28 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly bool[] buttonsNext = new bool[3];
-        internal static readonly List<Touch> touchesNext = new List<Touch>();
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static Vector2 pointer;
         static readonly bool[] buttons = new bool[3], buttonsBefore = new bool[3];
 
         // Origin at the bottom left of the screen.
         public static Vector3 mousePosition { get { return pointer; } }
-        public static Touch[] touches { get; private set; } = new Touch[0];
+        // No touches on a desktop; the host moves no axis.
+        public static Touch[] touches { get; } = new Touch[0];
 
-        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float value) ? value : 0; }
+        public static float GetAxis(string axisName) { return 0; }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetMouseButton(int button) { return buttons[button]; }
         public static bool GetMouseButtonDown(int button) { return buttons[button] && !buttonsBefore[button]; }
         public static bool GetMouseButtonUp(int button) { return !buttons[button] && buttonsBefore[button]; }
 
-        // Start of a frame: the buttons and touches the host set since the last frame take effect,
-        // and what the GUI drew last frame is cleared.
+        // Start of a frame: the buttons the host set since the last frame take effect, and what the
+        // GUI drew last frame is cleared.
         internal static void BeginFrame()
         {
             Array.Copy(buttons, buttonsBefore, buttons.Length);
             Array.Copy(buttonsNext, buttons, buttons.Length);
-            touches = touchesNext.ToArray();
-            touchesNext.Clear();
+            GUI.BeginFrame();
             Host.Drawn.Clear();
             Host.Buttons.Clear();
         }
@@ -40,14 +38,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        internal Touch(int fingerId, Vector2 position, TouchPhase phase) : this()
-        {
-            this.fingerId = fingerId; this.position = position; this.phase = phase;
-        }
-
-        public int fingerId { get; private set; }
-        public Vector2 position { get; private set; }
-        public TouchPhase phase { get; private set; }
+        public int fingerId { get; }
+        public Vector2 position { get; }
+        public TouchPhase phase { get; }
     }
 
     public enum KeyCode { RightShift = 303, LeftShift = 304 }

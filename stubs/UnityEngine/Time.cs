@@ -4,7 +4,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float timeScale { get; set; } = 1;
+        static float scale = 1;
+        // A value below 0 is refused with an error, as in the engine.
+        public static float timeScale { get { return scale; } set { if (value < 0) Debug.LogError("Time.timeScale is out of range. It needs to be 0 or more."); else scale = value; } }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
         internal static float time { get; private set; }
@@ -22,7 +24,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             deltaTime = time = timeSinceLevelLoad = realtimeSinceStartup = 0;
-            timeScale = 1;
+            scale = 1;
             frameCount = 0;
         }
     }

@@ -20,12 +20,10 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             Interlocked.Increment(ref pending);
             _ = Fetch(url);
         }
 
-        public string url { get; }
         public bool isDone { get { return done; } }
         public byte[] bytes { get { return body; } }
         public string text { get { return body == null ? "" : System.Text.Encoding.UTF8.GetString(body); } }
