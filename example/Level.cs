@@ -26,6 +26,7 @@ public static class Level
         hud.spelll = hud.gameObject;
         hud.TargetPrefab = Resources.Load("-Target") as GameObject;
         hud.RingPrefab = Resources.Load("-Ring") as GameObject;
+        hud.UnitMask = 1 << 8; // the layer of the castles' and towers' colliders (castle1, castle2)
 
         // A camera looking straight down on the field: screen x runs along the lane, screen y across it.
         var camera = new GameObject("Main Camera") { tag = "MainCamera" };

@@ -38,6 +38,15 @@ public class DalvevanRulesTests : DalvevanTest
     }
 
     [Fact]
+    public void ReleaseLevelLogsInfoButNotDebug()
+    {
+        manager.SetLoggerLevel(LOGGER_LEVEL.RELEASE);
+        manager.StartSession("", "", null);
+        Assert.True(Logged("[Dalvevan] No signature given"));
+        Assert.False(Logged("No country set yet"));
+    }
+
+    [Fact]
     public void AdNotCachedIsNotShown()
     {
         Start("sig-uncached");

@@ -100,6 +100,9 @@ public class GameController : MonoBehaviour{
         // The static instance is set here in Awake, so other scripts can reach this controller
         // from their Start but not from their own Awake.
         instance = this;
+        // The pool is created with 20 instances made through vt.createInstance, here in Awake,
+        // because palms take one in their Start.
+        poolVT = new Pool<vt>(20, new Pool<vt>.DelegateCreateInstance(vt.createInstance));
 		unitResourceA = Resources.Load("ResourceA") as Unit;
 		unitResourceB = Resources.Load("ResourceB") as Unit;
 		unitssss = Resources.Load("Griffin") as Unit;
@@ -358,8 +361,6 @@ public class GameController : MonoBehaviour{
         
         UIManager.instance.RemoveCamera(0);
 
-        // The pool is created with 20 instances made through vt.createInstance.
-        poolVT = new Pool<vt>(20, new Pool<vt>.DelegateCreateInstance(vt.createInstance));
         warningText = (Instantiate(Resources.Load("warningtext") as GameObject) as GameObject).GetComponent<WarningText>();
         warningText.gameObject.SetActive(false);
 

@@ -332,9 +332,9 @@ public class KYHUD : MonoBehaviour{
             if(TowerAgent2.getInstanceForIndex(0)) {
 
                 Selection1 = TowerAgent2.getInstanceForIndex(0);
-                // KYAgent leaves the player's summons out of the tower's list; the HUD lists them.
+                // KYAgent leaves the player's summons out of the tower's list; the HUD lists each once.
                 foreach(Ability ab in Selection1.unit.Properties.Abilities)
-                    if((AbilityType)GameController.dictionaryAbilityData[ab.name]["AbilityType"] == AbilityType.Spawn)
+                    if((AbilityType)GameController.dictionaryAbilityData[ab.name]["AbilityType"] == AbilityType.Spawn && !Selection1.listAbilityWrapper.Exists(w => w.ability == ab))
                         Selection1.listAbilityWrapper.Add(new KYAgent.SpawnAbilityWrapper(ab));
             }
             else if(TowerAgent.getInstanceForIndex(0)) {

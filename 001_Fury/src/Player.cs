@@ -10,7 +10,7 @@ public class Player {
 	public bool isPlayer;
 
 	public int towerLevel = 0;
-	public int levelBuff = 0;
+	public int levelBuff = 1;
 
 	public int damageAuraLevel = 0;
 	public int defendAuraLevel = 0;

@@ -84,13 +84,14 @@ public class ResourceManager : MonoBehaviour
             IUnit reso = null;
             reso = Manager.Instance.CreateUnit(GameController.instance.unitResourceA, com, newPosition);
             listResourceIdentifier.Add(reso.Identifier);
+            (reso as ResourceUnit).area = rand;
 
             // Offsets chain from the previous palm, so three palms can drift up to 3 units from
             // the first point and leave the rect.
             spawnPosition = newPosition;
 
             // The count goes to the area that was picked, even if the palm landed outside its
-            // rect.
+            // rect; the palm keeps that area, and its death lowers that count.
             resourceMap[rand]++;
         }
 
@@ -101,17 +102,8 @@ public class ResourceManager : MonoBehaviour
     {
         if (listResourceIdentifier.Exists(i => i == deadUnit.Identifier))
         {
-            int indexResource = 0;
-            foreach (Rect rect in arrayRect)
-            {
-                // A palm is taken off every rect that contains it, so overlapping areas each lose
-                // one; a palm outside all rects lowers no count.
-                if (rect.Contains(new Vector2(deadUnit.transform.position.x, deadUnit.transform.position.z)))
-                {
-                    resourceMap[indexResource]--;
-                }
-                indexResource++;
-            }
+            // The palm is taken off the area it was counted to, wherever it stands.
+            resourceMap[(deadUnit as ResourceUnit).area]--;
             listResourceIdentifier.Remove(deadUnit.Identifier);
             (deadUnit as ResourceUnit).playDead();
 

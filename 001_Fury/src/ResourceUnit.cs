@@ -3,6 +3,8 @@ using Fury.Behaviors;
 public class ResourceUnit : Unit {
 
     public int intervalUpgrade;
+    // The resource area this palm was counted to (ResourceManager.resourceMap index).
+    public int area;
 
     /// <summary>
     /// Grow names are indexed by the level before it rises; damage and death names by the level
@@ -23,7 +25,7 @@ public class ResourceUnit : Unit {
 
         AddStatus(GameController.instance.resourceBuff, this);
 
-        // Float Range with bounds 0 and 5 rarely returns exactly 0, so this branch seldom runs.
+        // Int Range(0, 5) returns 0 to 4, so this branch runs for 1 palm in 5.
         float number = Random.Range(0, 5);
 
         if (number == 0)

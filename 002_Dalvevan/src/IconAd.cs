@@ -19,12 +19,12 @@ namespace Dalvevan
             Show(IconPosition.TopLeft, 0, 0);
         }
 
-        // The offsets move the icon in from the corner.
+        // The offsets move the icon in from the corner; an icon already shown stays where it is.
         internal void Show(IconPosition position, float xOffset, float yOffset)
         {
             bool left = position == IconPosition.TopLeft || position == IconPosition.BottomLeft;
             bool top = position == IconPosition.TopLeft || position == IconPosition.TopRight;
-            adRect = new Rect(left ? xOffset : standardResX - size - xOffset, top ? yOffset : standardResY - size - yOffset, size, size);
+            if (!isAdShown) adRect = new Rect(left ? xOffset : standardResX - size - xOffset, top ? yOffset : standardResY - size - yOffset, size, size);
             base.Show(null);
         }
     }

@@ -14,7 +14,7 @@ namespace Dalvevan
 
         internal static void Info(string message)
         {
-            Write(LOGGER_LEVEL.INFO, message);
+            Write(LOGGER_LEVEL.RELEASE, message);
         }
 
         internal static void Debug(string message)

@@ -85,6 +85,7 @@ namespace UnityEngine
         int value;
 
         public static implicit operator int(LayerMask mask) { return mask.value; }
+        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
     }
 
     public static class GeometryUtility
