@@ -159,19 +159,23 @@ public static class Example
         return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
     }
 
-    // The texts on screen: where the main camera looks, every active SpriteText with its object
-    // path, then what GUI drew.
+    // The texts on screen: where the main camera looks, every SpriteText shown with its object
+    // path (and scale, when not 1), then what GUI drew.
     public static string Shown()
     {
         var lines = new List<string> { "--- on screen in " + Application.loadedLevelName };
         if (Camera.main) lines.Add(string.Format(CultureInfo.InvariantCulture, "camera at {0:0.##}, {1:0.##}", Camera.main.transform.position.x, Camera.main.transform.position.y));
-        foreach (var go in Host.Objects.Where(o => o.activeInHierarchy))
+        foreach (var go in Host.Objects.Where(o => o.activeInHierarchy && !UIPanel.Dismissed(o)))
         {
             var text = go.GetComponent<SpriteText>();
-            if (text && !string.IsNullOrEmpty(text.Text)) lines.Add(PathOf(go.transform) + ": " + text.Text);
+            Vector3 scale = go.transform.localScale;
+            if (text && !string.IsNullOrEmpty(text.Text))
+                lines.Add(PathOf(go.transform) + ": " + text.Text + (scale == Vector3.one ? "" : string.Format(CultureInfo.InvariantCulture, " (scale {0:0.##})", scale.x)));
         }
         if (Time.timeScale != 1) lines.Add("time runs at x" + Time.timeScale.ToString(CultureInfo.InvariantCulture));
-        // A battle's units (their sprites) and the texts its HUD draws.
+        // A battle's gold (GameController hides its label), units (their sprites) and the texts its HUD draws.
+        for (int side = 0; GameController.instance && GameController.instance.arrayPlayer[1] != null && side < 2; side++)
+            lines.Add(string.Format(CultureInfo.InvariantCulture, "gold of side {0}: {1:0.#}", side, GameController.instance.arrayPlayer[side].amountGold));
         foreach (var unit in Host.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Fury.Behaviors.Unit>()).Where(u => u && u.Owner != null))
             lines.Add(string.Format(CultureInfo.InvariantCulture, "unit {0} of side {1}: health {2}/{3} at {4:0.#}, {5:0.#}, {6}", unit.name, unit.Owner.Identifier,
                 unit.Controllers.VitalityController.Health, unit.Controllers.VitalityController.MaxHealth, unit.transform.position.x, unit.transform.position.z, unit.State));

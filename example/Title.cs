@@ -41,7 +41,7 @@ public static class Title
         title.cursor = hero.AddComponent<MapAgent>();
 
         GameObject panel = new GameObject("panel_options");
-        panel.AddComponent<UIPanel>();
+        panel.AddComponent<UIPanel>().dismissed = true;
         for (int star = 1; star <= 3; star++)
         {
             string stars = star == 1 ? "1 star" : star + " stars";
@@ -54,7 +54,7 @@ public static class Title
         Label(Upgrade.Child(panel, "description2"), "");
         Label(Upgrade.Child(panel, "star1"), "won");
         Label(Upgrade.Child(panel, "star2"), "not won yet");
-        foreach (string hidden in new[] { "frame1", "frame2", "frame3", "fake1", "fake2", "fake3", "star1", "star2" })
+        foreach (string hidden in new[] { "frame2", "frame3", "fake1", "fake2", "fake3", "star1", "star2" })
             panel.transform.Find(hidden).gameObject.SetActive(false);
         Button(Upgrade.Child(panel, "but_go"), title, "onClickGo", 0);
         Button(Upgrade.Child(panel, "but_cancel"), title, "onClickCancel", 0);

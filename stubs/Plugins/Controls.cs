@@ -14,14 +14,19 @@ public class AutoSpriteControlBase : AutoSpriteBase
     // The list item holding this control (UIListItemContainer.ScanChildren sets it).
     public object Container { get; set; }
 
-    // The host's way to press this control (pointer input is not simulated). Nothing happens while
-    // the control is disabled or its object inactive; otherwise the control reacts, then calls
-    // scriptWithMethodToInvoke's methodToInvoke: the overload taking the control (it checks and marks
-    // the pressed control before the int overload's work), else one taking an int (given delay),
-    // else one without parameters.
+    // The host's way to press this control (pointer input is not simulated). A press on a disabled
+    // control, an inactive object or a dismissed panel is ignored and logged; otherwise the control
+    // reacts, then calls scriptWithMethodToInvoke's methodToInvoke: the overload taking the control
+    // (it checks and marks the pressed control before the int overload's work), else one taking an
+    // int (given delay), else one without parameters.
     public void Click()
     {
-        if (!controlIsEnabled || !gameObject.activeInHierarchy) return;
+        string why = !controlIsEnabled ? "disabled" : !gameObject.activeInHierarchy ? "hidden" : UIPanel.Dismissed(gameObject) ? "on a dismissed panel" : null;
+        if (why != null)
+        {
+            Debug.Log("Click on " + name + " ignored: it is " + why);
+            return;
+        }
         Pressed();
         if (scriptWithMethodToInvoke == null || string.IsNullOrEmpty(methodToInvoke)) return;
         MethodInfo handler = scriptWithMethodToInvoke.GetType()

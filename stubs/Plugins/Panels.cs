@@ -4,10 +4,22 @@ using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
+    // Off screen until a transition brings it in: a panel built dismissed is active (its scripts
+    // start) but not seen, and its controls can't be pressed.
+    public bool dismissed;
+
+    // Whether the object is on a dismissed panel.
+    public static bool Dismissed(GameObject go)
+    {
+        for (Transform t = go.transform; t; t = t.parent)
+            if (t.GetComponent<UIPanel>() && t.GetComponent<UIPanel>().dismissed) return true;
+        return false;
+    }
+
     // Runs a transition at once: "Bring in Forward" shows the panel, "Dismiss Forward" hides it.
     public void StartTransition(string transName)
     {
-        if (transName == "Bring in Forward") gameObject.SetActive(true);
+        if (transName == "Bring in Forward") { dismissed = false; gameObject.SetActive(true); }
         else if (transName == "Dismiss Forward") gameObject.SetActive(false);
         else Debug.LogWarning(name + ": no transition " + transName);
     }
