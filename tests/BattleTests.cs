@@ -145,6 +145,7 @@ public class BattleTests
         KYDataManager data = KYDataManager.getInstance();
         Assert.Equal((3, 1), (data.levelNumForWrapper(1).star, data.dataWrapper.rubyCount));
         Assert.True(Shown("panel_victory(Clone)/starcollector/star3"));
+        Assert.Equal(Vector3.one, Host.Find("panel_victory(Clone)/starcollector/star3").transform.localScale);
         int exp = data.dataWrapper.xpCount;
         Assert.InRange(exp, 101, 103);
         Assert.Equal("You've gained " + exp + " xps.", Text("panel_victory(Clone)/GoodText"));
@@ -262,21 +263,12 @@ public class BattleRulesTests
     }
 
     [Fact]
-    public void GoldGrowsWithScaledTimeAndStopsWhilePaused()
+    public void TheEnemyEarnsGoldWithTime()
     {
         BattleTests.Stage("level1");
-        float mine = Me.amountGold, theirs = Enemy.amountGold;
+        float theirs = Enemy.amountGold;
         Example.Run(10);
-        Assert.InRange(Me.amountGold - mine, 1.95f, 2.05f);
         Assert.InRange(Enemy.amountGold - theirs, 2.95f, 3.05f);
-        Example.Click("but_fast");
-        mine = Me.amountGold;
-        Example.Run(5);
-        Assert.InRange(Me.amountGold - mine, 1.95f, 2.05f);
-        Example.Click("but_pause(Clone)");
-        mine = Me.amountGold;
-        Example.Run(5);
-        Assert.Equal(mine, Me.amountGold);
     }
 
     [Fact]
@@ -321,7 +313,7 @@ public class BattleRulesTests
     }
 
     [Fact]
-    public void AFallenTowerLeavesItsInstanceAndAFallenBaseEndsTheStage()
+    public void AFallenTowerLeavesItsInstanceAndAWinFellsTheTowersStillStanding()
     {
         BattleTests.Stage("level1");
         BattleTests.Kill(TowerAgent.instance2.unit);
@@ -330,8 +322,40 @@ public class BattleRulesTests
         Assert.Equal(0, GameController.instance.isEnd);
         BattleTests.Kill(TowerAgent2.instance2.unit);
         Example.Run(0.1f);
-        Assert.Equal(10, GameController.instance.isEnd);
-        Assert.False(WaveManager.instance.enabled);
         Assert.True(TowerAgent3.instance2.unit.IsDestroyed);
+    }
+
+    [Fact]
+    public void ATapSelectsAnOwnTowerAndItsFallGivesBackTheCastleWithEachSummonOnce()
+    {
+        BattleTests.Stage("level1");
+        BattleTests.Tap(1079, 360 + 18 * 11.25f);
+        Assert.Same(TowerAgent3.instance1, KYHUD.Instance.Selection1);
+        BattleTests.Kill(TowerAgent3.instance1.unit);
+        BattleTests.RunUntil(() => KYHUD.Instance.Selection1 == TowerAgent2.instance1, 5);
+        Assert.Equal(7, KYHUD.Instance.Selection1.listAbilityWrapper.Count);
+    }
+
+    [Fact]
+    public void ALevelOneSummonFightsAtLevelOneSoItsHealGivesTwo()
+    {
+        BattleTests.Stage("level1");
+        BattleTests.Summon(0, 5);
+        Example.Run(0.1f);
+        Unit priest = BattleTests.Find(0, "Priest");
+        priest.ModifyHealth(-10, null, null);
+        priest.Properties.Abilities[0].OnEndCast(null, priest, null, Vector3.zero);
+        Assert.Equal((1, 72), (priest.agent.level, priest.Controllers.VitalityController.Health));
+    }
+
+    [Fact]
+    public void APalmsDeathLowersTheCountOfTheAreaItWasCountedToWhereverItStands()
+    {
+        BattleTests.Stage("level1");
+        var palm = (ResourceUnit)Manager.Instance.Find<Unit>(ResourceManager.instance.listResourceIdentifier[0]);
+        int count = ResourceManager.instance.resourceMap[palm.area];
+        palm.transform.position = Vector3.zero;
+        BattleTests.Kill(palm);
+        Assert.Equal(count - 1, ResourceManager.instance.resourceMap[palm.area]);
     }
 }

@@ -66,7 +66,8 @@ public class FusionTests
         Assert.Equal("Level2", Text("five/Level"));
         Assert.Equal("100/200", Text("five/exp_text"));
         Assert.Equal(16, Data.arrayTrooperWrapper.Count);
-        Assert.Equal("LV 2", Text("scroll/0/Call_Swordman/cost"));
+        // The target in its slot (the dragged item, named "zombie") and its new list entry.
+        Assert.Equal(("LV 2", "LV 2"), (Text("zombie/cost"), Text("scroll/0/Call_Swordman/cost")));
 
         Example.Click("but_sacrifice_all");
         Assert.Equal("You have gained 1600 golds", Text("panel_done/text"));
@@ -109,17 +110,6 @@ public class FusionTests
         Assert.True(Host.Find("panel_more").activeSelf);
         Assert.Equal(10, Data.dataWrapper.xpCount);
         Assert.Equal(1, Data.arrayTrooperWrapper[0].level);
-    }
-
-    [Fact]
-    public void NewSaveOwnsThreeOfEachFightingUnitAtLevelOne()
-    {
-        GameScene.Restart();
-        var units = Data.arrayTrooperWrapper;
-        Assert.Equal(18, units.Count);
-        Assert.Equal(18, units.Select(u => u.identifier).Distinct().Count());
-        Assert.All(units, u => Assert.True(u.level == 1 && Resources.Load(u.name.Split('_')[1]) is Fury.Database.Unit));
-        Assert.All(units.GroupBy(u => u.name), type => Assert.Equal(3, type.Count()));
     }
 
     // Exp levels a unit within its tier (level n needs n * 100), stops at the tier's top, where

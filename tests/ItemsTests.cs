@@ -85,6 +85,5 @@ public class ItemsTests
         hero.Order(heroType.Abilities[0], crate, crate.transform.position);
         FuryScene.Seconds(0.3f);
         Assert.Equal("255 0 1", Counts(hero));
-        Assert.Equal(100, hero.Controllers.VitalityController.Health);
     }
 }

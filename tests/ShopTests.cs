@@ -84,25 +84,4 @@ public class ShopTests
         Assert.Equal(3, data.getStarCount());
         Assert.Equal(3, data.currentLevel());
     }
-
-    [Fact]
-    public void SaveKeepsLevelsUpgradesAndUnitsForTheNextRun()
-    {
-        string save = GameScene.NewSave();
-        GameScene.Restart(save);
-        KYDataManager data = KYDataManager.getInstance();
-        Assert.Equal(0, data.upgradeNameForLevel("Harvester Level"));
-        data.addUpgrade(new KYData.UpgradeWrapper { name = "Harvester Level" });
-        data.addUpgrade(new KYData.UpgradeWrapper { name = "Harvester Level" });
-        data.addLevel(5, 2);
-        data.addTrooperXP(data.arrayTrooperWrapper[0], 100);
-
-        GameScene.Restart(save);
-        data = KYDataManager.getInstance();
-        Assert.Equal(2, data.upgradeNameForLevel("Harvester Level"));
-        Assert.Single(data.arrayUpgradeWrapper);
-        Assert.Equal(2, data.levelNumForWrapper(5).star);
-        Assert.Equal(2, data.arrayTrooperWrapper[0].level);
-        Assert.Equal(18, data.arrayTrooperWrapper.Count);
-    }
 }

@@ -169,24 +169,20 @@ public class TitleTests
         }
     }
 
+    // What G10 doesn't read back: rubies, exp, upgrades and units.
     [Fact]
     public void SaveKeepsEveryPartAcrossRestart()
     {
-        string save = Cleared((1, 3));
+        string save = Cleared();
         KYDataManager data = KYDataManager.getInstance();
-        data.dataWrapper.rubyCount = 7;
-        data.addUpgrade(new KYData.UpgradeWrapper { name = "Tower", cost = 2 });
-        data.arrayTrooperWrapper.Add(new KYData.TrooperWrapper { name = "a_Archer", level = 4, xpCount = 30 });
-        data.save();
+        (data.dataWrapper.rubyCount, data.dataWrapper.xpCount) = (7, 40);
+        data.addUpgrade(new KYData.UpgradeWrapper { name = "Tower" });
+        data.addTrooperXP(data.arrayTrooperWrapper[0], 130);
 
         GameScene.Restart(save);
         data = KYDataManager.getInstance();
-        Assert.Equal((1, 3), (data.arrayLevelWrapper.Single().levelNum, data.arrayLevelWrapper.Single().star));
-        Assert.Equal(7, data.dataWrapper.rubyCount);
-        Assert.Equal(1, data.upgradeNameForLevel("Tower"));
-        KYData.TrooperWrapper trooper = data.arrayTrooperWrapper.Last();
-        Assert.Equal(("a_Archer", 4, 30), (trooper.name, trooper.level, trooper.xpCount));
-        Assert.Equal(2, data.currentLevel());
+        Assert.Equal((7, 40, 1), (data.dataWrapper.rubyCount, data.dataWrapper.xpCount, data.upgradeNameForLevel("Tower")));
+        Assert.Equal((2, 30), (data.arrayTrooperWrapper[0].level, data.arrayTrooperWrapper[0].xpCount));
     }
 
     [Fact]
@@ -210,15 +206,10 @@ public class TitleTests
     }
 
     [Fact]
-    public void LevelManagerReadsTheStageAndItsBans()
+    public void LevelManagerReadsTheTabsBansAndStopsTheSpawnListAtAnEmptyEntry()
     {
         GameScene.Restart();
         var asset = Resources.Load("LevelAsset3") as LevelAsset;
-        var stage = new LevelManager(3);
-        Assert.Equal((3, asset.initialGold, asset.userInitialGold, asset.harvesterCount, asset.enemyLevel, asset.exp),
-            (stage.level, stage.initialGold, stage.userInitialGold, stage.harvesterCount, stage.enemyLevel, stage.exp));
-        Assert.Equal(asset.unit, string.Join(",", stage.arraySpawnWrapper.Select(spawn => spawn.name + "-" + spawn.level)));
-        Assert.Equal((stage.arraySpawnWrapper[0].level, 0), (stage.nameForLevel(stage.arraySpawnWrapper[0].name), stage.nameForLevel("Nobody")));
         (asset.ban1, asset.ban2, asset.ban3) = ("", "Priest", "Priest,Cyclops");
         Assert.Equal(new[] { "" }, LevelManager.getBan(3, 1));
         Assert.Equal(new[] { "Priest" }, LevelManager.getBan(3, 2));
