@@ -12,13 +12,20 @@ public static class Level
         for (int level = 1; level <= 21; level++) Host.RegisterScene("level" + level, Build);
     }
 
-    static void Build()
+    // The Fury match: a Manager and a Launcher that hosts the Map's seats (the scenes `fury` and
+    // `samples` start theirs this way too).
+    internal static void Launch()
     {
         GameObject fury = new GameObject("Fury");
         fury.AddComponent<Manager>();
         Launcher launcher = fury.AddComponent<Launcher>();
         launcher.DebugOnly = false;
         launcher.Map = Resources.Load("Map") as Fury.Database.Map;
+    }
+
+    static void Build()
+    {
+        Launch();
 
         // The HUD is the spell panel that the controller hides when the stage ends.
         KYHUD hud = new GameObject("HUD").AddComponent<KYHUD>();

@@ -70,6 +70,9 @@ public static class Example
 
     static bool quit;
 
+    // Objects whose scripts the scenes `fury` and `samples` show at work; `show` describes each.
+    public static readonly List<GameObject> Watched = new List<GameObject>();
+
     // Sets the engine's settings and starts the server stand-ins; scenes register themselves
     // (each builder class has a static RegisterScenes method).
     public static void Setup(string saveFolder, int seed)
@@ -78,6 +81,7 @@ public static class Example
         Host.DataFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
         Host.PersistentDataPath = saveFolder;
         Host.Seed(seed);
+        Watched.Clear();
         int port = StandInServers.Start();
         foreach (string name in namedHosts) Host.HostMap[name] = "127.0.0.1:" + port;
         foreach (var type in typeof(Example).Assembly.GetTypes())
@@ -173,6 +177,7 @@ public static class Example
                 lines.Add(PathOf(go.transform) + ": " + text.Text + (scale == Vector3.one ? "" : string.Format(CultureInfo.InvariantCulture, " (scale {0:0.##})", scale.x)));
         }
         if (Time.timeScale != 1) lines.Add("time runs at x" + Time.timeScale.ToString(CultureInfo.InvariantCulture));
+        lines.AddRange(Watched.Select(Describe));
         // A battle's gold (GameController hides its label), units (their sprites) and the texts its HUD draws.
         for (int side = 0; GameController.instance && GameController.instance.arrayPlayer[1] != null && side < 2; side++)
             lines.Add(string.Format(CultureInfo.InvariantCulture, "gold of side {0}: {1:0.#}", side, GameController.instance.arrayPlayer[side].amountGold));
@@ -184,6 +189,38 @@ public static class Example
         lines.AddRange(Host.Drawn.Select(d => "gui: " + d));
         return string.Join(Environment.NewLine, lines);
     }
+
+    // A watched object: its transform and what its scripts set on its renderer, camera, sprite or animation.
+    static string Describe(GameObject go)
+    {
+        if (!go) return go.name + ": destroyed";
+        Transform t = go.transform;
+        var parts = new List<string> { "at " + Format(t.position), "rotation " + Format(t.eulerAngles), "scale " + Format(t.localScale) };
+        if (!go.activeInHierarchy) parts.Add("inactive");
+        if (go.GetComponent<Renderer>() is Renderer renderer && renderer)
+        {
+            Color c = renderer.material.color;
+            Vector2 offset = renderer.material.mainTextureOffset;
+            parts.Add(string.Format(CultureInfo.InvariantCulture, "renderer {0}, colour ({1:0.##}, {2:0.##}, {3:0.##}, {4:0.##})", renderer.enabled ? "on" : "off", c.r, c.g, c.b, c.a));
+            if (offset.x != 0 || offset.y != 0) parts.Add(string.Format(CultureInfo.InvariantCulture, "texture offset ({0:0.##}, {1:0.##})", offset.x, offset.y));
+        }
+        if (go.GetComponent<Camera>() is Camera camera && camera)
+            parts.Add(string.Format(CultureInfo.InvariantCulture, "camera rect ({0:0.##}, {1:0.##}, {2:0.##}, {3:0.##})", camera.rect.x, camera.rect.y, camera.rect.width, camera.rect.height));
+        if (go.GetComponent<SkeletonAnimation>() is SkeletonAnimation skeleton && skeleton && skeleton.state?.Animation != null)
+            parts.Add("clip " + skeleton.state.Animation.Name);
+        if (go.GetComponent<Fury.Behaviors.Animator>() is Fury.Behaviors.Animator animator && animator)
+        {
+            var clips = new[] { animator.Idle, animator.Walk, animator.Run, animator.Sprint }.Concat(animator.Attack).Concat(animator.Death);
+            parts.Add("animator " + animator.CurrentState + ", playing " + clips.FirstOrDefault(clip => clip && go.GetComponent<Animation>().IsPlaying(clip.name))?.name);
+        }
+        if (go.GetComponent<Collider>() is Collider collider && collider && !collider.enabled) parts.Add("collider off");
+        if (go.GetComponent<Rigidbody>()) parts.Add("rigidbody");
+        if (go.GetComponent<SpriteRoot>() is SpriteRoot sprite && sprite)
+            parts.Add(sprite.winding == SpriteRoot.WINDING_ORDER.CW ? "faces left" : "faces right");
+        return PathOf(t) + ": " + string.Join(", ", parts);
+    }
+
+    static string Format(Vector3 v) { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", v.x, v.y, v.z); }
 
     static string PathOf(Transform t) { return t.parent ? PathOf(t.parent) + "/" + t.gameObject.name : t.gameObject.name; }
 }

@@ -33,6 +33,8 @@ namespace UnityEngine
             return this[animation];
         }
 
+        public bool IsPlaying(string name) { return playing == name; }
+
         public AnimationClip GetClip(string name) { return clips.TryGetValue(name, out var clip) ? clip : null; }
 
         public void AddClip(AnimationClip clip, string newName)

@@ -3,8 +3,7 @@ namespace UnityEngine
 {
     public struct Color
     {
-        public float r;
-        internal float g, b, a;
+        public float r, g, b, a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public Color(float r, float g, float b) : this(r, g, b, 1) { }
