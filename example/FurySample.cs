@@ -32,7 +32,7 @@ public static class FurySample
 
         // A fighter with animations engages a dummy, whose loose part falls when it dies.
         GameObject dummy = Body("dummy", 0, 2);
-        var part = Child(dummy, "part").AddComponent<BoxCollider>();
+        var part = Put("part", 0, 2, dummy).AddComponent<BoxCollider>();
         part.enabled = false;
         dummy.AddComponent<KYController>().spriteScript = dummy.AddComponent<PackedSprite>();
         Unit target = Seat(dummy, new DummyLogic { _Health = 60 }, 1);
@@ -48,8 +48,8 @@ public static class FurySample
 
         // A rifleman shoots the nearest enemy, its turret on the side it faces.
         GameObject rifleman = Body("rifleman", -2, -1);
-        Child(rifleman, "sprite").AddComponent<PackedSprite>();
-        Child(rifleman, "-turret");
+        Put("sprite", -2, -1, rifleman).AddComponent<PackedSprite>();
+        Put("-turret", -2, -1, rifleman);
         rifleman.AddComponent<AttackNearest>();
         rifleman.AddComponent<RifleJackLogic>();
         Seat(rifleman, new Fury.Database.Unit { _Health = 100, _MoveRate = 2, _Weapon = sword }, 0);
@@ -83,32 +83,33 @@ public static class FurySample
         camera.AddComponent<Camera>();
     }
 
-    // An object placed on the field, held until Seat gives it its unit.
-    static GameObject Body(string name, float x, float z)
+    // A watched object on the ground at (x, z) (the scene `samples` places its objects this way too).
+    internal static GameObject Put(string name, float x, float z, GameObject parent = null)
     {
         var go = new GameObject(name);
-        go.SetActive(false);
+        if (parent) go.transform.parent = parent.transform;
         go.transform.position = new Vector3(x, 0, z);
-        go.AddComponent<BoxCollider>();
         Example.Watched.Add(go);
         return go;
     }
 
-    static Unit Seat(GameObject go, Fury.Database.Unit type, int side)
+    // An object placed on the field, held until Seat gives it its unit.
+    static GameObject Body(string name, float x, float z)
+    {
+        GameObject go = Put(name, x, z);
+        go.SetActive(false);
+        go.AddComponent<BoxCollider>();
+        return go;
+    }
+
+    // Makes the object a unit of that type and side, which Fury seats when the match starts.
+    internal static Unit Seat(GameObject go, Fury.Database.Unit type, int side)
     {
         Unit unit = go.AddComponent<Unit>();
         unit.Properties = type;
         unit.OwnerIndex = side;
         go.SetActive(true);
         return unit;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = Upgrade.Child(parent, name);
-        child.transform.position = parent.transform.position;
-        Example.Watched.Add(child);
-        return child;
     }
 
     static AnimationClip Clip(string name, Animation animation)

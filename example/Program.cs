@@ -211,7 +211,8 @@ public static class Example
         if (go.GetComponent<Fury.Behaviors.Animator>() is Fury.Behaviors.Animator animator && animator)
         {
             var clips = new[] { animator.Idle, animator.Walk, animator.Run, animator.Sprint }.Concat(animator.Attack).Concat(animator.Death);
-            parts.Add("animator " + animator.CurrentState + ", playing " + clips.FirstOrDefault(clip => clip && go.GetComponent<Animation>().IsPlaying(clip.name))?.name);
+            Animation animation = go.GetComponent<Animation>();
+            parts.Add("animator " + animator.CurrentState + ", playing " + clips.FirstOrDefault(clip => clip && animation.IsPlaying(clip.name))?.name);
         }
         if (go.GetComponent<Collider>() is Collider collider && collider && !collider.enabled) parts.Add("collider off");
         if (go.GetComponent<Rigidbody>()) parts.Add("rigidbody");
