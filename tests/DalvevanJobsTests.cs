@@ -31,6 +31,15 @@ public class DalvevanJobsTests : DalvevanTest
         Start("sig-D2");
         Pass(1);
         Assert.Empty(Sent("/v1/apps/install?"));
+
+        // A truncated or empty file counts as none, so install is sent again.
+        foreach (string broken in new[] { "{\"installed\":", "" })
+        {
+            File.WriteAllText(StorageFile, broken);
+            NextRun();
+            Start("sig-D2");
+            RunUntil(() => Sent("/v1/apps/install?").Length == 1);
+        }
     }
 
     [Fact]

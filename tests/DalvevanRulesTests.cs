@@ -1,3 +1,4 @@
+using System.Reflection;
 using Dalvevan;
 using UnityEngine;
 using Xunit;
@@ -10,6 +11,19 @@ public class DalvevanRulesTests : DalvevanTest
         Assert.Equal(SessionStartResult.FAILED, Start(""));
         Pass(1);
         Assert.Empty(StandInServers.Requests);
+    }
+
+    [Fact]
+    public void MalformedSessionReplyFails()
+    {
+        var session = typeof(DalvevanManager).Assembly.GetType("Dalvevan.Session");
+        var callback = session.GetField("sessionCallback", BindingFlags.Static | BindingFlags.NonPublic);
+        SessionStartResult? result = null;
+        callback.SetValue(null, (SessionCallback)(value => (result = value).Value));
+        session.GetMethod("StartSessionCallback", BindingFlags.Static | BindingFlags.NonPublic, new[] { typeof(string) }).Invoke(null, new object[] { "{\"session_id\":" });
+        Assert.Equal(SessionStartResult.FAILED, result);
+        Assert.False(manager.IsSessionStarted());
+        Assert.Null(callback.GetValue(null));
     }
 
     [Fact]

@@ -49,11 +49,11 @@ namespace Dalvevan
         /// </summary>
         void Awake()
         {
-            // A duplicate only destroys this component, not its GameObject, and then still adds
-            // another full set of ad components below.
+            // A duplicate only destroys this component, not its GameObject, and adds no ad components.
             if (Instance != null && Instance != this)
             {
                 Destroy(this);
+                return;
             }
             else
             {

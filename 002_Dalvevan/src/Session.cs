@@ -63,15 +63,16 @@ namespace Dalvevan
             Stream dataStream = response.GetResponseStream();
             StreamReader reader = new StreamReader(dataStream);
             string responseFromServer = reader.ReadToEnd();
+
+            // Important to close the ServerResponse when the client has finished using it.
+            // Clean up the streams used.
+            response.Close();
+
             // JsonMapper maps by field name, so SessionObj fields must keep the server's
             // snake_case keys (session_id, supported_orientation_type, testing_flg).
             currentSession = JsonMapper.ToObject<SessionObj>(responseFromServer);
             sessionId = currentSession.session_id;
             supportedOrientationType = currentSession.supported_orientation_type;
-
-            // Important to close the ServerResponse when the client has finished using it.
-            // Clean up the streams used.
-            response.Close();
 
             Logger.Debug("RESPONSE: " + responseFromServer);
             Logger.Debug("SESSION ID: " + sessionId);
@@ -103,9 +104,16 @@ namespace Dalvevan
         // starts a session
         private static void StartSessionCallback(string responseFromServer)
         {
-            // A malformed body makes JsonMapper throw before sessionCallback is cleared, leaving
-            // the listener set for the next attempt.
-            currentSession = JsonMapper.ToObject<SessionObj>(responseFromServer);
+            // A malformed or empty body counts as one without a session id, so the listener gets
+            // FAILED.
+            try
+            {
+                currentSession = JsonMapper.ToObject<SessionObj>(responseFromServer) ?? new SessionObj();
+            }
+            catch (JsonException)
+            {
+                currentSession = new SessionObj();
+            }
             sessionId = currentSession.session_id;
             supportedOrientationType = currentSession.supported_orientation_type;
 

@@ -41,9 +41,15 @@ namespace Dalvevan
                 }
             }
             Logger.Debug ("Installed jsonString" + jsonString);
-            // An empty or malformed file makes JsonMapper throw; since Session.storage calls this
-            // in a static initializer, that surfaces as a type initialization error.
-            storage = JsonMapper.ToObject<Storage>(jsonString);
+            // An empty or malformed file yields defaults too (empty maps to null, malformed throws).
+            try
+            {
+                storage = JsonMapper.ToObject<Storage>(jsonString) ?? new Storage();
+            }
+            catch (JsonException)
+            {
+                storage = new Storage();
+            }
             return storage;
         }
     }
