@@ -110,6 +110,9 @@ public class BattleTests
     public void G5_AHarvesterChopsAPalmCarriesItHomeAndPaysItsBag()
     {
         Stage("level1");
+        var palm = Units(2).OfType<ResourceUnit>().First();
+        for (int i = 0; i < 6; i++) palm.upgradeResource();
+        Assert.Equal((6, "big3_to_big4"), (palm.level, palm.sprite.state.Animation.Name));
         Summon(12, 2);
         Unit harvester = Find(0, "Harvester");
         var agent = (HarvestingAgent)harvester.agent;
@@ -188,6 +191,9 @@ public class BattleTests
         Assert.Equal(3, Time.timeScale);
         Example.Click("but_slow");
         Assert.Equal(2, Time.timeScale);
+        Example.Click("but_slow");
+        Example.Click("but_slow");
+        Assert.Equal(1, Time.timeScale);
 
         Example.Click("but_pause(Clone)");
         Example.Click("panel_options(Clone)/but_restart");
@@ -260,6 +266,18 @@ public class BattleRulesTests
         Assert.Equal((10, 8), (army.Count(u => u.Properties.name == "Swordman"), army.Count(u => u.Properties.name == "Archer")));
         Assert.Equal(17, army.Count(u => Mathf.Abs(u.transform.position.x + 42.5f) < 0.5f));
         Assert.InRange(Enemy.amountGold, 200 - 17 * 5, 200 - 17 * 5 + 1);
+    }
+
+    // Without a Harvester on the stage, an empty entry stands first in the enemy's list; it still buys units.
+    [Fact]
+    public void AnEnemyWithoutHarvestersStillBuysUnits()
+    {
+        GameScene.Restart();
+        ((LevelAsset)Resources.Load("LevelAsset1")).unit = "Swordman-1,Archer-1";
+        Example.Load("level1");
+        Enemy.amountGold = 200;
+        Example.Run(2.1f);
+        Assert.Contains(BattleTests.Units(1), u => u.agent is WalkableAgent);
     }
 
     [Fact]

@@ -40,6 +40,15 @@ public class EffectsTests
         bar.update = (curr, level) => { };
         bar.onFinish = () => levels.Add("done");
         bar.start();
+        var last = Thing("last").AddComponent<expbar1>();
+        last.gameObject.AddComponent<MeshRenderer>();
+        (last.curr, last.target, last.cl, last.tl) = (0.985f, 0.99f, 2, 2);
+        (last.onLevelup, last.update, last.onFinish) = (level => levels.Add("last " + level), (curr, level) => { }, () => { });
+        last.start();
+        var title = Thing("title");
+        title.AddComponent<MeshRenderer>();
+        title.AddComponent<SpriteText>().Text = "AB";
+        title.AddComponent<AnimateText>().d = true;
         var boy = Thing("spineboy", 0);
         boy.AddComponent<BoxCollider>();
         var skeleton = boy.AddComponent<SkeletonAnimation>();
@@ -68,6 +77,9 @@ public class EffectsTests
         FuryScene.Seconds(0.7f);
         Assert.False(text.gameObject.activeSelf);
         Assert.Contains(text, texts.pool);
+        // The title split into its two letters once, and the letters split no further.
+        FuryScene.Seconds(1.5f);
+        Assert.Equal(2, Host.Objects.Count(o => o.name.StartsWith("title(Clone)")));
     }
 
     // The tower shows the mesh of its level; level 0 shows the base only on a base tower.

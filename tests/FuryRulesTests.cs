@@ -38,7 +38,7 @@ public class FuryRulesTests
         Vector2 from = Vector2.zero, to = new Vector2(10, 0);
         object[] wall = Sweep(7, from, to, 1f, new Vector2(5, -2), new Vector2(5, 2), null, null);
         Assert.Equal(new object[] { true, new Vector2(5, 0), 0.4f }, wall);
-        Assert.False((bool)Sweep(7, from, to, 1f, new Vector2(5, 2), new Vector2(5, 4), null, null)[0]);
+        Assert.Equal(new object[] { false, Vector2.zero, 1f }, Sweep(7, from, to, 1f, new Vector2(5, 2), new Vector2(5, 4), null, null));
 
         Assert.Equal(new object[] { true, 0.4f }, Sweep(5, from, to, 1f, new Vector2(5, 0), null));
         Assert.Equal(new object[] { false, 1f }, Sweep(5, from, to, 1f, new Vector2(5, 3), null));
@@ -78,9 +78,13 @@ public class FuryRulesTests
         FuryScene.Game();
         var type = FuryScene.Type(100, null, "UnityEngine.Animation", "Fury.Behaviors.Animator", "Fury.UnityNavMeshAgent");
         Unit unit = Animated(type, 0, 0);
+        Component agent = unit.gameObject.GetComponent(FuryScene.GameType("Fury.UnityNavMeshAgent"));
+        bool Moving() { return (bool)agent.GetType().GetMethod("isMoving").Invoke(agent, null); }
+        Assert.False(Moving());
         unit.Order(new Vector3(100, 0, 0));
         string Clip(float rate) { type._MoveRate = rate; FuryScene.Frames(2); return Playing(unit); }
         Assert.Equal(new[] { "idle", "walk", "run", "sprint" }, new[] { 0.5f, 1.5f, 3f, 5f }.Select(Clip));
+        Assert.True(Moving());
         unit.AddStatus(new BerserkBuff(), null);
         Assert.Equal("sprint", Clip(1.5f));
         Assert.Equal(4.5f, unit.Controllers.MovementController.Velocity.magnitude, 3);

@@ -98,6 +98,20 @@ public class FusionTests
         Assert.DoesNotContain(CollectionManager.instance.slots.Take(5), s => s.activeSelf);
     }
 
+    // A hidden genre-2 unit first in the list leaves no container out of the list; after a unit is
+    // sacrificed, a unit listed after it is still the one picked.
+    [Fact]
+    public void ListEntriesStayInStepAroundHiddenAndSacrificedUnits()
+    {
+        CollectionManager fusion = Fusion(500, units => units[0].genre = 2);
+        Assert.DoesNotContain(Host.Objects, o => o.GetComponent<UIListItemContainer>() && !o.transform.parent);
+
+        fusion.currIndex = 1;
+        fusion.onClickSacrifice();
+        Drag("scroll/8/Call_Cyclops", Left, Target);
+        Assert.Equal("Cyclops", Text("five/name"));
+    }
+
     [Fact]
     public void FusionWithTooLittleGoldOffersGoldAndChangesNothing()
     {

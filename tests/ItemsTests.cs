@@ -57,6 +57,9 @@ public class ItemsTests
         var energies = (System.Collections.IDictionary)typeof(VitalityController).GetField("Energies", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hero.Controllers.VitalityController);
         Assert.Equal(50, energies[energy]);
         Assert.Equal(new[] { "0", "0", "1" }, hud.GetComponentsInChildren<GUIText>().Select(t => t.text));
+        // A request that came from another machine is refused, even for this player's unit.
+        hud.AddComponent<NetworkView>().RPC("UseStack", RPCMode.Server, hero.Identifier, hero.Controllers.TokenController.Stacks.Last().Identifier);
+        Assert.Equal("0 0 1", Counts(hero));
 
         hero.Order(foe);
         FuryScene.Seconds(0.5f);

@@ -22,8 +22,9 @@ public class AnimateText : MonoBehaviour {
 	}
 
 	public void doit() {
-		// Only this component is removed, so doit cannot run twice and the per-letter clones copy
-		// no AnimateText.
+		// The flag is cleared first: Destroy takes effect at the end of the frame, so each
+		// per-letter clone copies this component, and with the flag off it splits no further.
+		d = false;
 		Destroy (this);
 		var s = GetComponent<SpriteText> ();
 		string s0 = GetComponent<SpriteText> ().Text;

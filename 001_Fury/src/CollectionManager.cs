@@ -121,7 +121,8 @@ public class CollectionManager : MonoBehaviour {
 		GameObject gain = null;
 		GameObject gain2 = null;
 		foreach (TrooperWrapper trooperWrapper in this.arrayTrooperWrapper) {
-			if (i % 2 == 0) {
+			// A container that so far holds only a hidden genre-2 unit is used again.
+			if (i % 2 == 0 && (gain2 == null || gain2.activeSelf)) {
 				gain = Instantiate(equipmentButton) as GameObject;
 				gain.name = ""+i/2;
 			}
@@ -912,8 +913,8 @@ public class CollectionManager : MonoBehaviour {
 	public ParticleSystem ps;
 	
 	/// <summary>
-	/// Called by the bar for each level crossed. l is the level being shown; the target's label
-	/// shows the level reached.
+	/// Called by the bar for each level crossed. l is the level being shown, and the target's label
+	/// shows it too.
 	/// </summary>
 	public void onLevelup(int l) {
 		TrooperWrapper trooperWrapper = arrayTrooperWrapper[(int)slotted[5].delay-1];
@@ -921,8 +922,8 @@ public class CollectionManager : MonoBehaviour {
 		five.transform.Find("Level").gameObject.GetComponent<SpriteText>().Text = "Level" + hulala(l);
 		five.transform.Find ("exp_text").gameObject.GetComponent<SpriteText>().Text = 0 +"/" + KYDataManager.getInstance().xpForTrooper(trooperWrapper,l);
 		
-		slotted[5].transform.parent.Find ("cost").gameObject.GetComponent<SpriteText>().Text = "LV " + trooperWrapper.level%10;
-		if (trooperWrapper.level % 10 == 0) {
+		slotted[5].transform.parent.Find ("cost").gameObject.GetComponent<SpriteText>().Text = "LV " + l%10;
+		if (l % 10 == 0) {
 			slotted[5].transform.parent.Find ("cost").gameObject.GetComponent<SpriteText>().Text = "LV 10";
 		}
 		
@@ -1074,13 +1075,17 @@ public class CollectionManager : MonoBehaviour {
 	
 	/// <summary>
 	/// The button, the data entry and the local entry are removed together so indices stay aligned.
-	/// Later delay values are not renumbered.
+	/// Later entries move up one, and their delay values are renumbered to match.
 	/// </summary>
 	public void sacrifice (int i) {
 		Destroy (arrayButton[i].transform.parent.gameObject);
 		arrayButton.Remove (arrayButton[i]);
 		KYDataManager.getInstance().arrayTrooperWrapper.Remove(arrayTrooperWrapper[i]);
 		arrayTrooperWrapper.Remove (arrayTrooperWrapper[i]);
+		for (int k = i; k < arrayButton.Count; k++) {
+			arrayButton[k].delay = k+1;
+			arrayButton[k].transform.parent.Find("gray").gameObject.GetComponent<UIButton>().delay = k+1;
+		}
 	}
 	
 	public void onClickSacrificeAll() {

@@ -342,13 +342,14 @@ public class GameController : MonoBehaviour{
 	}
     public void fast()
     {
-        // Each call changes the engine time scale by one step, and nothing here limits the result.
-        // A value below zero makes Unity throw.
+        // Each call changes the engine time scale by one step; slow goes no lower than 1, as zero
+        // would freeze the game and a value below zero makes Unity throw.
         Time.timeScale++;
     }
     public void slow()
     {
-        Time.timeScale--;
+        if (Time.timeScale > 1)
+            Time.timeScale--;
     }
     /// <summary>
     /// The first yield pushes this work back one frame, so objects created in Awake and Start

@@ -6,7 +6,7 @@ public class HPBar : MonoBehaviour
     GameObject redGO;
 
     public float percent = 0;
-    private float oldPercent = 0;
+    private float oldPercent = -1;
 
     void Awake()
     {

@@ -32,11 +32,12 @@ public class HealerLogic : MonoBehaviour
 	{
 		if (this.healer != null && this.healer.Controllers.VitalityController.Health > 0)
 		{
-			// At zero timescale the animation is stopped, but the state branches below still call
-			// DoAnim.
+			// At zero timescale the animation is stopped and the state branches below wait, so
+			// their DoAnim starts it again once time runs.
 			if (Time.timeScale == 0f)
 			{
 				this.sprite.StopAnim();
+				return;
 			}
 			
 			if (this.healer.State == UnitStates.Idle)

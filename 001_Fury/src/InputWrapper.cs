@@ -39,7 +39,7 @@ public class InputWrapper
 					this.touchWrapper.timeElapsed = 0f;
 					this.isTrigger = true;
 				}
-				else if (i.phase == TouchPhase.Ended && i.fingerId == this.touchWrapper.touch.fingerId)
+				else if ((i.phase == TouchPhase.Ended || i.phase == TouchPhase.Canceled) && i.fingerId == this.touchWrapper.touch.fingerId)
 				{
 					this.chargeTime = this.touchWrapper.timeElapsed;
 					this.touchWrapper.timeElapsed = -1f;

@@ -58,11 +58,13 @@ class InventoryManager : MonoBehaviour
     }
 
     [RPC]
-    void UseStack(int unitId, int stackId)
+    void UseStack(int unitId, int stackId, NetworkMessageInfo info = default(NetworkMessageInfo))
     {
         if (Network.isServer) {
             var tUnit = Manager.Instance.Find<Unit>(unitId);
-            if (tUnit == Targetable.NULL) return;
+            // Only this machine's player owns units (the other seats are AI), so the server serves
+            // its player's units alone, and no request that came from another machine.
+            if (tUnit == Targetable.NULL || !tUnit.Owner.IsLocal || info.networkView != null) return;
 
             var tStack = tUnit.Controllers.TokenController.Stacks.First((s) => s.Identifier == stackId);
             if (tStack == null) return;

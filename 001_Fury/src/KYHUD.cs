@@ -117,8 +117,8 @@ public class KYHUD : MonoBehaviour{
     public List<GUIText>    Texts;
 
     /// <summary>
-    /// Up to five simultaneous touches are tracked; a slot is free when its touch has Ended or its
-    /// timeElapsed is -1.
+    /// Up to five simultaneous touches are tracked; a slot is free when its touch has Ended or was
+    /// Canceled, or its timeElapsed is -1.
     /// </summary>
     public TouchWrapper[] arrayTouchWrapper = new TouchWrapper[5];
     public TouchWrapper newTouchWrapper;
@@ -152,7 +152,7 @@ public class KYHUD : MonoBehaviour{
     /// </summary>
     bool newTouch(Touch touch) {
         foreach(TouchWrapper wrapper in arrayTouchWrapper) {
-            if(wrapper.touch.phase == TouchPhase.Ended || wrapper.timeElapsed == -1) {
+            if(wrapper.touch.phase == TouchPhase.Ended || wrapper.touch.phase == TouchPhase.Canceled || wrapper.timeElapsed == -1) {
                 wrapper.touch = touch;
                 wrapper.timeElapsed = 0;
                 newTouchWrapper = wrapper;
@@ -190,7 +190,7 @@ public class KYHUD : MonoBehaviour{
                 if(touch.phase == TouchPhase.Began) {
                     newTouch(touch);
                 }
-                else if(touch.phase == TouchPhase.Ended) {
+                else if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
                     finishTouch(touch);
                 }
             }
@@ -198,7 +198,7 @@ public class KYHUD : MonoBehaviour{
             // Only slots still held advance their timer, so timeElapsed stops at the release frame
             // and holds the charge duration.
             foreach(TouchWrapper wrapper in arrayTouchWrapper) {
-                if(wrapper.touch.phase != TouchPhase.Ended && wrapper.timeElapsed != -1)
+                if(wrapper.touch.phase != TouchPhase.Ended && wrapper.touch.phase != TouchPhase.Canceled && wrapper.timeElapsed != -1)
                     wrapper.timeElapsed += Time.deltaTime;
             }
         }

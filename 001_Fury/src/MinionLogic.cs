@@ -59,6 +59,7 @@ public class MinionLogic : KYController {
 			// here means stop game, so hero will stop playing his idle animation
 			if (Time.timeScale == 0) {
 				spriteScript.StopAnim();
+				return;
 			}
 			
 			// here is the unit going to follow.
@@ -125,9 +126,9 @@ public class MinionLogic : KYController {
 					} else {
 						Vector3 desPosition;
 						if (enemyController.spriteScript.winding == SpriteRoot.WINDING_ORDER.CW) {
-							desPosition = engageUnit.transform.position + new Vector3(3, 0, 0);
-						} else {
 							desPosition = engageUnit.transform.position + new Vector3(-3, 0, 0);
+						} else {
+							desPosition = engageUnit.transform.position + new Vector3(3, 0, 0);
 						}
 						movement = desPosition - transform.position;
 						Vector3 speed = movement.normalized * 10 * Time.deltaTime;
@@ -171,7 +172,7 @@ public class MinionLogic : KYController {
 			if (engageUnit && sss < 3) {
 				spriteScript.DoAnim(1);
 			} else if (this.minion.State == UnitStates.Idle) {
-				spriteScript.PlayAnim(0);
+				spriteScript.DoAnim(0);
 			} else if (this.minion.State == UnitStates.MovingToPosition) {
 				spriteScript.DoAnim(1);
 			} else if (this.minion.State == UnitStates.MovingToTarget) {

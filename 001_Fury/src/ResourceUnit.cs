@@ -41,8 +41,8 @@ public class ResourceUnit : Unit {
 
     public void upgradeResource()
     {
-        // Level stops at 5, the last index the damage and death tables hold.
-        if (level <= 4)
+        // Level stops at 6, the last index the damage and death tables hold, after the last grow.
+        if (level <= 5)
         {
 
             sprite.state.SetAnimation(arrayGrowAnimationName[level], false);

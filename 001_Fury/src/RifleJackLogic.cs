@@ -30,9 +30,9 @@ public class RifleJackLogic : MonoBehaviour
         {
             if (minion.State == UnitStates.Idle)
             {
-                // PlayAnim restarts the clip each frame while DoAnim leaves it running, so Idle
-                // and Attack restart every frame.
-                sprite.PlayAnim((int)ActionState.Neutral);
+                // DoAnim leaves the idle clip running; the Attack clip below restarts with
+                // PlayAnim.
+                sprite.DoAnim((int)ActionState.Neutral);
             }
             else if (minion.State == UnitStates.MovingToPosition)
             {

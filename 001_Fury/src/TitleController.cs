@@ -582,6 +582,7 @@ public class TitleController : MonoBehaviour
 		GameController.hideAllCameras();
         yield return www;
 		GameController.showCamera(cam);
+		if (www.error != null) yield break;
 		arrayWeeWrapper = JsonMapper.ToObject<List<WeeWrapper>>(www.text);
 		List<Unit> arrayUnit = new List<Unit>();
 		Unit unit = Resources.Load("ResourceA") as Unit;
@@ -632,6 +633,7 @@ public class TitleController : MonoBehaviour
         GameController.hideAllCameras();
         yield return www;
 		GameController.showCamera(cam);
+		if (www.error != null) yield break;
 		arrayLevelWrapper = JsonMapper.ToObject<List<LevelWrapper>>(www.text);
 		List<LevelAsset> arrayLevelAsset = new List<LevelAsset>();
 		int i = 1;

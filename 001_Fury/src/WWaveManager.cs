@@ -43,9 +43,9 @@ public class WWaveManager : WaveManager {
 		
 		
 		// Only units whose trigger is at or below the fallen count can join waves, so the pool
-		// grows as the game goes on.
+		// grows as the game goes on. The Harvester slot at index 0 stays, even an empty one.
 		foreach (KYAgent.SpawnWrapper aWrapper in this.arraySpawnWrapper[playerIndex]) {
-			if (aWrapper.unit.trigger <= ResourceManager.instance.fallen) {
+			if (aWrapper.unit == null || aWrapper.unit.trigger <= ResourceManager.instance.fallen) {
 				list.Add (aWrapper);	
 			}
 		}
@@ -91,10 +91,10 @@ public class WWaveManager : WaveManager {
 			float startX = initialX;
 			float startZ = initialZ;
 			
-			for(int j = 0; j < num; ++j)
+			for(int j = 0; j < num && list.Count > 1; ++j)
 			{
 				// Random.Range on ints excludes the upper bound, so this picks indexes 1 to
-				// Count-1 and never the first entry; a list of one or none throws.
+				// Count-1, past the Harvester slot; with no other unit nothing is picked.
 				int randomIndex = Random.Range(1, list.Count);
 				KYAgent.SpawnWrapper spawnWrapper = list [randomIndex];
 				

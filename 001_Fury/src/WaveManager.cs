@@ -194,6 +194,14 @@ public class WaveManager : UnityEngine.MonoBehaviour
         foreach (KYAgent.SpawnWrapper sw in arraySpawnWrapper[playerIndex])
         {
 
+            // An empty Harvester placeholder has no unit to check; it keeps index 0 for the picks
+            // below.
+            if (sw.unit == null)
+            {
+                listSpawnWrapper.Add(sw);
+                continue;
+            }
+
             // A unit is eligible once the fallen count reaches its trigger, or always when there
             // are three options or fewer, as long as it is under its maximum alive count.
             if (sw.unit.trigger <= ResourceManager.instance.fallen || arraySpawnWrapper[playerIndex].Count <= 3)

@@ -31,10 +31,10 @@ public class expbar1 : MonoBehaviour
             {
                 curr += speed * Time.deltaTime;
                 if (curr >= 1f)
-                    if (target < 1 || cl < tl)
+                    if (cl < tl)
                     {
                         // At 1 the bar wraps to 0 and counts a level while levels remain; any
-                        // overshoot past 1 is dropped.
+                        // overshoot past 1 is dropped. On the last level it stops at the target.
                         curr = 0;
                         cl++;
                         onLevelup(cl);

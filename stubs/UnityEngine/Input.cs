@@ -34,7 +34,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began = 0, Ended = 3 }
+    public enum TouchPhase { Began = 0, Ended = 3, Canceled = 4 }
 
     public struct Touch
     {

@@ -86,15 +86,18 @@ namespace Fury
             b = n_n * (2.0f * Vector2.Dot(dp, v)) - 2.0f * D * R;
             c = n_n * (1.0f - v.sqrMagnitude) + (R * R);
 
-            if (GetLowestPositiveRoot(a, b, c, ref t))
+            // The line's root goes to its own t, which is kept only for a contact on the segment.
+            float line_t = t;
+            if (GetLowestPositiveRoot(a, b, c, ref line_t))
             {
                 // f places the contact along the segment. Outside 0..1 the endpoint tests already
                 // cover it.
-                float f = (D * t - R) / n_n;
+                float f = (D * line_t - R) / n_n;
 
                 if (f >= 0.0 && f <= 1.0)
                 {
                     found_t = true;
+                    t = line_t;
                     // Scales back by radius to world units.
                     x = (p1 + f * n) * radius;
                 }

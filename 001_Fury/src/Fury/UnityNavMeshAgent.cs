@@ -126,7 +126,7 @@ namespace Fury
 
         public bool isMoving()
         {
-            if (Agent.velocity.magnitude == 0.0f)
+            if (Agent.velocity.magnitude != 0.0f)
             {
                 return true;
             }
