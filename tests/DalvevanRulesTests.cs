@@ -16,7 +16,7 @@ public class DalvevanRulesTests : DalvevanTest
     [Fact]
     public void MalformedSessionReplyFails()
     {
-        var session = typeof(DalvevanManager).Assembly.GetType("Dalvevan.Session");
+        var session = Sdk("Session");
         var callback = session.GetField("sessionCallback", BindingFlags.Static | BindingFlags.NonPublic);
         SessionStartResult? result = null;
         callback.SetValue(null, (SessionCallback)(value => (result = value).Value));

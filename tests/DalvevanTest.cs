@@ -77,7 +77,7 @@ public abstract class DalvevanTest
         SetStatic("Session", "storage", Sdk("Utility").GetMethod("LoadStorage", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null));
     }
 
-    static Type Sdk(string type) { return typeof(DalvevanManager).Assembly.GetType("Dalvevan." + type); }
+    protected static Type Sdk(string type) { return typeof(DalvevanManager).Assembly.GetType("Dalvevan." + type); }
 
     static void SetStatic(string type, string field, object value)
     {
