@@ -180,14 +180,14 @@ namespace Dalvevan
         }
 
         // Helper method to determine whether to download current file param
-        internal void DownloadRequest(AssetSettings assetsHash)
+        internal void DownloadRequest(AssetSettings asset)
         {
             // Files already on disk are never re-fetched, so a changed image at the same URL needs
             // a new file name.
             var persistent = Application.persistentDataPath + "/";
-            if (!File.Exists(persistent + assetsHash.filename))
+            if (!File.Exists(persistent + asset.filename))
             {
-                MonoClient.Instance.AsyncDownload(assetsHash.url, assetsHash.filename, null, persistent);
+                MonoClient.Instance.AsyncDownload(asset.url, asset.filename, null, persistent);
             }
         }
 
