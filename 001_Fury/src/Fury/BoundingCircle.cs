@@ -31,16 +31,16 @@ namespace Fury
             // scale to unit sphere at 0;
             Vector2 p0 = f0;
             Vector2 p1 = f1;
-            Vector2 a2 = start;
+            Vector2 center = start;
             Vector2 dp = delta;
             // Divides by radius so the moving circle becomes a unit circle. Radius 2 turns point
             // (4,0) into (2,0).
             p0 *= inv_r;
             p1 *= inv_r;
-            a2 *= inv_r;
+            center *= inv_r;
             dp *= inv_r;
 
-            float len_dp = dp.sqrMagnitude;
+            float sqrLen_dp = dp.sqrMagnitude;
 
             Vector2 n;
             float n_n;
@@ -52,9 +52,9 @@ namespace Fury
 
             float a, b, c;
 
-            a = len_dp;
-            b = 2.0f * Vector2.Dot(dp, (a2 - p0));
-            c = (p0 - a2).sqrMagnitude - 1.0f;
+            a = sqrLen_dp;
+            b = 2.0f * Vector2.Dot(dp, (center - p0));
+            c = (p0 - center).sqrMagnitude - 1.0f;
 
             // Each root test only lowers t, so the earliest hit among both endpoints and the edge
             // wins.
@@ -64,8 +64,8 @@ namespace Fury
                 x = f0;
             }
 
-            b = 2.0f * Vector2.Dot(dp, (a2 - p1));
-            c = (p1 - a2).sqrMagnitude - 1.0f;
+            b = 2.0f * Vector2.Dot(dp, (center - p1));
+            c = (p1 - center).sqrMagnitude - 1.0f;
 
             if (GetLowestPositiveRoot(a, b, c, ref t))
             {
@@ -74,7 +74,7 @@ namespace Fury
             }
 
             n = p0 - p1;
-            Vector2 v = p1 - a2;
+            Vector2 v = p1 - center;
 
             n_n = n.sqrMagnitude;
 
@@ -82,7 +82,7 @@ namespace Fury
             float R = Vector2.Dot(n, v);
 
             // Quadratic for when the distance to the infinite line through the segment equals 1.
-            a = n_n * (-len_dp) + (D * D);
+            a = n_n * (-sqrLen_dp) + (D * D);
             b = n_n * (2.0f * Vector2.Dot(dp, v)) - 2.0f * D * R;
             c = n_n * (1.0f - v.sqrMagnitude) + (R * R);
 
@@ -108,8 +108,6 @@ namespace Fury
 
         public static bool SweepSphere(Vector2 start, Vector2 end, float radius, Vector2 point, out float t)
         {
-            float r = radius;
-
             Vector2 sphere_to_point = point - start;
             // start - end, so b already carries the minus sign of the expanded quadratic. Returns
             // false when start is already within radius.
@@ -117,11 +115,11 @@ namespace Fury
 
             float a = Vector2.Dot(sweep_delta, sweep_delta);
             float b = 2f * Vector2.Dot(sweep_delta, sphere_to_point);
-            float c = Vector2.Dot(sphere_to_point, sphere_to_point) - r * r;
+            float c = Vector2.Dot(sphere_to_point, sphere_to_point) - radius * radius;
 
             t = 1.0f;
 
-            if (Vector2.Dot(sphere_to_point, sphere_to_point) > r * r && GetLowestPositiveRoot(a, b, c, ref t))
+            if (Vector2.Dot(sphere_to_point, sphere_to_point) > radius * radius && GetLowestPositiveRoot(a, b, c, ref t))
                 return true;
 
             return false;
@@ -134,7 +132,6 @@ namespace Fury
         public static Vector2 SweepSphere(Vector2 start, Vector2 end, float radius, IEnumerable<BoundingCircle> circles)
         {
             Vector2 sweepDelta = end - start;
-            float r = radius;
 
             float t = 1.0f;
 
@@ -143,20 +140,20 @@ namespace Fury
                 Vector2 c0 = bc.Position;
                 Vector2 c1 = bc.Position;
                 Vector2 deltaC = c1 - c0;
-                float ra = bc.Radius;
+                float circleRadius = bc.Radius;
 
                 Vector2 startToC = c0 - start;
-                Vector2 deltaSance = deltaC - sweepDelta;
+                Vector2 relativeDelta = deltaC - sweepDelta;
 
-                float rbr = r + ra;
+                float radiusSum = radius + circleRadius;
 
-                float a = Vector2.Dot(deltaSance, deltaSance);
-                float b = 2f * Vector2.Dot(deltaSance, startToC);
+                float a = Vector2.Dot(relativeDelta, relativeDelta);
+                float b = 2f * Vector2.Dot(relativeDelta, startToC);
                 float c = Vector2.Dot(startToC, startToC)
-                        - rbr * rbr;
+                        - radiusSum * radiusSum;
 
                 // Start inside? Skip this circle.
-                if (Vector2.Dot(startToC, startToC) <= rbr * rbr)
+                if (Vector2.Dot(startToC, startToC) <= radiusSum * radiusSum)
                    continue;
 
                 float det = b * b - 4.0f * a * c;
