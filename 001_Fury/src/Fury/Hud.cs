@@ -107,9 +107,8 @@ namespace Fury
             // Moves the camera back along its own view direction, so pos lands at screen centre
             // and the rotation is unchanged.
             Vector3 dir = -camTrans.forward;
-            Vector3 newp = dir * distance + pos;
 
-            camTrans.position = newp;
+            camTrans.position = dir * distance + pos;
         }
 
         /// <summary>
@@ -124,8 +123,7 @@ namespace Fury
             Vector3 r = Vector3.Cross(Vector3.up, cam.forward).normalized;
             Vector3 f = Vector3.Cross(r, Vector3.up);
 
-            Vector3 p = cam.position + r * dRight + f * dForward;
-            cam.position = p;
+            cam.position = cam.position + r * dRight + f * dForward;
         }
 
         /// <summary>
