@@ -97,11 +97,11 @@ namespace Fury
             }
             // Compares only the horizontal part. While moving, a target shift of 0.1 or less is
             // ignored, e.g. (5,0,5) to (5.05,0,5), to avoid re-pathing every call.
-            Vector3 t = Agent.destination;
-            t.y = 0;
-            Vector3 t2 = d;
-            t2.y = 0;
-            if ((t - t2).magnitude > 0.1f || Agent.velocity.magnitude == 0.0f)
+            Vector3 current = Agent.destination;
+            current.y = 0;
+            Vector3 requested = d;
+            requested.y = 0;
+            if ((current - requested).magnitude > 0.1f || Agent.velocity.magnitude == 0.0f)
             {
                 Agent.SetDestination(d);
             }
