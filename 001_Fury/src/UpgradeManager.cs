@@ -22,50 +22,48 @@ public class UpgradeManager : MonoBehaviour {
 	/// Maps upgrade list position to a block of five sprite states per line; covers at most four
 	/// entries.
 	/// </summary>
-	int[] arrayBah={1,3,2,0};
+	int[] arrayStateBlock={1,3,2,0};
 
 	Vector3 pos=Vector3.zero;
 	void Start () {
 		arrayButton=new List<UIStateToggleBtn>();
 
-		TextAsset a=Resources.Load("upgrade_json") as TextAsset;
-		string b=a.text;
-		arrayUpgradeData=LitJson.JsonMapper.ToObject<List<KYData.UpgradeWrapper>>(b);
+		arrayUpgradeData=LitJson.JsonMapper.ToObject<List<KYData.UpgradeWrapper>>((Resources.Load("upgrade_json") as TextAsset).text);
 
-		GameObject gugi=Resources.Load("icon_upgradeinfo") as GameObject;
-		GameObject gogi=null;
-		UIStateToggleBtn sugu;
+		GameObject iconPrefab=Resources.Load("icon_upgradeinfo") as GameObject;
+		GameObject icon=null;
+		UIStateToggleBtn button;
 		Vector3 vec;
 		KYDataManager kyg=KYDataManager.getInstance();
 		pan=Resources.Load("bigpanel") as GameObject;
 		for(int i=0;i<arrayUpgradeData.Count;i++){
-			GameObject panpan=GameObject.Instantiate(this.pan) as GameObject;
+			GameObject bigPanel=GameObject.Instantiate(this.pan) as GameObject;
 
 			vec.x=-4.36f+(arrayUpgradeData[i].index-1)*1.6f;
 			vec.y=0;
 			vec.z=-1;
-			panpan.transform.position=vec;
+			bigPanel.transform.position=vec;
 			for(int j=0;j<5;j++){
-				gogi=GameObject.Instantiate(gugi,Vector3.zero,Quaternion.identity) as GameObject;
-				gogi.transform.parent=panpan.transform.Find("panel1");
+				icon=GameObject.Instantiate(iconPrefab,Vector3.zero,Quaternion.identity) as GameObject;
+				icon.transform.parent=bigPanel.transform.Find("panel1");
 
 				vec.x=0;
 				vec.y=-3f+j*1.2f;
 				vec.z=-2f;
-				gogi.transform.localPosition=vec;
+				icon.transform.localPosition=vec;
 
-				sugu=gogi.GetComponent<UIStateToggleBtn>();
-				sugu.scriptWithMethodToInvoke=this;
-				sugu.methodToInvoke="onClickUpgrade";
+				button=icon.GetComponent<UIStateToggleBtn>();
+				button.scriptWithMethodToInvoke=this;
+				button.methodToInvoke="onClickUpgrade";
 				// Encodes list position and level as a 1-based id: entry 2, level 3 gives
 				// 2*5+2+1=13, decoded back in onClickUpgrade(int).
-				sugu.delay=i*5+j+1;
-				sugu.isPass=true;
-				arrayButton.Add(sugu);
+				button.delay=i*5+j+1;
+				button.isPass=true;
+				arrayButton.Add(button);
 			}
 			// Fresh local per iteration so each delayed callback activates its own panel, not the
 			// last one.
-			GameObject pan=panpan;
+			GameObject pan=bigPanel;
 			pan.SetActive(false);
 			// Panels appear one by one, half a second apart in index order.
 			StartCoroutine(GameController.execute2((arrayUpgradeData[i].index-1)*0.5f,()=>{
@@ -83,7 +81,7 @@ public class UpgradeManager : MonoBehaviour {
 	}
 
 
-	public void refresh(bool bugoi=false,bool sugoi=false){
+	public void refresh(bool selectLater=false,bool selectNow=false){
 		int index=0;
 		for(int j=0;j<arrayUpgradeData.Count;j++){
 			int level=KYDataManager.getInstance().upgradeNameForLevel(arrayUpgradeData[j].name);
@@ -91,41 +89,40 @@ public class UpgradeManager : MonoBehaviour {
 			for(int i=0;i<5;i++){
 				// Buttons were added five per entry in list order, so index walks them in step
 				// with j and i.
-				UIStateToggleBtn sgugi=arrayButton[index];
+				UIStateToggleBtn button=arrayButton[index];
 				if(i<=level){
 					// Owned states are 1 to 20; the +20 offset below picks the locked look of the
 					// same icon.
-					sgugi.SetToggleState("State "+(arrayBah[j]*5+i+1));
+					button.SetToggleState("State "+(arrayStateBlock[j]*5+i+1));
 					if(i==level){
-						sgugi.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().SetToggleState("State 1");
-						sgugi.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().transform.localScale=new Vector3(1,1,1);
-						if(bugoi||sugoi){
+						button.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().SetToggleState("State 1");
+						button.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().transform.localScale=new Vector3(1,1,1);
+						if(selectLater||selectNow){
 							if(arrayUpgradeData[j].index==1){
-								UIStateToggleBtn gugi=sgugi;
-								if(bugoi){
+								if(selectLater){
 									// Waits until every panel has finished appearing before
 									// selecting the first line's current level.
 									StartCoroutine(GameController.execute2(arrayUpgradeData.Count*0.5f+1.5f,()=>{
-										onClickUpgrade(gugi);
+										onClickUpgrade(button);
 										return ;
 									}));
 								}else{
-									onClickUpgrade(gugi);
+									onClickUpgrade(button);
 								}
 								// Clearing both flags makes the auto-selection happen once per
 								// refresh.
-								bugoi=false;
-								sugoi=false;
+								selectLater=false;
+								selectNow=false;
 							}
 						}
 					}else{
-						sgugi.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().SetToggleState("State 3");
-						sgugi.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().transform.localScale=new Vector3(1,1,1);
+						button.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().SetToggleState("State 3");
+						button.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().transform.localScale=new Vector3(1,1,1);
 					}
 				}else{
-					sgugi.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().SetToggleState("State 2");
-					sgugi.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().transform.localScale=new Vector3(1,1,1);
-					sgugi.SetToggleState("State "+(arrayBah[j]*5+i+1+20));
+					button.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().SetToggleState("State 2");
+					button.transform.Find("frame").gameObject.GetComponent<UIStateToggleBtn>().transform.localScale=new Vector3(1,1,1);
+					button.SetToggleState("State "+(arrayStateBlock[j]*5+i+1+20));
 				}
 
 				index++;
@@ -144,8 +141,8 @@ public class UpgradeManager : MonoBehaviour {
 	public void onClickUpgrade(int index){
 		// Id 13 gives level 3 and list position 2.
 		int level=(index-1)%5+1;
-		int gugi=(index-1)/5;
-		KYData.UpgradeWrapper data=arrayUpgradeData[gugi];
+		int position=(index-1)/5;
+		KYData.UpgradeWrapper data=arrayUpgradeData[position];
 
 		// Cost is shown only when this level is the next one to buy.
 		if(KYDataManager.getInstance().upgradeNameForLevel(data.name)+1==level){
@@ -163,7 +160,7 @@ public class UpgradeManager : MonoBehaviour {
 		}
 
 		iconUpgrade.gameObject.SetActive(true);
-		iconUpgrade.SetToggleState("State "+(arrayBah[gugi]*5+level));
+		iconUpgrade.SetToggleState("State "+(arrayStateBlock[position]*5+level));
 		currUpgradeData=data;
 		textDescription.Text=currUpgradeData.description;
 		textName.Text=currUpgradeData.name+"(Lv "+level+")";
@@ -181,10 +178,10 @@ public class UpgradeManager : MonoBehaviour {
 
 				buttonBuy.controlIsEnabled=false;
 
-				GameObject ga=Instantiate(ps.gameObject) as GameObject;
-				ga.transform.position=pos+new Vector3(0,1.2f,-20);
-				ga.AddComponent<CFX_AutoDestructShuriken>();
-				ga.GetComponent<ParticleSystem>().Play();
+				GameObject effect=Instantiate(ps.gameObject) as GameObject;
+				effect.transform.position=pos+new Vector3(0,1.2f,-20);
+				effect.AddComponent<CFX_AutoDestructShuriken>();
+				effect.GetComponent<ParticleSystem>().Play();
 
 				refresh();
 
@@ -197,7 +194,7 @@ public class UpgradeManager : MonoBehaviour {
 		KYDataManager.getInstance().arrayUpgradeWrapper=new List<KYData.UpgradeWrapper>();
 		KYDataManager.getInstance().dataWrapper.usedStar=0;
 
-		// The sugoi flag reselects the first line immediately so the detail panel matches the
+		// The selectNow flag reselects the first line immediately so the detail panel matches the
 		// cleared state.
 		refresh(false,true);
 	}
