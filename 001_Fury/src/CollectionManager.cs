@@ -320,33 +320,32 @@ public class CollectionManager : MonoBehaviour {
 		}
 		
 		
-		UIButton tmp = arrayButton[index-1];
-		zombie = tmp;
+		zombie = arrayButton[index-1];
 		// The new copy takes the list position and index, so the list keeps a button at index-1
 		// while the original is dragged away.
 		arrayButton[index-1] = gain2.transform.Find("but").gameObject.GetComponent<UIButton>();
 		zombie.transform.parent.gameObject.name = "zombie";
 		ps = zombie.transform.parent.Find("box").gameObject.GetComponent<PackedSprite>();
 		ps.RevertToStatic();
-		int bbb = 0;
+		int itemIndex = 0;
 		// This finds the list container that holds the dragged unit. It is then detached from the
 		// container so scrolling no longer moves or clips it.
-		for (bbb = 0; bbb < scroll.items.Count; bbb++) {
-			bool qqq = false;
-			foreach (Transform taka in scroll.items[bbb].gameObject.transform) {
-				if (taka == zombie.transform.parent) {
-					qqq = true;
+		for (itemIndex = 0; itemIndex < scroll.items.Count; itemIndex++) {
+			bool found = false;
+			foreach (Transform child in scroll.items[itemIndex].gameObject.transform) {
+				if (child == zombie.transform.parent) {
+					found = true;
 					break;
 				}
 			}
-			if (qqq) {
+			if (found) {
 				break;
 			}
 		}
-		scroll.items[bbb].gameObject.GetComponent<UIListItemContainer>().RemoveChild(zombie.transform.parent.gameObject);
+		scroll.items[itemIndex].gameObject.GetComponent<UIListItemContainer>().RemoveChild(zombie.transform.parent.gameObject);
 		zombie.transform.parent.parent = null;
-		scroll.items[bbb].gameObject.GetComponent<UIListItemContainer>().MakeChild(gain2);
-		scroll.items[bbb].gameObject.GetComponent<UIListItemContainer>().ScanChildren();
+		scroll.items[itemIndex].gameObject.GetComponent<UIListItemContainer>().MakeChild(gain2);
+		scroll.items[itemIndex].gameObject.GetComponent<UIListItemContainer>().ScanChildren();
 		
 		
 		
@@ -437,48 +436,48 @@ public class CollectionManager : MonoBehaviour {
 					}
 				}
 				else if (but.m_ctrlState == UIButton.CONTROL_STATE.NORMAL || but.m_ctrlState == UIButton.CONTROL_STATE.OVER || !this.inputWrapper.isPress) {
-					bool passs = false;
+					bool onSlot = false;
 					int po;
 					bool isValidToAdd = false;
-					bool ispro = false;
-					bool validdd = true;
+					bool wrongLevel = false;
+					bool canDrop = true;
 					// When slot 0 is inactive, the target is in evolution or max mode. A material
-					// of a different level is then flagged (ispro) and rejected with the "level
+					// of a different level is then flagged (wrongLevel) and rejected with the "level
 					// 10" message.
 					if (!slots[0].activeSelf && arrayTrooperWrapper[currIndex-1].level != arrayTrooperWrapper[(int)slotted[5].delay-1].level) {
-						ispro = true;
-						validdd = true;
+						wrongLevel = true;
+						canDrop = true;
 					}
-					string ap = "none";
+					string firstSlottedName = "none";
 					for (int j = 0; j < slotted.Length; j++) {
 						if (slotted[j] != null) {
-							ap = arrayTrooperWrapper[(int)slotted[j].delay-1].name;
+							firstSlottedName = arrayTrooperWrapper[(int)slotted[j].delay-1].name;
 							break;
 						}
 					}
 					// A material is accepted only if its name matches the first unit already
 					// slotted, or if every slot is empty.
-					isValidToAdd = arrayTrooperWrapper[currIndex-1].name == ap || ap == "none";
+					isValidToAdd = arrayTrooperWrapper[currIndex-1].name == firstSlottedName || firstSlottedName == "none";
 						
 					for (po = 0; po < slots.Length; po++) {
 						Bounds btmp = slots[po].GetComponent<Collider>().bounds;
 						btmp.size += new Vector3(0,0,100f);
 						
-						int currrr = -1;
+						int ownSlot = -1;
 						
 						if (dropping) {
-							for (int ppk = 0; ppk < 6; ppk++) {
-								if (slotted[ppk] == zombie) {
-									currrr = ppk;
+							for (int k = 0; k < 6; k++) {
+								if (slotted[k] == zombie) {
+									ownSlot = k;
 									break;
 								}
 							}
 						}
 						
-						// A drag from a slot may land back on its own slot (currrr), as well as on
+						// A drag from a slot may land back on its own slot (ownSlot), as well as on
 						// any empty slot.
-						if (slotted[po] == null || po == currrr) {
-							if (btmp.Intersects(zombie.gameObject.GetComponent<Collider>().bounds) && slots[po].activeSelf && validdd) {
+						if (slotted[po] == null || po == ownSlot) {
+							if (btmp.Intersects(zombie.gameObject.GetComponent<Collider>().bounds) && slots[po].activeSelf && canDrop) {
 								if (!dropping) {
 									zombie.transform.parent.transform.localScale = new Vector3(1.2f,1.2f,1.2f);
 									zombie.gameObject.GetComponent<BoxCollider>().size = zombie.gameObject.GetComponent<BoxCollider>().bounds.size * 0.8f; 
@@ -487,14 +486,14 @@ public class CollectionManager : MonoBehaviour {
 								}
 								else {
 								}
-								passs = true;
+								onSlot = true;
 								break;
 							}
 						}
 					}
 					
-					if (passs && !dropping) {
-						if (isValidToAdd && !ispro) {
+					if (onSlot && !dropping) {
+						if (isValidToAdd && !wrongLevel) {
 							// Dropping on slot 5 makes this unit the target. clickfive then
 							// reconfigures which material slots are open.
 							if (po == 5) {
@@ -531,7 +530,7 @@ public class CollectionManager : MonoBehaviour {
 					else if (!dropping) {
 						Destroy(zombie.transform.parent.gameObject);
 					}
-					else if (passs && dropping) {
+					else if (onSlot && dropping) {
 						
 						int yu = 0;
 						for (yu = 0; yu < 6; yu++) {
@@ -606,20 +605,20 @@ public class CollectionManager : MonoBehaviour {
 	/// Attaches a Spine preview to the dragged unit. The skeleton asset is swapped to
 	/// "&lt;prefix&gt;_&lt;tier&gt;", where tier is 1-3 from (level-1)/10+1.
 	/// </summary>
-	public void getSprite(int iiii) {
-		string s = arrayTrooperWrapper[iiii].name;
+	public void getSprite(int index) {
+		string s = arrayTrooperWrapper[index].name;
 		string ss = "sprite_"+s.Split('_')[1].ToLower();
 		
-		GameObject mmm = Instantiate(Resources.Load(ss) as GameObject) as GameObject;
-		mmm.transform.localScale = mmm.transform.localScale * 0.2f;
-		mmm.transform.position = new Vector3(-4.2f,0.3f,-36f);
-		int jjj = (arrayTrooperWrapper[currIndex-1].level-1)/10+1;
+		GameObject preview = Instantiate(Resources.Load(ss) as GameObject) as GameObject;
+		preview.transform.localScale = preview.transform.localScale * 0.2f;
+		preview.transform.position = new Vector3(-4.2f,0.3f,-36f);
+		int tier = (arrayTrooperWrapper[currIndex-1].level-1)/10+1;
 		
 		
 		
-		this.sprite = mmm.GetComponent<SkeletonAnimation>();
+		this.sprite = preview.GetComponent<SkeletonAnimation>();
 		ss = this.sprite.skeletonDataAsset.name;
-		this.sprite.skeletonDataAsset = Resources.Load (ss.Split('_')[0] + "_" + jjj) as SkeletonDataAsset;
+		this.sprite.skeletonDataAsset = Resources.Load (ss.Split('_')[0] + "_" + tier) as SkeletonDataAsset;
 		this.sprite.Clear();
 		this.sprite.Initialize();
 		this.sprite.state.SetAnimation("standby",true);
@@ -721,10 +720,10 @@ public class CollectionManager : MonoBehaviour {
 	
 	/// <summary>
 	/// Sets up the target panel. A level that is a multiple of 10 means evolution, with only slot 1
-	/// open and other materials returned unless aaa is set. Other levels mean fusion, with slots
+	/// open and other materials returned unless keepMaterials is set. Other levels mean fusion, with slots
 	/// 0-4 open.
 	/// </summary>
-	public void clickfive(bool aaa = false) {
+	public void clickfive(bool keepMaterials = false) {
 		TrooperWrapper trooperWrapper = arrayTrooperWrapper[(int)slotted[5].delay-1];
 		
 		five.transform.Find ("name").gameObject.GetComponent<SpriteText>().Text = trooperWrapper.name.Split('_')[1];
@@ -736,9 +735,9 @@ public class CollectionManager : MonoBehaviour {
 		
 		// This is the fill fraction of the exp bar. The cutoff is clamped at 0.02 so a nearly full
 		// bar still renders.
-		float kk = (float)trooperWrapper.xpCount / (float)KYDataManager.getInstance().xpForTrooper(trooperWrapper);
+		float fill = (float)trooperWrapper.xpCount / (float)KYDataManager.getInstance().xpForTrooper(trooperWrapper);
 		
-		five.transform.Find ("exp").gameObject.renderer.material.SetFloat("_Cutoff",Mathf.Clamp(1f-kk,0.02f,1f));
+		five.transform.Find ("exp").gameObject.renderer.material.SetFloat("_Cutoff",Mathf.Clamp(1f-fill,0.02f,1f));
 		
 		five.transform.Find ("exp_text").gameObject.GetComponent<SpriteText>().Text = trooperWrapper.xpCount +"/" + KYDataManager.getInstance().xpForTrooper(trooperWrapper);
 		
@@ -761,7 +760,7 @@ public class CollectionManager : MonoBehaviour {
 		}
 		else if (state == 1) {
 			five.transform.Find ("type_text").gameObject.GetComponent<SpriteText>().Text = "EVOLUTION";
-			if (!aaa) {
+			if (!keepMaterials) {
 				for (int i = 0; i < 5; i++) {
 					UIButton ios = slotted[i];
 					if (ios != null) {
@@ -942,13 +941,13 @@ public class CollectionManager : MonoBehaviour {
 	/// </summary>
 	public void update(float x, int l) {
 		TrooperWrapper trooperWrapper = arrayTrooperWrapper[(int)slotted[5].delay-1];
-		int kk = (int)( KYDataManager.getInstance().xpForTrooper(trooperWrapper,l) * x);
+		int shownXp = (int)( KYDataManager.getInstance().xpForTrooper(trooperWrapper,l) * x);
 		if (l == trooperWrapper.level) {
-			if (kk >= trooperWrapper.xpCount) {
-				kk = trooperWrapper.xpCount;
+			if (shownXp >= trooperWrapper.xpCount) {
+				shownXp = trooperWrapper.xpCount;
 			}
 		}
-		five.transform.Find ("exp_text").gameObject.GetComponent<SpriteText>().Text = kk +"/" + KYDataManager.getInstance().xpForTrooper(trooperWrapper,l);
+		five.transform.Find ("exp_text").gameObject.GetComponent<SpriteText>().Text = shownXp +"/" + KYDataManager.getInstance().xpForTrooper(trooperWrapper,l);
 		
 	}
 	
@@ -961,16 +960,16 @@ public class CollectionManager : MonoBehaviour {
 		
 		// Consumed materials are collected first, then removed from the data manager, and then the
 		// list is rebuilt by s2.
-		TrooperWrapper[] d = new TrooperWrapper[6];
+		TrooperWrapper[] consumed = new TrooperWrapper[6];
 		for (int i = 0; i < 5; i++) {
 			if (slotted[i] != null) {
-				d[i] = arrayTrooperWrapper[(int)slotted[i].delay-1];
+				consumed[i] = arrayTrooperWrapper[(int)slotted[i].delay-1];
 				Destroy(slotted[i].transform.parent.gameObject);
 			}
 		}
 		
 		for (int i = 0; i < 5; i++) {
-			KYDataManager.getInstance().arrayTrooperWrapper.Remove(d[i]);
+			KYDataManager.getInstance().arrayTrooperWrapper.Remove(consumed[i]);
 		}
 		
 		this.arrayButton.Clear();
@@ -984,18 +983,18 @@ public class CollectionManager : MonoBehaviour {
 		
 		
 		// After a level-up, the preview skeleton is reloaded for the new tier.
-		int jjj = (trooperWrapper.level-1)/10+1;
+		int tier = (trooperWrapper.level-1)/10+1;
 		
-		GameObject da2k = this.slotted[5].transform.parent.gameObject;
-		foreach (Transform da in da2k.transform) {
-			if (da.gameObject.GetComponent<SkeletonAnimation> ()) {
-				this.sprite = da.gameObject.GetComponent<SkeletonAnimation>();
+		GameObject targetEntry = this.slotted[5].transform.parent.gameObject;
+		foreach (Transform child in targetEntry.transform) {
+			if (child.gameObject.GetComponent<SkeletonAnimation> ()) {
+				this.sprite = child.gameObject.GetComponent<SkeletonAnimation>();
 			}
 		}
 		
 		
 		string ss = this.sprite.skeletonDataAsset.name;
-		this.sprite.skeletonDataAsset = Resources.Load (ss.Split('_')[0] + "_" + jjj) as SkeletonDataAsset;
+		this.sprite.skeletonDataAsset = Resources.Load (ss.Split('_')[0] + "_" + tier) as SkeletonDataAsset;
 		this.sprite.Clear();
 		this.sprite.Initialize();
 		this.sprite.state.SetAnimation("standby",true);
@@ -1039,15 +1038,15 @@ public class CollectionManager : MonoBehaviour {
 		
 		bool canUpgrade = false;
 		if (slotted[5] != null) {
-			int trot = 0;
+			int materialXp = 0;
 			for (int i = 0; i < 5; i++) {
 				if (slotted[i] != null) {
-					trot += arrayTrooperWrapper[(int)slotted[i].delay-1].totalxpCount;
+					materialXp += arrayTrooperWrapper[(int)slotted[i].delay-1].totalxpCount;
 					canUpgrade = true;
 				}
 			}
 			if (arrayTrooperWrapper[(int)slotted[5].delay-1].level % 10 != 0) {
-				five.transform.Find ("result_text").gameObject.GetComponent<SpriteText>().Text = "Level" + KYDataManager.getInstance().fakeaddTrooperXP(arrayTrooperWrapper[(int)slotted[5].delay-1],trot);
+				five.transform.Find ("result_text").gameObject.GetComponent<SpriteText>().Text = "Level" + KYDataManager.getInstance().fakeaddTrooperXP(arrayTrooperWrapper[(int)slotted[5].delay-1],materialXp);
 			}
 			else {
 				if (slotted[1] != null) {
@@ -1059,7 +1058,7 @@ public class CollectionManager : MonoBehaviour {
 			}
 			// The cost is one tenth of the material xp, using integer division. For example, 250 +
 			// 130 gives 38.
-			five.transform.Find ("cost_text").gameObject.GetComponent<SpriteText>().Text = (trot/10).ToString();
+			five.transform.Find ("cost_text").gameObject.GetComponent<SpriteText>().Text = (materialXp/10).ToString();
 		}
 		
 		if (canUpgrade) {
@@ -1135,21 +1134,21 @@ public class CollectionManager : MonoBehaviour {
 	}
 	
 	public void onClickUpgrade() {
-		int toke = currTrooperWrapper.level;
-		string toke2 = currTrooperWrapper.name.Split ('_')[1];
-		if (toke == 20) {
-			panelDone.transform.Find("text").gameObject.GetComponent<SpriteText>().Text = toke2 + " has reached the maximum level";
+		int level = currTrooperWrapper.level;
+		string unitName = currTrooperWrapper.name.Split ('_')[1];
+		if (level == 20) {
+			panelDone.transform.Find("text").gameObject.GetComponent<SpriteText>().Text = unitName + " has reached the maximum level";
 		
 			panelDone.StartTransition("Bring in Forward");
 			
 			this.onClickCancel();
 			return;
 		}
-		else if (toke == 0) {
-			panelDone.transform.Find("text").gameObject.GetComponent<SpriteText>().Text = "You have unlocked " + toke2;
+		else if (level == 0) {
+			panelDone.transform.Find("text").gameObject.GetComponent<SpriteText>().Text = "You have unlocked " + unitName;
 		}
 		else {
-			panelDone.transform.Find("text").gameObject.GetComponent<SpriteText>().Text = toke2 + " level has been increased from " + toke + " to " + (toke+1);
+			panelDone.transform.Find("text").gameObject.GetComponent<SpriteText>().Text = unitName + " level has been increased from " + level + " to " + (level+1);
 		}
 		
 		currTrooperWrapper.level++;
