@@ -8,11 +8,11 @@ using System;
 /// </summary>
 public class MapAgent : MonoBehaviour {
 	private SkeletonAnimation skeleton;
-	private iTween it;
+	private iTween tween;
 	private bool isMoving;
 
 	void Awake() {
-		skeleton = GetComponent<SkeletonAnimation>() as SkeletonAnimation;
+		skeleton = GetComponent<SkeletonAnimation>();
 	}
 
 	// Use this for initialization
@@ -56,7 +56,7 @@ public class MapAgent : MonoBehaviour {
 			if (trans != null) {
 				trans.gameObject.SetActive(true);
 				GameObject dialog = GameObject.Find("dialog");
-				SpriteText text = dialog.transform.Find("text").gameObject.GetComponent<SpriteText>() as SpriteText;
+				SpriteText text = dialog.transform.Find("text").gameObject.GetComponent<SpriteText>();
 				text.maxWidth = dialog.GetComponent<PackedSprite>().width - 0.5f;
 				text.Text = "You're here.";
 				// The dialog is reparented to the reached level marker, so it follows that marker
@@ -78,7 +78,7 @@ public class MapAgent : MonoBehaviour {
 		)));
 		// Update reads winding from this component every frame while moving, so it is fetched
 		// right after MoveTo adds it.
-		it = GetComponent<iTween>() as iTween;
+		tween = GetComponent<iTween>();
 		isMoving = true;
 	}
 
@@ -88,9 +88,9 @@ public class MapAgent : MonoBehaviour {
 			if (skeleton.state.Animation == null || skeleton.state.Animation.Name != "move")
 				skeleton.state.SetAnimation("move", true);
 			// Winding 1 or 2 picks which way the hero faces by flipping the sign of the x scale.
-			if (it.winding == 1) {
+			if (tween.winding == 1) {
 				transform.localScale = new Vector3(0.3f, 0.3f, 1f);
-			} else if (it.winding == 2) {
+			} else if (tween.winding == 2) {
 				transform.localScale = new Vector3(-0.3f, 0.3f, 1f);
 			}
 			Vector3 camera = transform.position;
