@@ -37,20 +37,20 @@ public class LevelManager
         type = asset.type;
 
         // Unit entries are "name-level" pairs separated by commas, e.g. "archer-2,knight-1".
-        string[] dict = asset.unit.Split(',');
+        string[] entries = asset.unit.Split(',');
         arraySpawnWrapper = new List<SpawnWrapper>();
-        foreach (var kv in dict)
+        foreach (var entry in entries)
         {
             // Parsing stops at the first entry without a dash, so an empty string or a trailing
             // comma ends the list and later entries are ignored.
-            if (kv.Contains("-") == false)
+            if (entry.Contains("-") == false)
                 break;
 
-            var kvp = kv.Split('-');
+            var parts = entry.Split('-');
             SpawnWrapper wrapper = new SpawnWrapper();
-            wrapper.name = kvp[0];
+            wrapper.name = parts[0];
             // Convert.ToInt16 throws on a non-numeric level or one above 32767.
-            wrapper.level = Convert.ToInt16(kvp[1]);
+            wrapper.level = Convert.ToInt16(parts[1]);
             arraySpawnWrapper.Add(wrapper);
 
         }
@@ -98,10 +98,10 @@ public class LevelManager
     /// </summary>
     public int nameForLevel(string name)
     {
-        foreach (var level in this.arraySpawnWrapper)
+        foreach (var spawn in this.arraySpawnWrapper)
         {
-            if (level.name == name)
-                return level.level;
+            if (spawn.name == name)
+                return spawn.level;
         }
         return 0;
     }
