@@ -153,9 +153,9 @@ public class TitleController : MonoBehaviour
 			textDialog.Text = "You're here.";
 			dialog.transform.parent = child;
 			dialog.transform.localPosition = new Vector3(0.5f,1.5f,0f);
-			Vector3 ppp = dialog.transform.position;
-			ppp.z = -1;
-			dialog.transform.position = ppp;
+			Vector3 position = dialog.transform.position;
+			position.z = -1;
+			dialog.transform.position = position;
 			QUAVONOAgent animAgentDialog = dialog.GetComponent<QUAVONOAgent>();
 			animAgentDialog.aname = "bigsmall";
 			animAgentDialog.isLoop = true;
@@ -534,8 +534,8 @@ public class TitleController : MonoBehaviour
 	
 	public void onClickCheck()
 	{
-		bool v = FacebookAndroid.isSessionValid();
-        text.Text  = v + string.Empty;
+		bool isSessionValid = FacebookAndroid.isSessionValid();
+        text.Text  = isSessionValid + string.Empty;
 	}
 	
 	public void buyRuby()
