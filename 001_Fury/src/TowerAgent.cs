@@ -54,9 +54,9 @@ public class TowerAgent : KYTowerAgent {
                 if(HPBar)
                 {
                     VitalityController vitalityController = this.unit.Controllers.VitalityController;
-                    float num = vitalityController.Health;
-                    float num2 = vitalityController.MaxHealth;
-                    this.HPBar.percent = (float)(num / num2);
+                    float health = vitalityController.Health;
+                    float maxHealth = vitalityController.MaxHealth;
+                    this.HPBar.percent = health / maxHealth;
                 }
                 if (this.unit.State == UnitStates.AttackingUnit)
                 {
@@ -78,9 +78,9 @@ public class TowerAgent : KYTowerAgent {
                 }
                 if (this.unit.State != UnitStates.AttackingUnit)
                 {
-                    float v = 30;
-                    float v2;
-                    Fury.Behaviors.Unit unit = null;
+                    float nearestDistance = 30;
+                    float distance;
+                    Fury.Behaviors.Unit target = null;
 
                     List<KYAgent> list = new List<KYAgent>();
                     list.AddRange(this.arrayNearbyEnemyAgent);
@@ -88,16 +88,16 @@ public class TowerAgent : KYTowerAgent {
                     foreach (KYAgent current in list)
                     {
                         WalkableAgent walkableAgent = current as WalkableAgent;
-                        v2 = (this.transform.position - current.transform.position).magnitude;
-                        if (walkableAgent != null && v2 < v)
+                        distance = (this.transform.position - current.transform.position).magnitude;
+                        if (walkableAgent != null && distance < nearestDistance)
                         {
-                            unit = current.unit;
-                            v = v2;
+                            target = current.unit;
+                            nearestDistance = distance;
                         }
                     }
-                    if (unit != null && this.unit.Controllers.WeaponController.Target != unit)
+                    if (target != null && this.unit.Controllers.WeaponController.Target != target)
                     {
-                        this.unit.Order(unit);
+                        this.unit.Order(target);
                     }
                 }
                 else

@@ -85,9 +85,9 @@ public class TowerAgent2 : KYTowerAgent {
                 if(HPBar)
                 {
                     VitalityController vitalityController = this.unit.Controllers.VitalityController;
-                    float num = vitalityController.Health;
-                    float num2 = vitalityController.MaxHealth;
-                    this.HPBar.percent = (float)(num / num2);
+                    float health = vitalityController.Health;
+                    float maxHealth = vitalityController.MaxHealth;
+                    this.HPBar.percent = health / maxHealth;
                 }
             }
         }

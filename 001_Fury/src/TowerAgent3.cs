@@ -74,18 +74,18 @@ public class TowerAgent3 : KYTowerAgent {
 			}
 			
 			if(unit.State == UnitStates.AttackingUnit) {
-				SkeletonAnimation target = GameController.instance.topArcher[unit.Owner.Identifier];
+				SkeletonAnimation archer = GameController.instance.topArcher[unit.Owner.Identifier];
 				// Attack plays while the weapon is swinging and standby while it cools down; the
 				// name check stops the animation restarting every frame.
 				if(isWeaponAttacking() == true) {
-					if (target.state.Animation == null || 
-						!(target.state.Animation.Name == "attack")) {
-						target.state.SetAnimation("attack", false);
+					if (archer.state.Animation == null || 
+						!(archer.state.Animation.Name == "attack")) {
+						archer.state.SetAnimation("attack", false);
 					}
 				} else if (isWeaponCD() == true) {
-					if (target.state.Animation == null || 
-						!(target.state.Animation.Name == "standby")) {
-						target.state.SetAnimation("standby", false);
+					if (archer.state.Animation == null || 
+						!(archer.state.Animation.Name == "standby")) {
+						archer.state.SetAnimation("standby", false);
 					}
 				}
 			}
@@ -112,7 +112,7 @@ public class TowerAgent3 : KYTowerAgent {
 			}
 
 			if(unit.State != UnitStates.AttackingUnit) {
-				float distance = 30f;
+				float nearestDistance = 30f;
 
 				Unit target = null;
 				List<KYAgent> list = new List<KYAgent>();
@@ -120,14 +120,14 @@ public class TowerAgent3 : KYTowerAgent {
 				// Candidates also include enemies seen by this side's TowerAgent2, so targets near
 				// either tower count.
 				list.AddRange(TowerAgent2.getInstanceForIndex(unit.Owner.Identifier).arrayNearbyEnemyAgent);
-				float temp;
+				float distance;
 				foreach(KYAgent ka in list) {
 					
 					WalkableAgent wal = ka as WalkableAgent;
-					temp = (transform.position - ka.transform.position).magnitude;
-					if(wal != null && temp < distance) { 
+					distance = (transform.position - ka.transform.position).magnitude;
+					if(wal != null && distance < nearestDistance) { 
 						target = ka.unit;
-						distance = temp;
+						nearestDistance = distance;
 					}
 				}
 				// Re-ordering only on a change of target avoids restarting the attack each frame.
