@@ -128,17 +128,17 @@ public class WalkableAgent : KYAgent {
 	/// </summary>
 	public bool isMoving() {
 		if((prevPosition - this.transform.position).magnitude < 0.0001f) {
-			moveHack = 0;
+			movingCount = 0;
 			return false;
 		} else {
-			moveHack++;
-			if(moveHack > 3) {
+			movingCount++;
+			if(movingCount > 3) {
 				return true;
 			}
 			return false;
 		}
 	}
-    int moveHack = 0;
+    int movingCount = 0;
 	
 	
 	public override void Update() {	
@@ -235,13 +235,13 @@ public class WalkableAgent : KYAgent {
 				if((this.transform.position - movementTarget).magnitude > 15) {
 					unit.Order(movementTarget);
 				} else {
-					int temp;
+					int otherIndex;
 					if (unit.Owner.Identifier == 0) {
-						temp = 1;
+						otherIndex = 1;
 					} else {
-						temp = 0;
+						otherIndex = 0;
 					}
-					TowerAgent2 towerAgent2 = TowerAgent2.getInstanceForIndex(temp);
+					TowerAgent2 towerAgent2 = TowerAgent2.getInstanceForIndex(otherIndex);
 					// This checks instance2 whatever the side, so for side 1 units the check does
 					// not test the tower they target.
 					if(TowerAgent2.instance2 != null) {
@@ -251,18 +251,18 @@ public class WalkableAgent : KYAgent {
 			} else if((unit.State != UnitStates.AttackingUnit && unit.State != UnitStates.MovingToTarget
 				&& unit.State != UnitStates.FakeAttacking) && (!isSpacing)) {
 
-				float distance = 99999;
-				float temp;
+				float nearestDistance = 99999;
+				float distance;
 				Unit target = null;
 				foreach (KYAgent ka in arrayNearbyEnemyAgent) {
 					WalkableAgent wal = ka as WalkableAgent;
-					temp = (this.transform.position - ka.transform.position).magnitude;
+					distance = (this.transform.position - ka.transform.position).magnitude;
 					// Walkers win by distance; a non-walker is only taken when nothing else has
 					// been chosen yet.
 					if (wal != null) {
-						if(temp < distance) { 
+						if(distance < nearestDistance) { 
 							target = ka.unit;
-							distance = temp;
+							nearestDistance = distance;
 						}
 					} else {
 						if (target == null) {
@@ -286,15 +286,15 @@ public class WalkableAgent : KYAgent {
 				}
 			}
 			else if(!isWeaponAttacking() && !isWeaponCD() && unit.Controllers.WeaponController.Target.gameObject.tag != "harvester" && unit.Controllers.WeaponController.Target.gameObject.tag != "tower") {
-				float distance = 99999;
-				float temp;
+				float nearestDistance = 99999;
+				float distance;
 				Unit target = null;
 				foreach (KYAgent ka in arrayNearbyEnemyAgent) {
 					WalkableAgent wal = ka as WalkableAgent;
-					temp = (this.transform.position - ka.transform.position).magnitude;
-					if(wal != null && wal.gameObject.tag != "harvester" && temp < distance) { 
+					distance = (this.transform.position - ka.transform.position).magnitude;
+					if(wal != null && wal.gameObject.tag != "harvester" && distance < nearestDistance) { 
 						target = ka.unit;
-						distance = temp;
+						nearestDistance = distance;
 					}
 				}
 				if(target != null && unit.Controllers.WeaponController.Target != target) {
@@ -302,15 +302,15 @@ public class WalkableAgent : KYAgent {
 				}
 			}
 			else if(unit.Controllers.WeaponController.Target.gameObject.tag == "harvester") {
-				float distance = 99999;
-				float temp;
+				float nearestDistance = 99999;
+				float distance;
 				Unit target = null;
 				foreach (KYAgent ka in arrayNearbyEnemyAgent) {
 					WalkableAgent wal = ka as WalkableAgent;
-					temp = (this.transform.position - ka.transform.position).magnitude;
-					if(wal != null && wal.gameObject.tag != "harvester" && temp < distance) { 
+					distance = (this.transform.position - ka.transform.position).magnitude;
+					if(wal != null && wal.gameObject.tag != "harvester" && distance < nearestDistance) { 
 						target = ka.unit;
-						distance = temp;
+						nearestDistance = distance;
 					}
 				}
 				if(target != null) {
@@ -320,15 +320,15 @@ public class WalkableAgent : KYAgent {
 				}
 			}
 			else if(unit.Controllers.WeaponController.Target.gameObject.tag == "tower") {
-				float distance = 99999;
-				float temp;
+				float nearestDistance = 99999;
+				float distance;
 				Unit target = null;
 				foreach (KYAgent ka in arrayNearbyEnemyAgent) {
 					WalkableAgent wal = ka as WalkableAgent;
-					temp = (this.transform.position - ka.transform.position).magnitude;
-					if(wal != null && temp < distance) { 
+					distance = (this.transform.position - ka.transform.position).magnitude;
+					if(wal != null && distance < nearestDistance) { 
 						target = ka.unit;
-						distance = temp;
+						nearestDistance = distance;
 					}
 				}
 				if(target != null && unit.Controllers.WeaponController.Target) {
@@ -364,8 +364,8 @@ public class WalkableAgent : KYAgent {
 				if (aWrapper.cooldownLeft <= 0 && aWrapper.abilityType == AbilityType.Active) {
 					// One in three tries fires the skill; a miss puts that skill on a 1 second
 					// wait, and only the first ready skill is tried.
-					int id = Random.Range(0, 3);
-					if (id == 0) {
+					int roll = Random.Range(0, 3);
+					if (roll == 0) {
 						if (targetAgent) {
 							(aWrapper.ability as AISkillInterface).aiExecute(this, targetAgent);
 						} else {
@@ -429,8 +429,7 @@ public class WalkableAgent : KYAgent {
 				vt effect = GameController.instance.poolVT.retrieve();
 				effect.sprite.SetCurFrame(5);
 				//생성 위치
-				Vector3 pos = this.transform.position;
-				effect.gameObject.transform.position = pos;
+				effect.gameObject.transform.position = this.transform.position;
 			} else if(sa.state.Time / sa.state.Animation.Duration >= 0.9) {
 				sa.transform.parent = null;
 				sa.gameObject.AddComponent<Fadeout>();
