@@ -136,7 +136,7 @@ public class HarvestingAgent : WalkableAgent
 					this.unit.Controllers.WeaponController.State != Fury.Controllers.WeaponController.States.PostDelay)//AM I ATTACKING?
 				{
 					BehaviorManager bm = BehaviorManager.Instance;
-					Fury.Behaviors.Unit tc = null;
+					Fury.Behaviors.Unit resource = null;
 					Fury.Behaviors.Unit nearest = null;
 					// Resources farther away than this are ignored.
 					var nearestDistance = 99999f;
@@ -145,16 +145,16 @@ public class HarvestingAgent : WalkableAgent
 					{
 						// Find gives null for identifiers whose units no longer exist, so dead
 						// resources are skipped.
-						tc = bm.Find<Fury.Behaviors.Unit>(i);
+						resource = bm.Find<Fury.Behaviors.Unit>(i);
 						
-						if (tc)
+						if (resource)
 						{
-							var magnitude = (tc.transform.position - this.transform.position).magnitude;
+							var distance = (resource.transform.position - this.transform.position).magnitude;
 							
-							if (magnitude < nearestDistance)
+							if (distance < nearestDistance)
 							{
-								nearest = tc;
-								nearestDistance = magnitude;
+								nearest = resource;
+								nearestDistance = distance;
 							}
 						}
 					}
@@ -225,8 +225,8 @@ public class HarvestingAgent : WalkableAgent
 					this.unit.ModifyHealth(-999999999, null, GameController.instance.source);
 					Vector3 goldPos = this.transform.position;
 					goldPos.y = 5f;
-					GameObject objT = Instantiate(GameController.instance.textGO, goldPos, Quaternion.identity) as GameObject;
-					objT.GetComponent<SpriteText>().text = "+" + this.bag;
+					GameObject goldText = Instantiate(GameController.instance.textGO, goldPos, Quaternion.identity) as GameObject;
+					goldText.GetComponent<SpriteText>().text = "+" + this.bag;
 					GameController.instance.arrayPlayer[this.unit.Owner.Identifier].amountGold += this.bag;
 					
 					this.harvesterState = HarvesterState.Dead;
@@ -278,8 +278,7 @@ public class HarvestingAgent : WalkableAgent
 			{
 				vt vt = GameController.instance.poolVT.retrieve();
 				vt.sprite.SetCurFrame(5);
-				Vector3 vtPos = this.transform.position;
-				vt.gameObject.transform.position = vtPos;
+				vt.gameObject.transform.position = this.transform.position;
 			}
 			else
 			{

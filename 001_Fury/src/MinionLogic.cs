@@ -28,7 +28,7 @@ public class MinionLogic : KYController {
 	public bool isBah;
 
 	void Start () {
-		minion = GetComponent<Unit>() as Unit;
+		minion = GetComponent<Unit>();
 
 		// Returns 0 when no upgrade has been stored under BuffName.
 		MinionLevel = PlayerPrefs.GetInt(BuffName);
@@ -49,11 +49,11 @@ public class MinionLogic : KYController {
 			if(transform.Find("HPBar")) {
 				GameObject go = transform.Find("HPBar").gameObject;
 				Fury.Controllers.VitalityController vitality = minion.Controllers.VitalityController;
-				float num = vitality.Health;
-				float max = vitality.MaxHealth;
+				float health = vitality.Health;
+				float maxHealth = vitality.MaxHealth;
 				HPBar barScript = go.GetComponent(typeof(HPBar)) as HPBar;
 				// Works out the health fraction for the bar, for example 30 of 120 gives 0.25.
-				barScript.percent = num / max;
+				barScript.percent = health / maxHealth;
 			}
 
 			// here means stop game, so hero will stop playing his idle animation
@@ -86,7 +86,7 @@ public class MinionLogic : KYController {
 				}
 			}
 			if (engageUnit) {
-				KYController enemyController = engageUnit.gameObject.GetComponent<KYController>() as KYController;
+				KYController enemyController = engageUnit.gameObject.GetComponent<KYController>();
 
 				// sss steps through the engagement: 0 halts the minion, 1 and 2 walk it to a point
 				// 3 units beside the enemy, 3 issues the attack orders, and 4 leaves the fight to
