@@ -12,8 +12,7 @@ public class InstantHitWeapon : Weapon
 		// The effect is placed at the target and parented to it, so it follows the target while it
 		// moves.
 		GameObject o = Instantiate(HitEffect) as GameObject;
-		Vector3 pos = target.transform.position;
-		o.transform.position = pos;
+		o.transform.position = target.transform.position;
 		o.transform.parent = target.transform;
 
 		// Only a third of Damage is applied on each completed attack.

@@ -14,8 +14,7 @@ class RifleWeapon : Fury.Database.Weapon
 		Vector3 pos = attacker.transform.FindChild("-turret").position;
 		GameObject o = GameController.instance.instantiateGO(GameController.instance.arrowGO, pos);
 		o.transform.localScale = new Vector3(.02f, .2f, .2f);
-		Vector3 rot = new Vector3(0, -90, 0);
-		o.transform.eulerAngles = rot;
+		o.transform.eulerAngles = new Vector3(0, -90, 0);
 
 		CurvedProjectile effect = o.AddComponent<CurvedProjectile>();
 		effect.weapon = this;
@@ -40,10 +39,10 @@ class RifleWeapon : Fury.Database.Weapon
 				{
 					// Val1 is a percent chance. Range(0, 100) yields 0..99, so with Val1 = 25, 25
 					// of 100 values proc. 0 never procs and 100 or more always does.
-					int val = aw.dictionaryAbilityData["Val1"];
-					int r = UnityEngine.Random.Range(0, 100);
+					int chance = aw.dictionaryAbilityData["Val1"];
+					int roll = UnityEngine.Random.Range(0, 100);
 
-					if (r < val)
+					if (roll < chance)
 					{
 						// Each passive attack ability rolls on its own, so several may fire on one
 						// hit.
