@@ -10,8 +10,7 @@ public class AttackNearest : MonoBehaviour
 
     void Update()
     {
-        float tDelta = Time.deltaTime;
-        Timer -= tDelta;
+        Timer -= Time.deltaTime;
 
         if (Manager.Instance == null || Manager.Instance.GameState != Fury.GameStates.Playing) return;
 

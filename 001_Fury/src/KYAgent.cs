@@ -223,8 +223,7 @@ public class KYAgent : MonoBehaviour {
 		{
 			string unitName = KYHUD.abilityNameForUnitName(ability.name);
 			Fury.Database.Unit unit = Resources.Load(unitName) as Fury.Database.Unit;
-			KYAgent.SpawnWrapper sw = new KYAgent.SpawnWrapper();
-			this.spawnWrapper = sw;
+			this.spawnWrapper = new KYAgent.SpawnWrapper();
 			this.spawnWrapper.unit = unit;
 			// The count starts at zero.
 			this.spawnWrapper.resetCount();

@@ -142,9 +142,9 @@ public class TowerController : MonoBehaviour {
     /// Sets every Renderer on the object and its children, including inactive ones is not
     /// guaranteed by this call's default.
     /// </summary>
-    public static void ToggleRenderers(GameObject goCleanUp, bool enabled)
+    public static void ToggleRenderers(GameObject root, bool enabled)
     {
-        Renderer[] renderers = goCleanUp.GetComponentsInChildren<Renderer>();
+        Renderer[] renderers = root.GetComponentsInChildren<Renderer>();
         foreach (Renderer curRend in renderers)
         {
             curRend.enabled = enabled;
