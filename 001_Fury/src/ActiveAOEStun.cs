@@ -28,7 +28,7 @@ public class ActiveAOEStun : Fury.Database.Ability, AISkillInterface
 
         int damage = (int)agent.unit.Controllers.WeaponController.Properties.Damage;
 
-        var dest = agent.transform.position;
+        var pos = agent.transform.position;
 
         foreach (KYAgent enemyAgent in agent.arrayNearbyEnemyAgent)
         {
@@ -36,7 +36,7 @@ public class ActiveAOEStun : Fury.Database.Ability, AISkillInterface
             if (enemyAgent is WalkableAgent)
             {
 
-                if ((dest - enemyAgent.transform.position).magnitude < 8)
+                if ((pos - enemyAgent.transform.position).magnitude < 8)
                 {
                     enemyAgent.unit.ModifyHealth(-damage, caster, this);
 
@@ -45,13 +45,12 @@ public class ActiveAOEStun : Fury.Database.Ability, AISkillInterface
                     UnityEngine.GameObject go = GameController.instance.instantiateGO(GameController.instance.stunGO);
                     go.transform.position = enemyAgent.transform.position;
 
-                    // Despite the name this holds the position; it is raised by unit height times
-                    // 10 so the effect sits above the head.
-                    var scale = go.transform.localPosition;
+                    // Raised by unit height times 10, so the effect sits above the head.
+                    var localPosition = go.transform.localPosition;
 
-                    scale.y += enemyAgent.unit.Properties.Height * 10;
+                    localPosition.y += enemyAgent.unit.Properties.Height * 10;
 
-                    go.transform.localPosition = scale;
+                    go.transform.localPosition = localPosition;
 
                     // Parented after placing it, so the effect follows the stunned unit.
                     go.transform.parent = enemyAgent.transform;
@@ -66,15 +65,15 @@ public class ActiveAOEStun : Fury.Database.Ability, AISkillInterface
 
 
         // Frame 1 of the pooled text sprite marks this ability; ActiveCritical uses frame 0.
-        vt vt2 = GameController.instance.poolVT.retrieve();
+        vt marker = GameController.instance.poolVT.retrieve();
 
-        (vt2.sprite as AutoSpriteBase).SetCurFrame(1);
+        (marker.sprite as AutoSpriteBase).SetCurFrame(1);
 
-        dest = caster.transform.position;
+        pos = caster.transform.position;
 
-        dest.y += caster.Properties.Height * 10;
+        pos.y += caster.Properties.Height * 10;
 
-        vt2.gameObject.transform.position = dest;
+        marker.gameObject.transform.position = pos;
     }
 
 

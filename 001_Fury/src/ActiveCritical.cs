@@ -36,15 +36,15 @@ public class ActiveCritical : Fury.Database.Ability, AISkillInterface
 
 
 
-            vt vt2 = GameController.instance.poolVT.retrieve();
+            vt marker = GameController.instance.poolVT.retrieve();
 
-            (vt2.sprite as AutoSpriteBase).SetCurFrame(0);
+            (marker.sprite as AutoSpriteBase).SetCurFrame(0);
 
             var pos = caster.transform.position;
 
             pos.y += caster.Properties.Height * 10;
 
-            vt2.gameObject.transform.position = pos;
+            marker.gameObject.transform.position = pos;
 
         }
     }
