@@ -6,40 +6,40 @@ public class ActiveGriffinShout : Ability, AISkillInterface {
 	public ActiveGriffinShout () { }
 	
 	override public object OnBeginCast(Unit caster, Targetable target, Vector3 position) {
-		KYAgent obj = caster.gameObject.GetComponent<KYAgent>();
-		obj.sprite.DoAnim("shout", true);
+		KYAgent agent = caster.gameObject.GetComponent<KYAgent>();
+		agent.sprite.DoAnim("shout", true);
 		
-		KYAgent.AbilityWrapper aw2 = obj.abilityForAbilityWrapper(this);
+		KYAgent.AbilityWrapper abilityWrapper = agent.abilityForAbilityWrapper(this);
 		// The cooldown restarts as soon as casting begins, not when the effect lands.
-		aw2.cooldown = aw2.fixedCooldown;
-		aw2.cooldownLeft = aw2.cooldown;
+		abilityWrapper.cooldown = abilityWrapper.fixedCooldown;
+		abilityWrapper.cooldownLeft = abilityWrapper.cooldown;
 		
 		return null;
 	}
 	
 	override public void OnEndCast(object tag, Unit caster, Targetable target, Vector3 position) {
-		KYAgent obj = caster.gameObject.GetComponent<KYAgent>();
+		KYAgent agent = caster.gameObject.GetComponent<KYAgent>();
 		
-		int damage = obj.unit.Controllers.WeaponController.Properties.Damage; // 별도의 데미지 계산없음. 무기공격력을 그대로 사용.
+		int damage = agent.unit.Controllers.WeaponController.Properties.Damage; // 별도의 데미지 계산없음. 무기공격력을 그대로 사용.
 		
-		Vector3 myPos = obj.transform.position;
+		Vector3 myPos = agent.transform.position;
 		
-		bool attackLeft = false;
-		foreach (KYAgent enemy in obj.arrayNearbyEnemyAgent) {
-			attackLeft = false;
+		bool onHitSide = false;
+		foreach (KYAgent enemy in agent.arrayNearbyEnemyAgent) {
+			onHitSide = false;
 			// An enemy to the left is hit only when winding is 1, one to the right only when
 			// winding is 0. An enemy at exactly the same x is never hit.
 			if (myPos.x > enemy.transform.position.x) {
-				if ( obj.sprite.winding == 1 ) { // 오른쪽 향해있을 때
-					attackLeft = true;
+				if ( agent.sprite.winding == 1 ) { // 오른쪽 향해있을 때
+					onHitSide = true;
 				}
 			} else if (myPos.x < enemy.transform.position.x) {
-				if ( obj.sprite.winding == 0 ) { // 왼쪽 향해있을 때
-					attackLeft = true;
+				if ( agent.sprite.winding == 0 ) { // 왼쪽 향해있을 때
+					onHitSide = true;
 				}
 			}
 			
-			if (attackLeft) {
+			if (onHitSide) {
 				// Only enemies closer than 15 units are hit, and any object whose name contains
 				// "Crystal" is skipped.
 				if ((myPos - enemy.transform.position).magnitude < 15.0f) { // condition. temp value
