@@ -6,14 +6,14 @@ public class ActiveHeal : Ability, AISkillInterface {
 	public ActiveHeal () { }
 	
 	override public object OnBeginCast(Unit caster, Targetable target, Vector3 position) {
-		KYAgent obj = caster.agent;
-		obj.unit.State = UnitStates.CastingAbility;
-		obj.sprite.DoAnim("cast", true);
+		KYAgent agent = caster.agent;
+		agent.unit.State = UnitStates.CastingAbility;
+		agent.sprite.DoAnim("cast", true);
 		
-		KYAgent.AbilityWrapper aw2 = obj.abilityForAbilityWrapper(this);
+		KYAgent.AbilityWrapper abilityWrapper = agent.abilityForAbilityWrapper(this);
 		// The cooldown restarts when casting begins.
-		aw2.cooldown = aw2.fixedCooldown;
-		aw2.cooldownLeft = aw2.cooldown;
+		abilityWrapper.cooldown = abilityWrapper.fixedCooldown;
+		abilityWrapper.cooldownLeft = abilityWrapper.cooldown;
 		
 		sfx.instance.play("priestHealing");
 		return null;
@@ -22,19 +22,19 @@ public class ActiveHeal : Ability, AISkillInterface {
 	override public void OnEndCast(object tag, Unit caster, Targetable target, Vector3 position) {
 		if ((bool)caster) {
 			// For example, level 3 gives 10 * 3 * 0.2 = 6 health.
-			float healVal = (float)( (float)(10.0f * caster.agent.level) *0.2f ); // 0.2f 는 디폴트 퍼센트. (10.0f*level) 이 기존 기본 1레벨 회복량.
+			float healVal = 10.0f * caster.agent.level * 0.2f; // 0.2f 는 디폴트 퍼센트. (10.0f*level) 이 기존 기본 1레벨 회복량.
 			Vector3 effectPos = new Vector3(0, 3, 0);  // 이펙트 위치
 			
-			foreach (KYAgent obj in caster.agent.arrayNearbyAllyAgent) {
-				if ((bool)obj && obj is WalkableAgent) {
+			foreach (KYAgent ally in caster.agent.arrayNearbyAllyAgent) {
+				if ((bool)ally && ally is WalkableAgent) {
 					// Only walkable allies within 15 units and below full health are healed and
 					// get the glow.
-					if ( (float)(caster.transform.position - obj.transform.position).magnitude < 15.0f && obj.unit.Controllers.VitalityController.HealthPercentage < 1.0f) {
-						obj.unit.ModifyHealth( (int)healVal, caster, this);
+					if ( (caster.transform.position - ally.transform.position).magnitude < 15.0f && ally.unit.Controllers.VitalityController.HealthPercentage < 1.0f) {
+						ally.unit.ModifyHealth( (int)healVal, caster, this);
 						
-						GameObject d = GameController.instance.instantiateGO(GameController.instance.healPrefab);
-						d.transform.parent = obj.transform;
-						d.transform.localPosition = effectPos;
+						GameObject healEffect = GameController.instance.instantiateGO(GameController.instance.healPrefab);
+						healEffect.transform.parent = ally.transform;
+						healEffect.transform.localPosition = effectPos;
 					}
 				}
 			}
@@ -43,9 +43,9 @@ public class ActiveHeal : Ability, AISkillInterface {
 			// fraction.
 			caster.ModifyHealth( (int)healVal, caster, this); // healVal 이 float 이기 때문에 int 변환해서 입력 처리할 것.
 			
-			GameObject f = GameController.instance.instantiateGO(GameController.instance.healPrefab);
-			f.transform.parent = caster.transform;
-			f.transform.localPosition = effectPos;
+			GameObject casterHealEffect = GameController.instance.instantiateGO(GameController.instance.healPrefab);
+			casterHealEffect.transform.parent = caster.transform;
+			casterHealEffect.transform.localPosition = effectPos;
 		}
 	}
 	
