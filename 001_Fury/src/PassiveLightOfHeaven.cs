@@ -5,7 +5,7 @@ using UnityEngine; using Unit = Fury.Behaviors.Unit;
 public class PassiveLightOfHeaven : Ability {
 
 	public override object OnBeginCast(Unit caster, Targetable target, Vector3 position) {
-		TowerAgent3 towerAgent = caster.gameObject.GetComponent<TowerAgent3>() as TowerAgent3;
+		TowerAgent3 towerAgent = caster.gameObject.GetComponent<TowerAgent3>();
 		if (!towerAgent.dictionaryAbilityLevel.ContainsKey(this)) {
 			towerAgent.dictionaryAbilityLevel.Add(this, 0f);
 			// Cooldown and level are recorded together, only on the first cast.
@@ -16,15 +16,15 @@ public class PassiveLightOfHeaven : Ability {
 
 	public override void OnEndCast(object tag, Unit caster, Targetable target, Vector3 position) {
 		// process other buildings.
-		foreach (Commander current in Manager.Instance.Commanders) {
+		foreach (Commander commander in Manager.Instance.Commanders) {
 			// Each enemy commander loses 30 health on its first walking unit only, once per cast.
-			if (current != caster.Owner) {
-				foreach (Unit current2 in current.Units) {
-					if (current2.gameObject.GetComponent<WalkableAgent>()) {
-						current2.ModifyHealth(-30, current2, this);
+			if (commander != caster.Owner) {
+				foreach (Unit unit in commander.Units) {
+					if (unit.gameObject.GetComponent<WalkableAgent>()) {
+						unit.ModifyHealth(-30, unit, this);
 						if (Effect != null) {
-							GameObject gameObject = GameObject.Instantiate(Effect) as GameObject;
-							gameObject.transform.position = current2.transform.position;
+							GameObject effect = GameObject.Instantiate(Effect) as GameObject;
+							effect.transform.position = unit.transform.position;
 						}
 						break; // there is only one unit to destroy each time
 					}
