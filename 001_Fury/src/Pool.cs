@@ -31,7 +31,7 @@ public class Pool<T> where T : MonoBehaviour {
 	/// </summary>
 	public T retrieve() {
 		if (pool.Count > 0) {
-			T t = pool[0] as T;
+			T t = pool[0];
 			t.gameObject.SetActive(true);
 			pool.Remove(t);
 			return t;
