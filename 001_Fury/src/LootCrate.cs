@@ -17,21 +17,21 @@ class LootCrate : Ability
     {
         var deposit = target as Deposit;
         
-        foreach (Stack s in deposit.Controllers.TokenController.Stacks)
+        foreach (Stack lootStack in deposit.Controllers.TokenController.Stacks)
         {
             bool handled = false;
-            foreach (Stack s2 in caster.Controllers.TokenController.Stacks)
+            foreach (Stack ownStack in caster.Controllers.TokenController.Stacks)
             {
                 // Consumables merge state 0, capped at 255 (e.g. 200 + 100 gives 255). Every
                 // matching caster stack gets the sum. Other tokens always get a new stack.
-                if (s2.Token == s.Token && s.Token is Consumable)
+                if (ownStack.Token == lootStack.Token && lootStack.Token is Consumable)
                 {
-                    caster.ModifyTokenStackState(s2, 0, (byte)System.Math.Min(s2.States[0] + s.States[0], 255));
+                    caster.ModifyTokenStackState(ownStack, 0, (byte)System.Math.Min(ownStack.States[0] + lootStack.States[0], 255));
                     handled = true;
                 }
             }
             if (!handled)
-                caster.CreateTokenStack(s.Token, s.States.ToArray());
+                caster.CreateTokenStack(lootStack.Token, lootStack.States.ToArray());
         }
 
         deposit.Kill();
