@@ -44,7 +44,7 @@ public class KYScroll : MonoBehaviour {
     /// <summary>
     /// Returns the last page index: 8 items of 4 per page give 1, and an empty list gives 0.
     /// </summary>
-    int getPageCount() {
+    int getLastPage() {
         var max = listChildGO.Count/childCount;
         if(max != 0 && listChildGO.Count%childCount == 0) {
             max--;
@@ -55,13 +55,13 @@ public class KYScroll : MonoBehaviour {
     public void onClickLeft() {
         page--;
         if(page < 0) {
-            page = getPageCount();
+            page = getLastPage();
         }
     }
 
     public void onClickRight() {
         page++;
-        if(page > getPageCount()) {
+        if(page > getLastPage()) {
             page = 0;
         }
 	}
