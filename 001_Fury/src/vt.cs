@@ -26,7 +26,7 @@ public class vt : UnityEngine.MonoBehaviour
 
     }
 
-    float alp;
+    float alpha;
 
     void Awake()
     {
@@ -47,7 +47,7 @@ public class vt : UnityEngine.MonoBehaviour
     {
 
         timer = 0;
-        alp = 0;
+        alpha = 0;
 
     }
 
@@ -58,16 +58,16 @@ public class vt : UnityEngine.MonoBehaviour
 
         timer += UnityEngine.Time.deltaTime;
 
-        float c = 0.6f;
+        float grey = 0.6f;
         if (timer < 1)
         {
 
 
-            alp += 1 * UnityEngine.Time.deltaTime;
+            alpha += 1 * UnityEngine.Time.deltaTime;
 
             transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y + 1 * UnityEngine.Time.deltaTime, transform.position.z);
 
-            gameObject.renderer.material.color = new UnityEngine.Color(c, c, c, alp);
+            gameObject.renderer.material.color = new UnityEngine.Color(grey, grey, grey, alpha);
 
 
         }
@@ -77,10 +77,10 @@ public class vt : UnityEngine.MonoBehaviour
         else if (timer < 2.5f)
         {
 
-            alp -= 1 * UnityEngine.Time.deltaTime;
+            alpha -= 1 * UnityEngine.Time.deltaTime;
 
 
-            gameObject.renderer.material.color = new UnityEngine.Color(c, c, c, alp);
+            gameObject.renderer.material.color = new UnityEngine.Color(grey, grey, grey, alpha);
 
         }
         else
