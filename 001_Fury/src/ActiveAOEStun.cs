@@ -26,7 +26,7 @@ public class ActiveAOEStun : Fury.Database.Ability, AISkillInterface
 
         KYAgent agent = caster.agent;
 
-        int damage = (int)agent.unit.Controllers.WeaponController.Properties.Damage;
+        int damage = agent.unit.Controllers.WeaponController.Properties.Damage;
 
         var pos = agent.transform.position;
 
@@ -67,7 +67,7 @@ public class ActiveAOEStun : Fury.Database.Ability, AISkillInterface
         // Frame 1 of the pooled text sprite marks this ability; ActiveCritical uses frame 0.
         vt marker = GameController.instance.poolVT.retrieve();
 
-        (marker.sprite as AutoSpriteBase).SetCurFrame(1);
+        marker.sprite.SetCurFrame(1);
 
         pos = caster.transform.position;
 

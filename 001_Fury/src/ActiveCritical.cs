@@ -28,9 +28,7 @@ public class ActiveCritical : Fury.Database.Ability, AISkillInterface
 
             KYAgent agent = caster.agent;
 
-            // The cast to int comes before the multiply, for example damage 10.7 gives 10 and then
-            // 30.
-            int damage = (int)agent.unit.Controllers.WeaponController.Properties.Damage * 3;
+            int damage = agent.unit.Controllers.WeaponController.Properties.Damage * 3;
 
             (target as Fury.Behaviors.Unit).ModifyHealth(-damage, caster, this);
 
@@ -38,7 +36,7 @@ public class ActiveCritical : Fury.Database.Ability, AISkillInterface
 
             vt marker = GameController.instance.poolVT.retrieve();
 
-            (marker.sprite as AutoSpriteBase).SetCurFrame(0);
+            marker.sprite.SetCurFrame(0);
 
             var pos = caster.transform.position;
 
