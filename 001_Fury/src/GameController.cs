@@ -79,20 +79,20 @@ public class GameController : MonoBehaviour{
         // branch only runs when the battle scene is opened directly.
         if (LevelManager.instance == null) {
 
-            string str = Application.loadedLevelName;
+            string sceneName = Application.loadedLevelName;
 
             // The scene name carries the stage number after a five-character prefix, so "level12"
             // gives 12; any name shorter than five characters or with a non-numeric tail throws
             // here.
-            int _level = int.Parse(str.Substring(5, str.Length - 5));
+            int stageNumber = int.Parse(sceneName.Substring(5, sceneName.Length - 5));
             // Stage 21 is started with the settings of stage 4; every other stage number is passed
             // through unchanged.
-            LevelManager.createInstance(_level == 21 ? 4 : _level);
+            LevelManager.createInstance(stageNumber == 21 ? 4 : stageNumber);
         }
 
         // The start event is sent before any stage data is loaded, and it uses the static star
         // value, which still holds whatever an earlier stage left in it.
-        GAHelper.send(GAHelper.GA_Type.Design, "Stage:Start:"+LevelManager.instance.level, (int)star, string.Empty, 0.0f, 0.0f, 0.0f);
+        GAHelper.send(GAHelper.GA_Type.Design, "Stage:Start:"+LevelManager.instance.level, star, string.Empty, 0.0f, 0.0f, 0.0f);
         levelBuff = Resources.Load("LevelBuff") as Fury.Database.Status;
         resourceBuff = Resources.Load("ResourceBuff") as Fury.Database.Status;
         towerLevelBuff = Resources.Load("TowerLevelBuff") as Fury.Database.Status;
@@ -596,29 +596,29 @@ public class GameController : MonoBehaviour{
                 // more, so at most one star is lost. For example, with star 3 and two failed
                 // conditions the result is 2.
                 int star = GameController.star;
-                int star2 = GameController.star - 1;
+                int reducedStar = GameController.star - 1;
                 if (TitleController.loseAnyTower) {
                     if (TowerAgent.instance1 == null) {
-                        star = star2;
+                        star = reducedStar;
                     }
                     if (TowerAgent3.instance1 == null) {
-                        star = star2;
+                        star = reducedStar;
                     }
                 }
                 if (TitleController.isDestroyTower && isDestroyTower == false) {
-                    star = star2;
+                    star = reducedStar;
                 }
                 
                 if (TitleController.useGold > 0 && KYHUD.Instance.useGold <= TitleController.useGold) {
-                    star = star2;
+                    star = reducedStar;
                 }
                 // A deadHarvester limit of zero still counts, so zero allows no dead harvesters; a
                 // negative value turns the check off.
                 if (TitleController.deadHarvester >= 0 && MinionController.deadHarvester[0] > TitleController.deadHarvester) {
-                    star = star2;
+                    star = reducedStar;
                 }
                 if (TitleController.killHarvester > 0 && MinionController.deadHarvester[1] < TitleController.killHarvester) {
-                    star = star2;
+                    star = reducedStar;
                 }
                 // A ruby is given only when a level that already has a record, and has fewer than
                 // 3 stars, is now cleared with 3.
@@ -659,7 +659,7 @@ public class GameController : MonoBehaviour{
                 // gives less; for example 200 becomes 190.
                 exp = (int)(exp * 0.95f);
                 KYDataManager.getInstance().levelNumForWrapper(LevelManager.instance.level).count = exp;
-                GAHelper.send(GAHelper.GA_Type.Design, "Stage:Complete:" + LevelManager.instance.level, (int)star, string.Empty, 0.0f, 0.0f, 0.0f);
+                GAHelper.send(GAHelper.GA_Type.Design, "Stage:Complete:" + LevelManager.instance.level, star, string.Empty, 0.0f, 0.0f, 0.0f);
             });
             
         }
@@ -713,7 +713,7 @@ public class GameController : MonoBehaviour{
             });
             // The fail event is sent right away, not after the 5-second delay in which the panel
             // appears.
-            GAHelper.send(GAHelper.GA_Type.Design, "Stage:Fail:" + LevelManager.instance.level, (int)GameController.star, string.Empty, 0.0f, 0.0f, 0.0f);
+            GAHelper.send(GAHelper.GA_Type.Design, "Stage:Fail:" + LevelManager.instance.level, GameController.star, string.Empty, 0.0f, 0.0f, 0.0f);
         }
         else if (isEnd == 3 && Time.timeScale != 0f) {
             WinPanel.transform.Find("but").Find("but_center").Find("ok").gameObject.GetComponent<SpriteText>().Text = "RESTART";
@@ -763,7 +763,7 @@ public class GameController : MonoBehaviour{
                 WinPanel.transform.Find("star5").gameObject.SetActive(false);
                 WinPanel.transform.Find("star6").gameObject.SetActive(false);
             });
-            GAHelper.send(GAHelper.GA_Type.Design, "Stage:Quit:" + LevelManager.instance.level, (int)GameController.star, string.Empty, 0.0f, 0.0f, 0.0f);
+            GAHelper.send(GAHelper.GA_Type.Design, "Stage:Quit:" + LevelManager.instance.level, GameController.star, string.Empty, 0.0f, 0.0f, 0.0f);
         
         }
 	}
@@ -809,8 +809,8 @@ public class GameController : MonoBehaviour{
         } else {
             btnBGM.SetToggleState(0);
         }
-        string sounString = PlayerPrefs.GetString("IsSound", "null");
-        if (sounString == "no") {
+        string soundString = PlayerPrefs.GetString("IsSound", "null");
+        if (soundString == "no") {
             btnSFX.SetToggleState(1);
         } else {
             
