@@ -292,7 +292,7 @@ public class KYHUD : MonoBehaviour{
 
         // Each scroll tick moves the camera one unit, clamped to 7..12 by default; the sign keeps
         // wheel speed from mattering.
-        DesiredDistanceFromGround = Mathf.Clamp(DesiredDistanceFromGround + System.Math.Sign((float)Input.GetAxis("Mouse ScrollWheel")) * -1.0f, MinDistanceFromGround, MaxDistanceFromGround);
+        DesiredDistanceFromGround = Mathf.Clamp(DesiredDistanceFromGround + System.Math.Sign(Input.GetAxis("Mouse ScrollWheel")) * -1.0f, MinDistanceFromGround, MaxDistanceFromGround);
 
         if(FollowObject != null)
             Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, FollowObject.transform.position - Camera.main.transform.forward * DesiredDistanceFromGround, 0.1f);
@@ -391,8 +391,8 @@ public class KYHUD : MonoBehaviour{
         // drawing.
         Vector2 center = new Vector2(Hud.Position.x, Screen.height-Hud.Position.y);
         
-        int offset = 64;
-        int x = 0;
+        int iconSize = 64;
+        int slot = 0;
 
         // Left-side panel; taps inside it are kept from issuing world orders below.
         Rect panelRect = new Rect(0, -250, 150, Screen.height+300);
@@ -404,12 +404,12 @@ public class KYHUD : MonoBehaviour{
 		foreach(KYAgent.AbilityWrapper abilityWrapper in Selection1.listAbilityWrapper) {
 			Ability ab = abilityWrapper.ability;
             // Icons are 64 px with 40 px gaps, stacked from y = 20: slot 2 starts at y = 228.
-            Rect coor = new Rect(10,20 + (x * (offset+40)),offset,offset);
+            Rect coor = new Rect(10,20 + (slot * (iconSize+40)),iconSize,iconSize);
             bool contains = coor.Contains(center);
             if(abilityWrapper.abilityType == AbilityType.Spawn) {
                 spawnSelection = (abilityWrapper as KYAgent.SpawnAbilityWrapper).spawnWrapper;
 			    DrawTexture(ab.Icon, coor, Color.gray);
-			    DrawText("Lv " + abilityWrapper.level + "      " + abilityWrapper.cost + "",coor.x,coor.y+offset,15);
+			    DrawText("Lv " + abilityWrapper.level + "      " + abilityWrapper.cost + "",coor.x,coor.y+iconSize,15);
                 DrawText(spawnSelection.count+"",coor.x+10,coor.y+10);
 
             }
@@ -429,10 +429,10 @@ public class KYHUD : MonoBehaviour{
 			coor = new Rect(coor.x - 2, coor.y - 2, coor.width + 4, coor.height+4);
 			if(ab.name.Contains("Aura")){
 				TowerAgent tower = TowerAgent.getInstanceForIndex(0);
-				float numberValue = tower.dictionaryAuraLevel.ContainsKey((ab as PassiveAura).auraBuff)?tower.dictionaryAuraLevel[(ab as PassiveAura).auraBuff]:0;
+				float auraLevel = tower.dictionaryAuraLevel.ContainsKey((ab as PassiveAura).auraBuff)?tower.dictionaryAuraLevel[(ab as PassiveAura).auraBuff]:0;
 				// The aura level indexes Numbers directly, so Numbers needs an entry for every
 				// level reached.
-				DrawTexture(Numbers[(int)numberValue], new Rect(coor.xMax-32,coor.yMax-32, 32, 32), Color.grey);
+				DrawTexture(Numbers[(int)auraLevel], new Rect(coor.xMax-32,coor.yMax-32, 32, 32), Color.grey);
 			}
 			
             if(contains && isTouch()) {
@@ -458,7 +458,7 @@ public class KYHUD : MonoBehaviour{
                 // handling below.
                 Hud.ConsumeLMB();
             }
-            x += 1;
+            slot += 1;
         }
 
         if(Time.timeScale != 0.0f) {
@@ -578,13 +578,13 @@ public class KYHUD : MonoBehaviour{
     /// </summary>
     public static string stringFromChar(string str, char delimiter) {
         string result = string.Empty;
-        bool flag = false;
+        bool delimiterFound = false;
         foreach(char ch in str) {
-            if(flag) {
+            if(delimiterFound) {
                 result += ch;
             }
             if(ch == delimiter) {
-                flag = true;
+                delimiterFound = true;
             }
         }
         return result;
@@ -658,12 +658,12 @@ public class KYHUD : MonoBehaviour{
             Textures.Add(NewTextureObject.AddComponent<GUITexture>());
             NewTextureObject.AddComponent<GUIText>();
         }
-        var texure = Textures[TexturePosition];
-        texure.enabled = true;
+        var texture = Textures[TexturePosition];
+        texture.enabled = true;
         // z equals the draw index, so later draws sort on top.
-        texure.transform.localPosition = new Vector3(0.5f, 0.5f, (float) TexturePosition);
+        texture.transform.localPosition = new Vector3(0.5f, 0.5f, (float) TexturePosition);
         TexturePosition++;
-        return texure;
+        return texture;
     }
 
     private GUIText GetText() {
@@ -699,8 +699,8 @@ public class KYHUD : MonoBehaviour{
         t.pixelInset = new Rect(r.x-Screen.width* 0.5f, Screen.height*0.5f - r.height - r.y, r.width, r.height);
         t.texture = tex;
         t.color = col;
-        var col2 = t.gameObject.GetComponent<GUIText>();
-        col2.enabled = false;
+        var label = t.gameObject.GetComponent<GUIText>();
+        label.enabled = false;
     }
 
     public void DrawTexture(Texture2D tex, Rect r, Color col, string str) {
@@ -711,10 +711,10 @@ public class KYHUD : MonoBehaviour{
         t.pixelInset = new Rect(r.x-Screen.width* 0.5f, Screen.height*0.5f - r.height - r.y, r.width, r.height);
         t.texture = tex;
         t.color = col;
-        var col2 = t.gameObject.GetComponent<GUIText>();
-        col2.enabled = true;
-        col2.text = str;
-        col2.pixelOffset = new Vector2(r.x - Screen.width * 0.5f, Screen.height * 0.5f - r.height - r.y);
+        var label = t.gameObject.GetComponent<GUIText>();
+        label.enabled = true;
+        label.text = str;
+        label.pixelOffset = new Vector2(r.x - Screen.width * 0.5f, Screen.height * 0.5f - r.height - r.y);
     }
 
     public void DrawText(string str, float offsetX, float offsetY) {
