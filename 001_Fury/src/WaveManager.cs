@@ -409,9 +409,9 @@ public class WaveManager : UnityEngine.MonoBehaviour
                     var fury = Fury.Behaviors.Manager.Instance;
 
                     Fury.Behaviors.Unit resUnit = null;
-                    Fury.Behaviors.Unit mu = null;
+                    Fury.Behaviors.Unit nearestResource = null;
 
-                    var md = 99999f;
+                    var nearestDistance = 99999f;
 
                     // Picks the resource nearest the tower on x only; the spawn z comes from it.
                     foreach (int rid in ResourceManager.instance.listResourceIdentifier)
@@ -422,17 +422,17 @@ public class WaveManager : UnityEngine.MonoBehaviour
                         if (resUnit)
                         {
 
-                            var disX = UnityEngine.Mathf.Abs(resUnit.transform.position.x - towerAgent2.transform.position.x);
-                            if (disX < md)
+                            var distanceX = UnityEngine.Mathf.Abs(resUnit.transform.position.x - towerAgent2.transform.position.x);
+                            if (distanceX < nearestDistance)
                             {
-                                mu = resUnit;
-                                md = disX;
+                                nearestResource = resUnit;
+                                nearestDistance = distanceX;
                             }
                         }
                     }
 
                     isHarvester = true;
-                    z = (int)mu.transform.position.z;
+                    z = (int)nearestResource.transform.position.z;
 
                 }
                 else if (towerAgent2 != null && towerAgent2.arrayNearbyEnemyAgent.Count > 0)
@@ -462,7 +462,7 @@ public class WaveManager : UnityEngine.MonoBehaviour
 
                 // A copy, so units can be dropped from the buying loop once capped without
                 // changing listSpawnWrapper.
-                var copyL = new List<KYAgent.SpawnWrapper>(listSpawnWrapper);
+                var buyList = new List<KYAgent.SpawnWrapper>(listSpawnWrapper);
 
 
 
@@ -471,7 +471,7 @@ public class WaveManager : UnityEngine.MonoBehaviour
 
                     // Keeps buying random units until gold runs out or only the Harvester slot is
                     // left; a harvester wave buys nothing more.
-                    while (copyL.Count > 1)
+                    while (buyList.Count > 1)
                     {
 
                         if (isHarvester)
@@ -481,10 +481,10 @@ public class WaveManager : UnityEngine.MonoBehaviour
 
                         }
 
-                        int i = UnityEngine.Random.Range(1, copyL.Count);
+                        int i = UnityEngine.Random.Range(1, buyList.Count);
 
 
-                        KYAgent.SpawnWrapper sw = copyL[i];
+                        KYAgent.SpawnWrapper sw = buyList[i];
 
                         int cd = 0;
 
@@ -507,7 +507,7 @@ public class WaveManager : UnityEngine.MonoBehaviour
                                 if (towerAgent2.minionController.getCount(sw.unit.name) + sw.count >= sw.unit.maximum)
                                 {
 
-                                    copyL.Remove(sw);
+                                    buyList.Remove(sw);
 
                                 }
 
