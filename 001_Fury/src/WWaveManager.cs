@@ -35,7 +35,7 @@ public class WWaveManager : WaveManager {
 		} else {
 			otherPlayerIndex = 0;	
 		}
-		TowerAgent2 towerOper = TowerAgent2.getInstanceForIndex (otherPlayerIndex);
+		TowerAgent2 otherTower2 = TowerAgent2.getInstanceForIndex (otherPlayerIndex);
 		
 		
 		
@@ -76,8 +76,8 @@ public class WWaveManager : WaveManager {
 		// just keeps going negative.
 		if(waveWrapper.intervalLeft <= 0 && tower2.minionController.Minions.Count < 20)
 		{
-			waveWrapper.intervalLeft = (int)(Random.Range(5, 20));				
-			int num = Random.Range(3, 7);
+			waveWrapper.intervalLeft = Random.Range(5, 20);				
+			int pickCount = Random.Range(3, 7);
 			
 			float initialX;
 			if (playerIndex == 0) {
@@ -88,10 +88,8 @@ public class WWaveManager : WaveManager {
 			
 			int initialZ = Random.Range(-25,25);
 			
-			float startX = initialX;
-			float startZ = initialZ;
 			
-			for(int j = 0; j < num && list.Count > 1; ++j)
+			for(int j = 0; j < pickCount && list.Count > 1; ++j)
 			{
 				// Random.Range on ints excludes the upper bound, so this picks indexes 1 to
 				// Count-1, past the Harvester slot; with no other unit nothing is picked.
@@ -107,12 +105,12 @@ public class WWaveManager : WaveManager {
 			for (int i=0; i < tower2.listAbilityWrapper.Count; ++i) {
 				KYAgent.AbilityWrapper wrapper = tower2.listAbilityWrapper[i];
 				if (wrapper.abilityType == AbilityType.Summon) {
-					KYAgent.SpawnAbilityWrapper _wrapper = wrapper as KYAgent.SpawnAbilityWrapper;
-					KYAgent.SpawnWrapper spawnWrapper = _wrapper.spawnWrapper;
+					KYAgent.SpawnAbilityWrapper spawnAbilityWrapper = wrapper as KYAgent.SpawnAbilityWrapper;
+					KYAgent.SpawnWrapper spawnWrapper = spawnAbilityWrapper.spawnWrapper;
 					if (spawnWrapper.count > 0) { 
 						tower2.minionController.CreateSpawn(spawnWrapper.unit, 
 							spawnWrapper.count, 
-							new Vector3 (startX, 0, startZ), 
+							new Vector3 (initialX, 0, initialZ), 
 							spawnWrapper.level);
 						// Cooldown scales with wave size, e.g. 4 units with fixedCooldown 2 give
 						// 8.
