@@ -30,16 +30,16 @@ public class InputWrapper
 	{
 		if (SystemInfo.deviceType == DeviceType.Handheld)
 		{
-			foreach (Touch i in Input.touches)
+			foreach (Touch touch in Input.touches)
 			{
 				// Only the first new finger is tracked while none is held. Others are ignored.
-				if ((i.phase == TouchPhase.Began) && (this.touchWrapper.timeElapsed == -1f))
+				if ((touch.phase == TouchPhase.Began) && (this.touchWrapper.timeElapsed == -1f))
 				{
-					this.touchWrapper.touch = i;
+					this.touchWrapper.touch = touch;
 					this.touchWrapper.timeElapsed = 0f;
 					this.isTrigger = true;
 				}
-				else if ((i.phase == TouchPhase.Ended || i.phase == TouchPhase.Canceled) && i.fingerId == this.touchWrapper.touch.fingerId)
+				else if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && touch.fingerId == this.touchWrapper.touch.fingerId)
 				{
 					this.chargeTime = this.touchWrapper.timeElapsed;
 					this.touchWrapper.timeElapsed = -1f;
@@ -47,10 +47,10 @@ public class InputWrapper
 				}
 			}
 
-			foreach (Touch i2 in Input.touches)
+			foreach (Touch touch in Input.touches)
 			{
-				if (i2.fingerId == this.touchWrapper.touch.fingerId && this.touchWrapper.timeElapsed != -1f)
-				{	this.screenPos = i2.position;	}
+				if (touch.fingerId == this.touchWrapper.touch.fingerId && this.touchWrapper.timeElapsed != -1f)
+				{	this.screenPos = touch.position;	}
 			}
 			
 			// Touch frames count press time after a release too, until timeElapsed is back to -1.
