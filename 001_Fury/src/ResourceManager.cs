@@ -46,45 +46,45 @@ public class ResourceManager : MonoBehaviour
         }
 	}
 
-    void spawnResource(int rand)
+    void spawnResource(int area)
     {
         int spawnCount = Random.Range(1, 4);
 
-        Rect rect = arrayRect[rand];
+        Rect rect = arrayRect[area];
 
         // The 1-unit inset keeps the first palm off the area's edge.
         float Z = Random.Range(rect.y+1, rect.y + rect.height-1);
         float X = Random.Range(rect.x + 1, rect.x + rect.width-1);
         Vector3 spawnPosition = new Vector3(X, 0, Z);
 
-        int random = -1;
+        int axis = -1;
         for (int i = 0; i < spawnCount; i++)
         {
             Commander com = Manager.Instance.Commanders[2];
             Vector3 newPosition = spawnPosition;
             // The first palm picks a random axis; after that, each palm steps 1.5 back along x and
             // z in turn from the one before it.
-            if (random == -1)
+            if (axis == -1)
             {
-                random = Random.Range(0,2);
+                axis = Random.Range(0,2);
             }
 
-            if (random == 0)
+            if (axis == 0)
             {
                 newPosition.x -= 1.5f;
-                random = 1;
+                axis = 1;
             }
             else
             {
                 newPosition.z -= 1.5f;
-                random = 0;
+                axis = 0;
             }
             
 
-            IUnit reso = null;
-            reso = Manager.Instance.CreateUnit(GameController.instance.unitResourceA, com, newPosition);
-            listResourceIdentifier.Add(reso.Identifier);
-            (reso as ResourceUnit).area = rand;
+            IUnit palm = null;
+            palm = Manager.Instance.CreateUnit(GameController.instance.unitResourceA, com, newPosition);
+            listResourceIdentifier.Add(palm.Identifier);
+            (palm as ResourceUnit).area = area;
 
             // Offsets chain from the previous palm, so three palms can drift up to 3 units from
             // the first point and leave the rect.
@@ -92,7 +92,7 @@ public class ResourceManager : MonoBehaviour
 
             // The count goes to the area that was picked, even if the palm landed outside its
             // rect; the palm keeps that area, and its death lowers that count.
-            resourceMap[rand]++;
+            resourceMap[area]++;
         }
 
       
@@ -148,14 +148,14 @@ public class ResourceManager : MonoBehaviour
             Commander com = Manager.Instance.Commanders[2];
             // Every unit of commander 2 is cast to ResourceUnit, so that commander should own only
             // palms.
-            foreach (ResourceUnit i in com.Units)
+            foreach (ResourceUnit palm in com.Units)
             {
                 // Each palm has a 1-in-10 chance per wave to grow a stage.
                 int rand = Random.Range(0,10);
-                if (rand==0 && i != null)
+                if (rand==0 && palm != null)
                 {
 
-                    i.upgradeResource();
+                    palm.upgradeResource();
                 }
             }
 
