@@ -30,16 +30,16 @@ public class MapAgent : MonoBehaviour {
 		// vs[0..3], four points.
 		Vector3[] paths = new Vector3[MapResource.instance.iss[level] - MapResource.instance.iss[level-1] + 1];
 		Array.Copy(MapResource.instance.vs, MapResource.instance.iss[level-1]-1, paths, 0, MapResource.instance.iss[level] - MapResource.instance.iss[level-1] + 1);
-		StartCoroutine(sss(paths, level));
+		StartCoroutine(walkPath(paths, level));
 	}
 
 	/// <summary>
-	/// sss.
+	/// Walks the agent along the path to the marker of the level.
 	/// </summary>
-	/// <returns>The sss.</returns>
-	/// <param name="vs">Vs.</param>
+	/// <returns>The walk, run as a coroutine.</returns>
+	/// <param name="path">Path.</param>
 	/// <param name="level">Level.</param>
-	public IEnumerator sss(Vector3[] vs, int level) {
+	public IEnumerator walkPath(Vector3[] path, int level) {
 		// Waits until the map data exists and the title screen no longer blocks movement, then
 		// pauses one more second before walking.
 		while (MapResource.instance == null || TitleController.isStar) {
@@ -47,11 +47,11 @@ public class MapAgent : MonoBehaviour {
 		}
 		yield return new WaitForSeconds(1.0f);
 		// A single point gives no path to walk, so the agent stays put and isMoving stays false.
-		if (vs.Length <= 1)
+		if (path.Length <= 1)
 			yield break;
 		// Each path point adds 1.5 seconds, so a four-point path takes 6 seconds at constant
 		// speed.
-		iTween.MoveTo(gameObject, iTween.Hash("path", vs, "time", vs.Length * 1.5f, "movetopath", false, "easetype", "linear", "onComplete", (KYAnimator.handler)((GameObject go) => { 
+		iTween.MoveTo(gameObject, iTween.Hash("path", path, "time", path.Length * 1.5f, "movetopath", false, "easetype", "linear", "onComplete", (KYAnimator.handler)((GameObject go) => { 
 			Transform trans = TitleController.instance.transformLevelParent.Find("level" + level);
 			if (trans != null) {
 				trans.gameObject.SetActive(true);
