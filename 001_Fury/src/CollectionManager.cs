@@ -65,14 +65,14 @@ public class CollectionManager : MonoBehaviour {
 	private bool dropping = false;
 	
 	/// <summary>
-	/// s2 must run before ssize is read and before the scroll callbacks are wired, because it
+	/// buildList must run before ssize is read and before the scroll callbacks are wired, because it
 	/// builds the list items those callbacks act on.
 	/// </summary>
 	void Start() {
 		instance = this;
 		this.inputWrapper = new InputWrapper();
 		
-		s2();
+		buildList();
 		
 		this.panel.transform.localScale = Vector3.zero;
 		
@@ -107,8 +107,7 @@ public class CollectionManager : MonoBehaviour {
 	/// containing "vester". Two units share one list item: even i opens a new container at x -1.5,
 	/// odd i adds the second at x 0.7.
 	/// </summary>
-	public void s2() {
-		GameObject what = null;
+	public void buildList() {
 		PackedSprite ps;
 		int i = 0;
 		KYDataManager kdm = KYDataManager.getInstance ();
@@ -118,29 +117,28 @@ public class CollectionManager : MonoBehaviour {
 				this.arrayTrooperWrapper.Add (trooperWrapper);
 			}
 		}
-		GameObject gain = null;
-		GameObject gain2 = null;
+		GameObject container = null;
+		GameObject entry = null;
 		foreach (TrooperWrapper trooperWrapper in this.arrayTrooperWrapper) {
 			// A container that so far holds only a hidden genre-2 unit is used again.
-			if (i % 2 == 0 && (gain2 == null || gain2.activeSelf)) {
-				gain = Instantiate(equipmentButton) as GameObject;
-				gain.name = ""+i/2;
+			if (i % 2 == 0 && (entry == null || entry.activeSelf)) {
+				container = Instantiate(equipmentButton) as GameObject;
+				container.name = ""+i/2;
 			}
-			gain2 = Instantiate(equipmentButton2) as GameObject;
-			gain2.transform.parent = gain.transform;
+			entry = Instantiate(equipmentButton2) as GameObject;
+			entry.transform.parent = container.transform;
 			
 			if (i%2 == 0) {
-				gain2.name = "EquipmentButton3";
-				gain2.transform.localPosition = new Vector3(-1.5f,0f,0f);
+				entry.name = "EquipmentButton3";
+				entry.transform.localPosition = new Vector3(-1.5f,0f,0f);
 			}
 			else {
-				gain2.name = "EquipmentButton4";
-				gain2.transform.localPosition = new Vector3(0.7f,0f,0f);
+				entry.name = "EquipmentButton4";
+				entry.transform.localPosition = new Vector3(0.7f,0f,0f);
 			}
 			
 			
-			what = gain2;
-			ps = what.GetComponent<PackedSprite>();
+			ps = entry.GetComponent<PackedSprite>();
 			ps.DoAnim(0);
 			ps.PauseAnim();
 			ps.SetCurFrame(trooperWrapper.indexIcon);
@@ -160,7 +158,7 @@ public class CollectionManager : MonoBehaviour {
 			}
 			
 			
-			what.name = trooperWrapper.name;
+			entry.name = trooperWrapper.name;
 			
 
 			Fury.Database.Unit unit = Resources.Load(trooperWrapper.name.Split('_')[1]) as Fury.Database.Unit;
@@ -168,9 +166,9 @@ public class CollectionManager : MonoBehaviour {
 			
 			// The label shows level within its tier, 1-10. For example, level 20 shows "LV 10" and
 			// level 23 shows "LV 3".
-			what.transform.Find("cost").gameObject.GetComponent<SpriteText>().Text = "LV " + trooperWrapper.level%10;
+			entry.transform.Find("cost").gameObject.GetComponent<SpriteText>().Text = "LV " + trooperWrapper.level%10;
 			if (trooperWrapper.level%10 == 0) {
-				what.transform.Find("cost").gameObject.GetComponent<SpriteText>().Text = "LV 10";
+				entry.transform.Find("cost").gameObject.GetComponent<SpriteText>().Text = "LV 10";
 			}
 			
 			// This hides stars above the tier. Level 15 gives j = 3, so only star3 is hidden and
@@ -179,15 +177,15 @@ public class CollectionManager : MonoBehaviour {
 				ps.transform.Find("star"+j).gameObject.transform.localScale = Vector3.zero;
 			}
 			
-			gain.GetComponent<UIListItemContainer>().ScanChildren();
+			container.GetComponent<UIListItemContainer>().ScanChildren();
 			// Genre-2 units are hidden and do not advance i, so they never take a visible position
 			// in the pairing.
 			if (trooperWrapper.genre == 2) {
-				what.gameObject.SetActive(false);
+				entry.gameObject.SetActive(false);
 			}
 			else {
 				if (i%2 == 1) {
-					scroll.AddItem(gain);
+					scroll.AddItem(container);
 				}
 				i++;
 			}
@@ -197,7 +195,7 @@ public class CollectionManager : MonoBehaviour {
 		// An odd count leaves the last container half filled and not yet added, so it is added
 		// here.
 		if (i%2 == 1) {
-			scroll.AddItem(gain);
+			scroll.AddItem(container);
 		}
 	}
 	
@@ -292,12 +290,12 @@ public class CollectionManager : MonoBehaviour {
 		os = Hud.FocusPoint - arrayButton[index-1].transform.parent.position;
 		os.z = 0;
 		
-		GameObject gain2 = Instantiate(equipmentButton2) as GameObject;
+		GameObject entry = Instantiate(equipmentButton2) as GameObject;
 			
-		gain2.transform.position = arrayButton[index-1].transform.parent.position;
+		entry.transform.position = arrayButton[index-1].transform.parent.position;
 		
 		TrooperWrapper trooperWrapper = arrayTrooperWrapper[index-1];
-		PackedSprite ps = gain2.GetComponent<PackedSprite>();
+		PackedSprite ps = entry.GetComponent<PackedSprite>();
 		ps.DoAnim(0);
 		ps.PauseAnim();
 		ps.SetCurFrame(trooperWrapper.indexIcon);
@@ -308,11 +306,11 @@ public class CollectionManager : MonoBehaviour {
 		ps.transform.Find("gray").gameObject.GetComponent<UIButton>().delay = index;
 		
 		
-		gain2.name = trooperWrapper.name;
+		entry.name = trooperWrapper.name;
 		
-		gain2.transform.Find("cost").gameObject.GetComponent<SpriteText>().Text = "LV " + trooperWrapper.level%10;
+		entry.transform.Find("cost").gameObject.GetComponent<SpriteText>().Text = "LV " + trooperWrapper.level%10;
 		if (trooperWrapper.level%10 == 0) {
-			gain2.transform.Find("cost").gameObject.GetComponent<SpriteText>().Text = "LV 10";
+			entry.transform.Find("cost").gameObject.GetComponent<SpriteText>().Text = "LV 10";
 		}
 		
 		for (int i = (trooperWrapper.level-1)/10+2; i <= 3; i++) {
@@ -323,7 +321,7 @@ public class CollectionManager : MonoBehaviour {
 		zombie = arrayButton[index-1];
 		// The new copy takes the list position and index, so the list keeps a button at index-1
 		// while the original is dragged away.
-		arrayButton[index-1] = gain2.transform.Find("but").gameObject.GetComponent<UIButton>();
+		arrayButton[index-1] = entry.transform.Find("but").gameObject.GetComponent<UIButton>();
 		zombie.transform.parent.gameObject.name = "zombie";
 		ps = zombie.transform.parent.Find("box").gameObject.GetComponent<PackedSprite>();
 		ps.RevertToStatic();
@@ -344,7 +342,7 @@ public class CollectionManager : MonoBehaviour {
 		}
 		scroll.items[itemIndex].gameObject.GetComponent<UIListItemContainer>().RemoveChild(zombie.transform.parent.gameObject);
 		zombie.transform.parent.parent = null;
-		scroll.items[itemIndex].gameObject.GetComponent<UIListItemContainer>().MakeChild(gain2);
+		scroll.items[itemIndex].gameObject.GetComponent<UIListItemContainer>().MakeChild(entry);
 		scroll.items[itemIndex].gameObject.GetComponent<UIListItemContainer>().ScanChildren();
 		
 		
@@ -532,17 +530,17 @@ public class CollectionManager : MonoBehaviour {
 					}
 					else if (onSlot && dropping) {
 						
-						int yu = 0;
-						for (yu = 0; yu < 6; yu++) {
-							if (slotted[yu] == zombie)
+						int ownSlot = 0;
+						for (ownSlot = 0; ownSlot < 6; ownSlot++) {
+							if (slotted[ownSlot] == zombie)
 								break;
 						}
 						
 						// Moving the target out of slot 5 into a material slot clears the target
 						// display.
-						if (yu == 5 && po != 5) {
+						if (ownSlot == 5 && po != 5) {
 							slotted[po] = zombie;
-							slotted[yu] = null;
+							slotted[ownSlot] = null;
 							
 							MeshRenderer close = slotted[po].transform.parent.gameObject.GetComponent<MeshRenderer>();
 							if (close != null) {
@@ -555,10 +553,10 @@ public class CollectionManager : MonoBehaviour {
 							unclickfive();
 						}
 						
-						else if (yu != 5) {
+						else if (ownSlot != 5) {
 							if (po == 5) {
 								slotted[po] = zombie;
-								slotted[yu] = null;
+								slotted[ownSlot] = null;
 								clickfive();
 							}
 							else {
@@ -570,13 +568,13 @@ public class CollectionManager : MonoBehaviour {
 						zombie.Container = null;
 					}
 					else if (dropping) {
-						int yu = 0;
-						for (yu = 0; yu < 6; yu++) {
-							if (slotted[yu] == zombie)
+						int ownSlot = 0;
+						for (ownSlot = 0; ownSlot < 6; ownSlot++) {
+							if (slotted[ownSlot] == zombie)
 								break;
 						}
 						
-						if (yu == 5) {
+						if (ownSlot == 5) {
 							unclickfive();
 						}
 						
@@ -711,7 +709,7 @@ public class CollectionManager : MonoBehaviour {
 	/// Maps a level to its position within a 10-level tier: 10 gives 10, 11 gives 1, and 27 gives
 	/// 7. A level of 0 also gives 10.
 	/// </summary>
-	public static int hulala(int lev) {
+	public static int levelInTier(int lev) {
 		if (lev % 10 == 0) {
 			return 10;
 		}
@@ -727,7 +725,7 @@ public class CollectionManager : MonoBehaviour {
 		TrooperWrapper trooperWrapper = arrayTrooperWrapper[(int)slotted[5].delay-1];
 		
 		five.transform.Find ("name").gameObject.GetComponent<SpriteText>().Text = trooperWrapper.name.Split('_')[1];
-		five.transform.Find("Level").gameObject.GetComponent<SpriteText>().Text = "Level" + hulala(trooperWrapper.level);
+		five.transform.Find("Level").gameObject.GetComponent<SpriteText>().Text = "Level" + levelInTier(trooperWrapper.level);
 		
 		for (int i = 1; i < (trooperWrapper.level-1)/10+2; i++) {
 			 five.transform.Find("star" + i).gameObject.GetComponent<MeshRenderer>().enabled = true;
@@ -762,10 +760,10 @@ public class CollectionManager : MonoBehaviour {
 			five.transform.Find ("type_text").gameObject.GetComponent<SpriteText>().Text = "EVOLUTION";
 			if (!keepMaterials) {
 				for (int i = 0; i < 5; i++) {
-					UIButton ios = slotted[i];
-					if (ios != null) {
-						DestroyImmediate(ios.transform.parent.gameObject);
-						arrayButton[(int)ios.delay-1].transform.parent.gameObject.renderer.material.color = new Vector4(0.5f,0.5f,0.5f,1f);
+					UIButton materialButton = slotted[i];
+					if (materialButton != null) {
+						DestroyImmediate(materialButton.transform.parent.gameObject);
+						arrayButton[(int)materialButton.delay-1].transform.parent.gameObject.renderer.material.color = new Vector4(0.5f,0.5f,0.5f,1f);
 					}
 				}
 			}
@@ -918,7 +916,7 @@ public class CollectionManager : MonoBehaviour {
 	public void onLevelup(int l) {
 		TrooperWrapper trooperWrapper = arrayTrooperWrapper[(int)slotted[5].delay-1];
 		ps.Play ();
-		five.transform.Find("Level").gameObject.GetComponent<SpriteText>().Text = "Level" + hulala(l);
+		five.transform.Find("Level").gameObject.GetComponent<SpriteText>().Text = "Level" + levelInTier(l);
 		five.transform.Find ("exp_text").gameObject.GetComponent<SpriteText>().Text = 0 +"/" + KYDataManager.getInstance().xpForTrooper(trooperWrapper,l);
 		
 		slotted[5].transform.parent.Find ("cost").gameObject.GetComponent<SpriteText>().Text = "LV " + l%10;
@@ -954,12 +952,12 @@ public class CollectionManager : MonoBehaviour {
 	public void onFinish() {
 		TrooperWrapper trooperWrapper = arrayTrooperWrapper[(int)slotted[5].delay-1];
 		five.transform.Find ("exp_text").gameObject.GetComponent<SpriteText>().Text = trooperWrapper.xpCount +"/" + KYDataManager.getInstance().xpForTrooper(trooperWrapper);
-		five.transform.Find ("result_text").gameObject.GetComponent<SpriteText>().Text = "Level" + hulala(trooperWrapper.level);
+		five.transform.Find ("result_text").gameObject.GetComponent<SpriteText>().Text = "Level" + levelInTier(trooperWrapper.level);
 		five.transform.Find ("cost_text").gameObject.GetComponent<SpriteText>().Text = string.Empty;
 		
 		
 		// Consumed materials are collected first, then removed from the data manager, and then the
-		// list is rebuilt by s2.
+		// list is rebuilt by buildList.
 		TrooperWrapper[] consumed = new TrooperWrapper[6];
 		for (int i = 0; i < 5; i++) {
 			if (slotted[i] != null) {
@@ -974,10 +972,10 @@ public class CollectionManager : MonoBehaviour {
 		
 		this.arrayButton.Clear();
 		this.scroll.ClearList(true);
-		// ct must be set before s2 so the rebuilt list re-links slotted[5] to the target's new
+		// ct must be set before buildList so the rebuilt list re-links slotted[5] to the target's new
 		// index.
 		ct = arrayTrooperWrapper[(int)slotted[5].delay-1];
-		s2();
+		buildList();
 		isBlock = false;
 		this.clickfive(true);
 		
@@ -1053,7 +1051,7 @@ public class CollectionManager : MonoBehaviour {
 					five.transform.Find ("result_text").gameObject.GetComponent<SpriteText>().Text = "Evolve";
 				}
 				else {
-					five.transform.Find ("result_text").gameObject.GetComponent<SpriteText>().Text = "Level" + hulala(arrayTrooperWrapper[(int)slotted[5].delay-1].level);
+					five.transform.Find ("result_text").gameObject.GetComponent<SpriteText>().Text = "Level" + levelInTier(arrayTrooperWrapper[(int)slotted[5].delay-1].level);
 				}
 			}
 			// The cost is one tenth of the material xp, using integer division. For example, 250 +
@@ -1098,9 +1096,7 @@ public class CollectionManager : MonoBehaviour {
 		// Each unit removed is worth 100 gold. For example, 7 units give 700.
 		KYDataManager.getInstance().dataWrapper.xpCount += i * 100;
 		
-		string mno = ((100*i) + string.Empty);
-		
-		panelDone.transform.Find("text").gameObject.GetComponent<SpriteText>().Text = "You have gained " + mno + " golds";
+		panelDone.transform.Find("text").gameObject.GetComponent<SpriteText>().Text = "You have gained " + (100*i) + " golds";
 		
 		panelDone.StartTransition("Bring in Forward");
 		
