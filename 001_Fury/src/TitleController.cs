@@ -605,19 +605,19 @@ public class TitleController : MonoBehaviour
 		arrayUnit.Add(unit);
 		foreach(Unit u in arrayUnit)
 		{
-			foreach(WeeWrapper w in arrayWeeWrapper)
+			foreach(WeeWrapper record in arrayWeeWrapper)
 			{
-				if(w.name == u.name)
+				if(record.name == u.name)
 				{
-					u._MoveRate = w.ms;
-					u._Health = w.hp;
+					u._MoveRate = record.ms;
+					u._Health = record.hp;
 					if(u._Weapon)
 					{
-						u._Weapon._Damage = w.damage;
+						u._Weapon._Damage = record.damage;
 					}
-					u._cost = w.cost;
-					u.maximum = w.maximum;
-					u.trigger = w.trigger;
+					u._cost = record.cost;
+					u.maximum = record.maximum;
+					u.trigger = record.trigger;
 				}
 			}
 		}
@@ -648,14 +648,14 @@ public class TitleController : MonoBehaviour
 		
 		foreach(LevelAsset l in arrayLevelAsset)
 		{
-			foreach(LevelWrapper w in arrayLevelWrapper)
+			foreach(LevelWrapper record in arrayLevelWrapper)
 			{
-				if(l.levelNum == w.levelNum)
+				if(l.levelNum == record.levelNum)
 				{
-					l.initialGold = w.initialGold;
-					l.unit = w.unit;
-					l.rightX = w.rightX;
-					l.harvesterCount = w.harvesterCount;
+					l.initialGold = record.initialGold;
+					l.unit = record.unit;
+					l.rightX = record.rightX;
+					l.harvesterCount = record.harvesterCount;
 				}
 			}
 		}
