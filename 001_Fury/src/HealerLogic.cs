@@ -42,11 +42,11 @@ public class HealerLogic : MonoBehaviour
 			
 			if (this.healer.State == UnitStates.Idle)
 			{
-				this.sprite.DoAnim(0);
+				this.sprite.DoAnim((int)ActionState.Neutral);
 			}
 			else if (this.healer.State == UnitStates.MovingToPosition)
 			{
-				this.sprite.DoAnim(1);
+				this.sprite.DoAnim((int)ActionState.Charge);
 				
 				// Facing left or right follows the x of the move target, the target unit, or the
 				// cast target, depending on state.
@@ -64,7 +64,7 @@ public class HealerLogic : MonoBehaviour
 			}
 			else if (this.healer.State == UnitStates.MovingToTarget)
 			{
-				this.sprite.DoAnim(1);
+				this.sprite.DoAnim((int)ActionState.Charge);
 				
 				if (this.healer.Controllers.MovementController.TargetUnit)
 				{
@@ -80,7 +80,7 @@ public class HealerLogic : MonoBehaviour
 			}
 			else if (this.healer.State == UnitStates.CastingAbility)
 			{
-				this.sprite.DoAnim(2);
+				this.sprite.DoAnim((int)ActionState.Attack);
 
 				if (this.healer.Controllers.WeaponController.Target)
 				{
@@ -96,6 +96,6 @@ public class HealerLogic : MonoBehaviour
 			}
 		}
 		else
-		{	this.sprite.DoAnim(3);	}
+		{	this.sprite.DoAnim((int)ActionState.Dead);	}
 	}
 }

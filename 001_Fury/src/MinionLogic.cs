@@ -170,21 +170,21 @@ public class MinionLogic : KYController {
  
 			// yes, we can not error control nested status and single cycle status.
 			if (engageUnit && sss < 3) {
-				spriteScript.DoAnim(1);
+				spriteScript.DoAnim((int)ActionState.Charge);
 			} else if (this.minion.State == UnitStates.Idle) {
-				spriteScript.DoAnim(0);
+				spriteScript.DoAnim((int)ActionState.Neutral);
 			} else if (this.minion.State == UnitStates.MovingToPosition) {
-				spriteScript.DoAnim(1);
+				spriteScript.DoAnim((int)ActionState.Charge);
 			} else if (this.minion.State == UnitStates.MovingToTarget) {
-				spriteScript.DoAnim(1);
+				spriteScript.DoAnim((int)ActionState.Charge);
 			} else if (this.minion.State == UnitStates.CastingAbility) {
-				spriteScript.DoAnim(2);
+				spriteScript.DoAnim((int)ActionState.Attack);
 			} else if (this.minion.State == UnitStates.AttackingUnit && minion.Controllers.WeaponController.Target && WeaponStates.Begin == minion.Controllers.WeaponController.State) {
-				spriteScript.DoAnim(2);
+				spriteScript.DoAnim((int)ActionState.Attack);
 			}
 		} else {
 			// Animation 3 plays once health reaches zero, or when no Unit is found.
-			spriteScript.DoAnim(3);
+			spriteScript.DoAnim((int)ActionState.Dead);
 		}
 	}
 }
