@@ -150,9 +150,9 @@ public class CollectionManager : MonoBehaviour {
 			ps.transform.Find ("gray").gameObject.GetComponent<UIButton>().scriptWithMethodToInvoke = this;
 			ps.transform.Find("gray").gameObject.GetComponent<UIButton>().delay = arrayButton.Count+1;
 			
-			// After a fusion rebuild, ct is the target unit. Its new list entry is grayed, and
+			// After a fusion rebuild, targetTrooper is the target unit. Its new list entry is grayed, and
 			// slotted[5] is pointed at the new index so later delay lookups still find the target.
-			if (slotted[5] != null && ct.identifier == trooperWrapper.identifier) {
+			if (slotted[5] != null && targetTrooper.identifier == trooperWrapper.identifier) {
 				ps.gameObject.renderer.material.color = new Vector4(0.1f,0.1f,0.1f,1f);
 				slotted[5].delay = arrayButton.Count+1;
 			}
@@ -238,7 +238,7 @@ public class CollectionManager : MonoBehaviour {
 	public Vector3 prevv;
 	public bool alo = false;
 	
-	private Vector3 ppp;
+	private Vector3 lastFocusPoint;
 	
 	/// <summary>
 	/// There are two paths. If the unit is already in a slot, that slot's copy is dragged (dropping
@@ -358,7 +358,7 @@ public class CollectionManager : MonoBehaviour {
 	
 	private bool isBlock = false;
 	
-	private TrooperWrapper ct = null;
+	private TrooperWrapper targetTrooper = null;
 
 	/// <summary>
 	/// Runs the drag each frame. While the button is ACTIVE and pressed, the unit follows the
@@ -398,14 +398,14 @@ public class CollectionManager : MonoBehaviour {
 				if (but.m_ctrlState == UIButton.CONTROL_STATE.ACTIVE && this.inputWrapper.isPress) {
 					Ray ray = Camera.main.ScreenPointToRay(inputWrapper.screenPos);
 					Hud.CalculateFocus(ray);
-					// A zero FocusPoint means the ray hit nothing. The last good position in ppp
+					// A zero FocusPoint means the ray hit nothing. The last good position in lastFocusPoint
 					// is reused, so the unit does not snap to the origin.
 					if (Hud.FocusPoint == Vector3.zero) {
-						Hud.FocusPoint = ppp;
+						Hud.FocusPoint = lastFocusPoint;
 					}
 					else {
 						Hud.FocusPoint = new Vector3(Hud.FocusPoint.x - os.x,Hud.FocusPoint.y - os.y,origin.z-25f);
-						ppp = Hud.FocusPoint;
+						lastFocusPoint = Hud.FocusPoint;
 					}
 					zombie.transform.parent.position = Hud.FocusPoint;
 					
@@ -972,9 +972,9 @@ public class CollectionManager : MonoBehaviour {
 		
 		this.arrayButton.Clear();
 		this.scroll.ClearList(true);
-		// ct must be set before buildList so the rebuilt list re-links slotted[5] to the target's new
+		// targetTrooper must be set before buildList so the rebuilt list re-links slotted[5] to the target's new
 		// index.
-		ct = arrayTrooperWrapper[(int)slotted[5].delay-1];
+		targetTrooper = arrayTrooperWrapper[(int)slotted[5].delay-1];
 		buildList();
 		isBlock = false;
 		this.clickfive(true);
