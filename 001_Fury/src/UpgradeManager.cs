@@ -61,14 +61,13 @@ public class UpgradeManager : MonoBehaviour {
 				button.isPass=true;
 				arrayButton.Add(button);
 			}
-			// Fresh local per iteration so each delayed callback activates its own panel, not the
-			// last one.
-			GameObject pan=bigPanel;
-			pan.SetActive(false);
+			// bigPanel is a fresh local per iteration, so each delayed callback activates its own
+			// panel, not the last one.
+			bigPanel.SetActive(false);
 			// Panels appear one by one, half a second apart in index order.
 			StartCoroutine(GameController.execute2((arrayUpgradeData[i].index-1)*0.5f,()=>{
-				pan.SetActive(true);
-				pan.transform.Find("panel1").GetComponent<UIPanel>().StartTransition("Bring in Forward");
+				bigPanel.SetActive(true);
+				bigPanel.transform.Find("panel1").GetComponent<UIPanel>().StartTransition("Bring in Forward");
 				return ;
 			}));
 		}
