@@ -88,7 +88,6 @@ public class WWaveManager : WaveManager {
 			
 			int initialZ = Random.Range(-25,25);
 			
-			
 			for(int j = 0; j < pickCount && list.Count > 1; ++j)
 			{
 				// Random.Range on ints excludes the upper bound, so this picks indexes 1 to
